@@ -1,0 +1,11 @@
+namespace RM.NonPresenterForms.Options
+{
+    /// <summary>
+    /// Result of IOptionsControl.Save; SunpathOptions always returns OK.
+    /// </summary>
+    public enum OptionsSaveStatus
+    {
+        OK,
+        RestartProgram
+    }
+}

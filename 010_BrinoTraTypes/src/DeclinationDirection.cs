@@ -1,0 +1,9 @@
+using System;
+
+namespace BrinoTra.Types {
+    [Serializable]
+    public enum DeclinationDirection {
+        East,
+        West
+    };
+}
