@@ -1754,8 +1754,8 @@ namespace RM.Presentation
             // A latitude of exactly 0 counts as the northern hemisphere.
             roofReport.TemplateInfo = new TemplateInfo(TemplateIdentity.RoofScan,
                                                        (location.Latitude >= 0)
-                                                           ? Hemisphere.North
-                                                           : Hemisphere.South,
+                                                           ? Hemisphere.Northern
+                                                           : Hemisphere.Southern,
                                                        Purpose.Residential);
             userSettings.DefaultLatitude = location.Latitude;
             userSettings.DefaultLongitude = location.Longitude;
@@ -1803,8 +1803,8 @@ namespace RM.Presentation
             roofReport.ReportType = new ReportType("PV");
             roofReport.TemplateInfo = new TemplateInfo(TemplateIdentity.RoofScan,
                                                        (location.Latitude >= 0)
-                                                           ? Hemisphere.North
-                                                           : Hemisphere.South,
+                                                           ? Hemisphere.Northern
+                                                           : Hemisphere.Southern,
                                                        Purpose.Residential);
             var config = UserConfiguration.GetSingleton();
             config.DefaultLatitude = location.Latitude;

@@ -90,7 +90,7 @@ namespace BradaVik {
 			double horMove, verMove;
 			// In the southern hemisphere both movement components are negated, so the same roof
 			// offset shifts the trace the opposite way.
-			if (hemisphere == Hemisphere.North) {
+			if (hemisphere == Hemisphere.Northern) {
 				horMove = moveX;
 				verMove = moveY;
 			}

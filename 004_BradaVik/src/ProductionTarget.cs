@@ -394,7 +394,7 @@ namespace BradaVik
 					ColumnData column = (ColumnData)columnDataToUpdate.Clone();
 
 					// Only interpolate numeric data
-					if (column.DataType != ColumnValueDataType.Text)
+					if (column.DataType != ColumnValueDataType.StringValue)
 					{
 						// Skip the string and summary values. We just interpolate raw monthly numerator and
 						// denominator values and calculate a new string and summary each time
@@ -419,7 +419,7 @@ namespace BradaVik
 							for (int idx = 0; idx < columnDatas.Count; ++idx)
 							{
 								PointF currLoc = surveyLocations[keys[idx]];
-								if (column.DataType == ColumnValueDataType.Fraction)
+								if (column.DataType == ColumnValueDataType.PercentValue)
 								{
 									object temp = columnDatas[idx].Data[month];
 									ColumnSingleMonthDataFraction fraction = temp as ColumnSingleMonthDataFraction;
@@ -442,7 +442,7 @@ namespace BradaVik
 								}
 							}
 
-							if (column.DataType == ColumnValueDataType.Fraction)
+							if (column.DataType == ColumnValueDataType.PercentValue)
 							{
 								// Numerator and denominator are interpolated separately and the
 								// ratio is formed later, rather than interpolating the ratio

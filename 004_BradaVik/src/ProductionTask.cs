@@ -85,7 +85,7 @@ namespace BradaVik
 
 					// Monthly values are only added for PositiveFloat columns; for any other type
 					// the monthly array stays at zero.
-					if (column.DataType == ColumnValueDataType.PositiveFloat)
+					if (column.DataType == ColumnValueDataType.DoubleValue)
 					{
 						for (int month = 0; month < GeneralHelpers.MonthsInYear; ++month)
 						{

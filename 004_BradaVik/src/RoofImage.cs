@@ -522,18 +522,17 @@ namespace BradaVik
 							ColumnSingleMonthData monthData = null;
 							switch (calc.GetDataType())
 							{
-								case ColumnValueDataType.Double:
-								case ColumnValueDataType.Percentage:
+								case ColumnValueDataType.DoubleValue:
 									var mitigationType = FindShadeMitigationType(designData, calc.Id);
 									var valueData = calc.GetMonthDataValue(month, this, mitigationType, designData.WindowedAccess);
 									monthData = new ColumnSingleMonthDataDouble(month, valueData.Value, calc.GetDataType(), calc.FormatString);
 									break;
-								case ColumnValueDataType.Fraction:
+								case ColumnValueDataType.PercentValue:
 									// Fraction and string columns always use no shade mitigation.
 									valueData = calc.GetMonthDataValue(month, this, ShadeMitigationType.None, designData.WindowedAccess);
 									monthData = new ColumnSingleMonthDataFraction(month, valueData.Numerator, valueData.Denominator);
 									break;
-								case ColumnValueDataType.String:
+								case ColumnValueDataType.StringValue:
 									monthData = new ColumnSingleMonthDataString(month, calc.GetMonthData(month, this, ShadeMitigationType.None, designData.WindowedAccess));
 									break;
 							}
@@ -923,8 +922,8 @@ namespace BradaVik
 			if (start != null && end != null)
 			{
 				// Get the hemisphere start and end offsets
-				DataOffset startHemOffset = (hemisphere == Hemisphere.North) ? start : end;
-				DataOffset endHemOffset = (hemisphere == Hemisphere.North) ? end : start;
+				DataOffset startHemOffset = (hemisphere == Hemisphere.Northern) ? start : end;
+				DataOffset endHemOffset = (hemisphere == Hemisphere.Northern) ? end : start;
 
 				PointF point1 = ((BaseDataOffset)startHemOffset).Offset.FisheyePoint(levelPoint, referenceDistance);
 				PointF point2 = ((BaseDataOffset)endHemOffset).Offset.FisheyePoint(levelPoint, referenceDistance);
@@ -985,7 +984,7 @@ namespace BradaVik
 							{
 								bool isShadyMonth = false;
 
-								if (hemisphere == Hemisphere.North)
+								if (hemisphere == Hemisphere.Northern)
 								{
 									//This will detect shading during fall & winter
 									if (start.Month >= firstMonth || start.Month <= lastMonth)

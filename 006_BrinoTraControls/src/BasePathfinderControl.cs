@@ -223,7 +223,7 @@ namespace BrinoTra.Controls
             // Width and height are truncated to whole pixels, so a 300.7 wide clipping rectangle
             // gives a 300 pixel bitmap. The 16-bit RGB555 format has no alpha channel, and every
             // bitmap made here is stamped at 96 dpi.
-            Bitmap newBitmap = new Bitmap((int)_clippingRectangle.Width, (int)_clippingRectangle.Height, PixelFormat.Format16bppRgb555);
+            Bitmap newBitmap = new Bitmap((int)_clippingRectangle.Width, (int)_clippingRectangle.Height, PixelFormat.Format24bppRgb);
             newBitmap.SetResolution(96, 96);
             using (Graphics g = Graphics.FromImage(newBitmap))
             {
@@ -238,7 +238,7 @@ namespace BrinoTra.Controls
             // The output size is the clip divided by the factor that fits the clip into
             // destBounds.
             RectangleF scaledDestRect = new RectangleF(GeneralHelpers.OriginF, new SizeF(_clippingRectangle.Width / scaleFactor, _clippingRectangle.Height / scaleFactor));
-            Bitmap newBitmap = new Bitmap((int)scaledDestRect.Width, (int)scaledDestRect.Height, PixelFormat.Format16bppRgb555);
+            Bitmap newBitmap = new Bitmap((int)scaledDestRect.Width, (int)scaledDestRect.Height, PixelFormat.Format24bppRgb);
             newBitmap.SetResolution(96, 96);
             using (Graphics g = Graphics.FromImage(newBitmap))
             {
@@ -253,7 +253,7 @@ namespace BrinoTra.Controls
             {
                 // The clip is drawn at 1:1 onto a white background, with no scaling.
                 RectangleF destBounds = new RectangleF(GeneralHelpers.OriginF, new SizeF(_clippingRectangle.Width, _clippingRectangle.Height));
-                Bitmap newBitmap = new Bitmap((int)_clippingRectangle.Width, (int)_clippingRectangle.Height, PixelFormat.Format16bppRgb555);
+                Bitmap newBitmap = new Bitmap((int)_clippingRectangle.Width, (int)_clippingRectangle.Height, PixelFormat.Format24bppRgb);
                 newBitmap.SetResolution(96, 96);
                 using (Graphics g = Graphics.FromImage(newBitmap))
                 {
@@ -450,7 +450,7 @@ namespace BrinoTra.Controls
             float imgHeight = imageIn.Height / Math.Min(1, skewFactor) / scaleFactor;
             RectangleF destRect = new RectangleF(0, 0, imgWidth, imgHeight);
 
-            Bitmap bmp = new Bitmap((int)destRect.Width, (int)destRect.Height, PixelFormat.Format16bppRgb555);
+            Bitmap bmp = new Bitmap((int)destRect.Width, (int)destRect.Height, PixelFormat.Format24bppRgb);
             bmp.SetResolution(96, 96);
             using (Graphics g = Graphics.FromImage(bmp))
             {

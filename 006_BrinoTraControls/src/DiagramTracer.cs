@@ -172,13 +172,13 @@ namespace BrinoTra.Controls
                 using (Graphics graphics = Graphics.FromImage(Image)) {
                     for (int i = -120; i <= 120; i += 10) {
                         string displayValue;
-                        if (hemiphere == Hemisphere.North) {
+                        if (hemiphere == Hemisphere.Northern) {
                             // Labels shift by 180 when the scheme and hemisphere disagree.
                             // Example: i = -30 shows "-30" for Azimuth in the North and "150" in
                             // the South.
-                            displayValue = scheme == AngleEstimationScheme.Azimuth ? $@"{i}" : $@"{i + 180}";
+                            displayValue = scheme == AngleEstimationScheme.Default ? $@"{i}" : $@"{i + 180}";
                         } else {
-                            displayValue = scheme == AngleEstimationScheme.Azimuth ? $@"{i + 180}" : $@"{i}";
+                            displayValue = scheme == AngleEstimationScheme.Default ? $@"{i + 180}" : $@"{i}";
                         }
                         var sizeOfText = graphics.MeasureString(displayValue, font).ToSize();
 

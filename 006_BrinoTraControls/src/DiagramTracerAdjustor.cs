@@ -309,13 +309,13 @@ namespace BrinoTra.Controls
                         string angleString;
                         if (hemiphere == Hemisphere.Northern)
                         {
-                            angleString = scheme == AngleEstimationScheme.NorthRotationPositive
+                            angleString = scheme == AngleEstimationScheme.Default
                                 ? azimuth.ToString(CultureInfo.CurrentCulture)
                                 : (azimuth + 180.0).ToString(CultureInfo.CurrentCulture);
                         }
                         else
                         {
-                            angleString = scheme == AngleEstimationScheme.NorthRotationPositive
+                            angleString = scheme == AngleEstimationScheme.Default
                                 ? (azimuth + 180.0).ToString(CultureInfo.CurrentCulture)
                                 : azimuth.ToString(CultureInfo.CurrentCulture);
                         }

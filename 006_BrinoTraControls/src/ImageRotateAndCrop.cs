@@ -465,7 +465,7 @@ namespace BrinoTra.Controls
                 var cropMarkRect = GetScaledCropMarkRectangle();
                 var fullBitmapSize = new RectangleF(0, 0, cropMarkRect.Width, cropMarkRect.Height);
                 var outputBitmap = new Bitmap((int) cropMarkRect.Width,
-                    (int) cropMarkRect.Height, PixelFormat.Format16bppRgb565);
+                    (int) cropMarkRect.Height, PixelFormat.Format24bppRgb);
                 outputBitmap.SetResolution(96, 96);
 
                 Image temporaryRotatedImage = null;
@@ -839,7 +839,7 @@ namespace BrinoTra.Controls
             var widthF = imageIn.Width*Math.Max(1, skewFactor)/factor;
             var heightF = imageIn.Height/Math.Min(1, skewFactor)/factor;
             var bounds = new RectangleF(0, 0, widthF, heightF);
-            var outputBitmap = new Bitmap((int) bounds.Width, (int) bounds.Height, PixelFormat.Format16bppRgb555);
+            var outputBitmap = new Bitmap((int) bounds.Width, (int) bounds.Height, PixelFormat.Format24bppRgb);
             outputBitmap.SetResolution(96, 96);
             using (var graphics = Graphics.FromImage(outputBitmap))
             {

@@ -221,7 +221,7 @@ namespace BrinoTra.Controls
                 UpdateDistortedOverlay();
                 var source1 = siteImageSaveData.SiteImage.GetImage();
                 var source2 = new RectangleF(0, 0, source1.Width, source1.Height);
-                retval = new Bitmap((int)source2.Width, (int)source2.Height, PixelFormat.Format16bppRgb565);
+                retval = new Bitmap((int)source2.Width, (int)source2.Height, PixelFormat.Format24bppRgb);
                 retval.SetResolution(96, 96);
                 using (var graphics = Graphics.FromImage(retval))
                 {

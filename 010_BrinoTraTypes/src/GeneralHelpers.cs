@@ -13,6 +13,7 @@ using System.Threading;
 using BrinoTra.Plugin.Interfaces;
 using BrinoTra.Types.Resources;
 using BrinoTra.Types.Serialization;
+using OffsetFactor = BrinoTra.Types.Serialization.OffsetFactor;
 
 namespace BrinoTra.Types
 {
@@ -62,7 +63,7 @@ namespace BrinoTra.Types
         /// <summary>
         /// Example: (10, 20, 4, 6) gives (12, 23).
         /// </summary>
-        public static PointF GetCenterOfRectangle(RectangleF rectangle)
+        public static PointF GetCenterOfRectangle(this RectangleF rectangle)
         {
             return new PointF(rectangle.X + rectangle.Width / 2, rectangle.Y + rectangle.Height / 2);
         }
@@ -396,7 +397,7 @@ namespace BrinoTra.Types
         /// <remarks>
         /// NOTE: For some reason the px,py seem to be twice as big as they otherwise should be for whatever reason.
         /// </remarks>
-        public static PointF GetPointAlongLine(PointF pointA, PointF pointB, double factor)
+        public static PointF GetPointAlongLine(this PointF pointA, PointF pointB, double factor)
         {
             // http://math.stackexchange.com/a/110345
             float ax = pointA.X;
@@ -427,7 +428,7 @@ namespace BrinoTra.Types
         /// <summary>
         /// Returns a rectangle of the given size whose center is the point.
         /// </summary>
-        public static RectangleF CenterAroundPoint(PointF point, float width, float height)
+        public static RectangleF CenterAroundPoint(this PointF point, float width, float height)
         {
             float x = point.X - (width / 2);
             float y = point.Y - (height / 2);
@@ -487,6 +488,8 @@ namespace BrinoTra.Types
         private const string DataDirectory = @"BrinoTra\PVStudio 2.0";
         private const string WeatherDataDirectory = @"BrinoTra";
         private const double Circle = 2 * Math.PI;
+        public const double Rad90 = Math.PI / 2;
+        public const int MonthsInYear = 12;
 
         /// <summary>
         /// An empty path counts as unset. The default folder is only computed, never created here.

@@ -87,7 +87,7 @@ namespace BrinoTra.Types
 
         // This version of GetRasterizedReasonableImage differers from the above in that it will
         // pad the original image to account for the new rotations
-        public static Image PadImageForRotation(Image imageToPad, double rotationInRadians)
+        public static Image PadImageForRotation(this Image imageToPad, double rotationInRadians)
         {
             // Returns null, not the original image, when the image is null or the rotation is
             // practically zero; callers must keep their own image in that case.
@@ -264,7 +264,7 @@ namespace BrinoTra.Types
         /// <summary>
         /// Rotate the image keeping its edges on the same bounding box as the original rectangle
         /// </summary>
-        public static Image GetRotatedImage(Image image, double rotationInRadians)
+        public static Image GetRotatedImage(this Image image, double rotationInRadians)
         {
             RectangleF originalRect = new RectangleF(0, 0, image.Width, image.Height);
             // The output keeps the original size, so rotated corners that fall outside it are cut

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Globalization;
 using BrinoTra.Plugin.Interfaces;
-using BrinoTra.Utility;
 
 namespace BrinoTra.Types
 {

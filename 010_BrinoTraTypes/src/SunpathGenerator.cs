@@ -11,6 +11,7 @@ using BrinoTra.Types.ImageProcessing;
 using BrinoTra.Types.PVWatts;
 using BrinoTra.Types.Resources;
 using BrinoTra.Types.Serialization;
+using OffsetFactor = BrinoTra.Types.Serialization.OffsetFactor;
 using BrinoTra.Types.WdfFile;
 using Plugin = BrinoTra.Plugin.Types;
 
@@ -144,7 +145,7 @@ namespace BrinoTra.Types
 
         private static TemplateReference LanlevioTemplateReference(LanlevioImage siteImage, ExactLocation location, Image originalImage)
         {
-            Bitmap sunPathImage = new Bitmap((int)Lanlevio.Width, (int)Lanlevio.Height, PixelFormat.Format16bppRgb555);
+            Bitmap sunPathImage = new Bitmap((int)Lanlevio.Width, (int)Lanlevio.Height, PixelFormat.Format24bppRgb);
 
             PointF center = siteImage.PointF(0, 90);
             PointF top = siteImage.PointF(0, 0);
@@ -182,7 +183,7 @@ namespace BrinoTra.Types
 
         private static TemplateReference FisheyeTemplateReference(FisheyeImage fisheyeImage, ExactLocation location, Image originalImage)
         {
-            Bitmap sunPathImage = new Bitmap(1338, 1098, PixelFormat.Format16bppRgb555);
+            Bitmap sunPathImage = new Bitmap(1338, 1098, PixelFormat.Format24bppRgb);
 
             PointF center = fisheyeImage.PointF(0, 90);
             PointF top = fisheyeImage.PointF(0, 0);
@@ -257,7 +258,7 @@ namespace BrinoTra.Types
             }
             else
             {
-                sunPathImage = new Bitmap(siteImage.Width, siteImage.Height, PixelFormat.Format16bppRgb555);
+                sunPathImage = new Bitmap(siteImage.Width, siteImage.Height, PixelFormat.Format24bppRgb);
             }
 
             using (Graphics graphics = Graphics.FromImage(sunPathImage))
@@ -1367,7 +1368,7 @@ namespace BrinoTra.Types
         private static TemplateReference GenerateTemplate(SiteImage siteImage, Image sunPathImage)
         {
             Hemisphere hemisphere;
-            hemisphere = (_imageLatitude < 0) ? Hemisphere.South : Hemisphere.North;
+            hemisphere = (_imageLatitude < 0) ? Hemisphere.Southern : Hemisphere.Northern;
 
             TemplateReference template = new TemplateReference(new TemplateInfo(TemplateIdentity.None, hemisphere, Purpose.SolarIndustry), sunPathImage);
             // The scale factor for the template is fixed here regardless of image type, and the
@@ -1407,8 +1408,8 @@ namespace BrinoTra.Types
                     }
                     PointF pt = siteImage.PointF(spd.Azimuth, spd.Elevation);
                     DataOffset dataPoint = new DataOffset(new OffsetFactor(GeneralHelpers.OriginF, pt, sunPathImage.Height));
-                    // Plugin.Month is taken as zero-based while SunPositionData.Month is 1..12.
-                    dataPoint.Month = (Plugin.Month)(spd.Month - 1);
+                    // Month is taken as zero-based while SunPositionData.Month is 1..12.
+                    dataPoint.Month = (Month)(spd.Month - 1);
                     dataPoint.Time = new SampleHour(hour, (minute == 30));
                     // Any value carried over from off-grid samples before this point is added here
                     // and then reset.

@@ -241,7 +241,7 @@ namespace BrinoTra.Types
 
         public static Serialization.AngleEstimationScheme AngleEstimationScheme
         {
-            get { return (Serialization.AngleEstimationScheme)ReadInt("AngleEstimationScheme", (int)Serialization.AngleEstimationScheme.Incident); }
+            get { return (Serialization.AngleEstimationScheme)ReadInt("AngleEstimationScheme", (int)Serialization.AngleEstimationScheme.Default); }
             set { SaveInt("AngleEstimationScheme", (int)value); }
         }
 

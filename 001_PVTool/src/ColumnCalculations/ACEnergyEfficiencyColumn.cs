@@ -52,9 +52,9 @@ namespace PVTool.ColumnCalculations
             double idealAcEnergy = image.IdealACEnergy(month, windowedAccess);
             
             // Passes the actual and ideal energy separately instead of their ratio, so with
-            // DoubleDivision summaries the host can combine months. For example, 80 actual over
+            // Average summaries the host can combine months. For example, 80 actual over
             // 100 ideal shows as 80.0% under "p1".
-            return new ColumnValueData( ColumnValueDataType.DoubleDivision, actualAcEnergy,  idealAcEnergy);
+            return new ColumnValueData( ColumnValueDataType.PercentValue, actualAcEnergy,  idealAcEnergy);
         }
 
         public override PluginColumnData PluginColumnData()
@@ -63,7 +63,7 @@ namespace PVTool.ColumnCalculations
                                         Resources.TextMessages.ACEnergyEfficiency,
                                         Resources.TextMessages.ACEnergyEfficiencyDefinition,
                                         valueFormatString,
-                                        ColumnSummaryType.DoubleDivision,
+                                        ColumnSummaryType.Average,
                                         null, 
                                         reportTypes,
                                         ColumnHeader,

@@ -57,7 +57,7 @@ namespace PVTool.ColumnCalculations
         {
             double pvResult = image.ActualACEnergy(month, shadeMitigation, windowedAccess);
             // A divisor of 1 reports the energy as is; months are totalled through DoubleSumation.
-            return new ColumnValueData(ColumnValueDataType.Double, pvResult, 1);
+            return new ColumnValueData(ColumnValueDataType.DoubleValue, pvResult, 1);
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace PVTool.ColumnCalculations
                                         Resources.TextMessages.ActualShadedACEnergykWh,
                                         Resources.TextMessages.TheActualAmountOfEnergyE,
                                         ValueFormatString,
-                                        ColumnSummaryType.DoubleSumation,
+                                        ColumnSummaryType.Sum,
                                         null, 
                                         reportTypes,
                                         ColumnHeader, 

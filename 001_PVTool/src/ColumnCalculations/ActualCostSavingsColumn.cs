@@ -57,7 +57,7 @@ namespace PVTool.ColumnCalculations
             // gives 75, shown in currency format "c".
             double totalPVCostSavings = trace.ActualACEnergy(month, shadeMitigation, windowedAccess) * costPerKw;
 
-            return new ColumnValueData( ColumnValueDataType.Double, totalPVCostSavings, 1);
+            return new ColumnValueData( ColumnValueDataType.DoubleValue, totalPVCostSavings, 1);
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace PVTool.ColumnCalculations
                                         Resources.TextMessages.PVSolarCostSavings,
                                         Resources.TextMessages.TheAmountOfActualSavings,
                                         _valueFormatString,
-                                        ColumnSummaryType.DoubleSumation,
+                                        ColumnSummaryType.Sum,
                                         null, 
                                         reportTypes,
                                         ColumnHeader, 

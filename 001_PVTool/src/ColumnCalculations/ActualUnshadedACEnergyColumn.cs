@@ -60,7 +60,7 @@ namespace PVTool.ColumnCalculations
 
             // Divisor 1 leaves the kWh value unchanged, so the yearly figure is the sum of the
             // months.
-            return new ColumnValueData(ColumnValueDataType.Double,
+            return new ColumnValueData(ColumnValueDataType.DoubleValue,
                 actualUnshadedACEnergy, 1);
         }
 
@@ -73,7 +73,7 @@ namespace PVTool.ColumnCalculations
                                         Resources.TextMessages.ActualUnshadedACEnergykWh,
                                         Resources.TextMessages.ActualUnshadedAmountOfEnerg,
                                         _valueFormatString,
-                                        ColumnSummaryType.DoubleSumation,
+                                        ColumnSummaryType.Sum,
                                         null, 
                                         reportTypes,
                                         ColumnHeader,

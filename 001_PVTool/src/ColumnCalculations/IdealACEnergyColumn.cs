@@ -53,7 +53,7 @@ namespace PVTool.ColumnCalculations
             // divisor in the efficiency column.
             double idealUnshadedACEnergy = trace.IdealACEnergy(month, windowedAccess);
 
-            return new ColumnValueData(ColumnValueDataType.Double, idealUnshadedACEnergy, 1);
+            return new ColumnValueData(ColumnValueDataType.DoubleValue, idealUnshadedACEnergy, 1);
         }
 
         /// <summary>
@@ -65,7 +65,7 @@ namespace PVTool.ColumnCalculations
                                         Resources.TextMessages.IdealUnshadedACEnergykWh,
                                         Resources.TextMessages.TheUnshadedAmountOfEnerg,
                                         _valueFormatString,
-                                        ColumnSummaryType.DoubleSumation,
+                                        ColumnSummaryType.Sum,
                                         null, 
                                         reportTypes,
                                         ColumnHeader,

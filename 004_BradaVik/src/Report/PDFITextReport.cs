@@ -1294,10 +1294,10 @@ namespace BradaVik.Report
                 footer += " ";
             }
 
-            footer += Company.DefaultSPFFooter;
+            footer += Company.DefaultBELVATECFooter;
             footer += " ";
 
-            // The footer reads Footer1, a space, DefaultSPFFooter and a trailing space, all after
+            // The footer reads Footer1, a space, DefaultBELVATECFooter and a trailing space, all after
             // two leading spaces. An empty Footer1 leaves only the default text. The page number
             // goes between the empty first phrase and this one, so it comes first.
             Phrase footerPhrase = new Phrase("  " + footer, _footerFont);

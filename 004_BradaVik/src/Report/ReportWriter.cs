@@ -393,7 +393,7 @@ namespace BradaVik.Report
 
             // The bitmap always spans the full available width, so both halves keep their
             // positions even when the images are narrower than their halves.
-            Bitmap combinedBitmap = new Bitmap(sizeAvailable.Width, finalY, System.Drawing.Imaging.PixelFormat.Format16bppRgb565);
+            Bitmap combinedBitmap = new Bitmap(sizeAvailable.Width, finalY, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
 
             using (Graphics combinedGraphics = Graphics.FromImage(combinedBitmap))
             {

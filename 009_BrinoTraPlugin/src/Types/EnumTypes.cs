@@ -379,7 +379,7 @@ namespace BrinoTra.Plugin.Types
         public string ToString(MeasurementUnits measurementUnits)
         {
             // "#.#" prints nothing for a value of zero, so 0 °C shows as an empty number.
-            return measurementUnits == MeasurementUnits.English
+            return measurementUnits == MeasurementUnits.Feet
                 ? $"Extreme Temperatures (min/max): {MinTemperatureInF:#.#}°F/{MaxTemperatureInF:#.#}°F"
                 : $"Extreme Temperatures (min/max): {MinTemperatureInC:#.#}°C/{MaxTemperatureInC:#.#}°C";
         }

@@ -1,6 +1,3 @@
-using BrinoTra.Plugin.Types.Exceptions;
-using BrinoTra.Plugin.Types.HealthCheck;
-using BrinoTra.Plugin.Types.Utilities;
 
 namespace BrinoTra.Plugin.Types
 {

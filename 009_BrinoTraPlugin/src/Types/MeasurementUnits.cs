@@ -1,4 +1,3 @@
-using BrinoTra.Plugin.Types.VectorMath2;
 using BrinoTra.Plugin.Interfaces;
 using BrinoTra.Plugin.Types;
 using System;

@@ -560,7 +560,7 @@ namespace BrinoTra.Plugin.Types
             double maxVoltage = AdjustedMaximumVoltage(temperature);
             string minTemperatureStr;
             string maxTemperatureStr;
-            if (measurementUnits == MeasurementUnits.English)
+            if (measurementUnits == MeasurementUnits.Feet)
             {
                 minTemperatureStr = string.Format("{0} °F", temperature.MinTemperatureInF.ToString("n1"));
                 maxTemperatureStr = string.Format("{0} °F", temperature.MaxTemperatureInF.ToString("n1"));
@@ -595,7 +595,7 @@ namespace BrinoTra.Plugin.Types
             double widthOfModule = WidthMeters;
             double heightOfModule = HeightMeters;
             string wh = "meters";
-            if (measurementUnits == MeasurementUnits.English)
+            if (measurementUnits == MeasurementUnits.Feet)
             {
                 widthOfModule = WidthFeet;
                 heightOfModule = HeightFeet;

@@ -1,5 +1,4 @@
 using BrinoTra.Plugin.Interfaces;
-using BrinoTra.Plugin.Types.Exceptions;
 
 namespace BrinoTra.Plugin.Types
 {

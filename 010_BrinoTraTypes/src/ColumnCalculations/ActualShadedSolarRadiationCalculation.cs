@@ -67,8 +67,8 @@ namespace BrinoTra.Types.ColumnCalculations
                 int startHour = 0, endHour = 23;
                 if (!windowedAccess.IsFullDay)
                 {
-                    startHour = windowedAccess.StartHour;
-                    endHour = windowedAccess.EndHour;
+                    startHour = (int)windowedAccess.StartHour;
+                    endHour = (int)windowedAccess.EndHour;
                 }
                 for (var hour = startHour; hour <= endHour; hour++)
                 {
@@ -77,7 +77,7 @@ namespace BrinoTra.Types.ColumnCalculations
                     sum += hourData[hour].UnshadedSolarRadiation;
                 }
             }
-            return new ColumnValueData(ColumnValueDataType.Standard, sum, 1);
+            return new ColumnValueData(ColumnValueDataType.DoubleValue, sum, 1);
         }
     }
 }

@@ -66,8 +66,8 @@ namespace BrinoTra.Types.ColumnCalculations
                 int startHour = 0, endHour = 23;
                 if (!windowedAccess.IsFullDay)
                 {
-                    startHour = windowedAccess.StartHour;
-                    endHour = windowedAccess.EndHour;
+                    startHour = (int)windowedAccess.StartHour;
+                    endHour = (int)windowedAccess.EndHour;
                 }
                 for (var hour = startHour; hour <= endHour; hour++)
                 {
@@ -76,7 +76,7 @@ namespace BrinoTra.Types.ColumnCalculations
                     sum += hourData[hour].SolarRadiation;
                 }
             }
-            return new ColumnValueData(ColumnValueDataType.Standard, sum, 1);
+            return new ColumnValueData(ColumnValueDataType.DoubleValue, sum, 1);
         }
     }
 }

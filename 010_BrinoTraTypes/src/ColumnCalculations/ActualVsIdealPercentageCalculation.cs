@@ -79,8 +79,8 @@ namespace BrinoTra.Types.ColumnCalculations
 
                 if (!windowedAccess.IsFullDay)
                 {
-                    startHour = windowedAccess.StartHour;
-                    endHour = windowedAccess.EndHour;
+                    startHour = (int)windowedAccess.StartHour;
+                    endHour = (int)windowedAccess.EndHour;
                 }
 
                 // Both bounds are inclusive, so a window of 9 to 15 sums seven hours. If StartHour
@@ -96,7 +96,7 @@ namespace BrinoTra.Types.ColumnCalculations
 
             // Numerator and denominator are kept apart rather than divided here, so monthly sums
             // can be added before a single division.
-            return new ColumnValueData(ColumnValueDataType.NumberPercent,
+            return new ColumnValueData(ColumnValueDataType.PercentValue,
                 numerator,
                 denominator);
         }

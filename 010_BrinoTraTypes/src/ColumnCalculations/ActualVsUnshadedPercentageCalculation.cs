@@ -72,8 +72,8 @@ namespace BrinoTra.Types.ColumnCalculations
 
                 if (!windowedAccess.IsFullDay)
                 {
-                    startHour = windowedAccess.StartHour;
-                    endHour = windowedAccess.EndHour;
+                    startHour = (int)windowedAccess.StartHour;
+                    endHour = (int)windowedAccess.EndHour;
                 }
 
                 // Inclusive on both ends, so 9 to 15 sums seven hours. If StartHour is greater
@@ -88,7 +88,7 @@ namespace BrinoTra.Types.ColumnCalculations
             }
 
             // The raw sums are kept separate so they can be added across months before dividing.
-            return new ColumnValueData(ColumnValueDataType.NumberPercent,
+            return new ColumnValueData(ColumnValueDataType.PercentValue,
                 numerator,
                 denominator);
         }

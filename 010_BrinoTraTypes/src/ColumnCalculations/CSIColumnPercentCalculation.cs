@@ -96,7 +96,7 @@ namespace BrinoTra.Types.ColumnCalculations
                 windowedAccess);
 
             // calculate ratio
-            return new ColumnValueData(ColumnValueDataType.NumberPercent,
+            return new ColumnValueData(ColumnValueDataType.PercentValue,
                 actualShaded.Value,
                 actualUnshaded.Value);
         }
@@ -112,7 +112,7 @@ namespace BrinoTra.Types.ColumnCalculations
             double numerator = 0;
             double denominator = 0;
 
-            for (var month = Month.May; month <= Month.Oct; month++)
+            for (var month = Month.May; month <= Month.October; month++)
             {
                 var monthData = GetMonthDataValue(month, columnData);
 
@@ -120,7 +120,7 @@ namespace BrinoTra.Types.ColumnCalculations
                 denominator += monthData.Denominator;
             }
 
-            return new ColumnValueData(ColumnValueDataType.NumberPercent, numerator, denominator);
+            return new ColumnValueData(ColumnValueDataType.PercentValue, numerator, denominator);
         }
 
         private static ColumnValueData GetMonthDataValue(Month month, ColumnData columnData)
@@ -129,7 +129,7 @@ namespace BrinoTra.Types.ColumnCalculations
             // ColumnSingleMonthDataFraction; any other type throws InvalidCastException.
             var fraction = (ColumnSingleMonthDataFraction)columnData.Data[(int)month];
 
-            return new ColumnValueData(ColumnValueDataType.NumberPercent, fraction.Numerator, fraction.Denominator);
+            return new ColumnValueData(ColumnValueDataType.PercentValue, fraction.Numerator, fraction.Denominator);
         }
 
         /// <summary>
@@ -144,7 +144,7 @@ namespace BrinoTra.Types.ColumnCalculations
 
             var summaryLineData = new ColumnSingleMonthDataSummaryLineDouble
             {
-                DataType = ColumnValueDataType.NumberPercent,
+                DataType = ColumnValueDataType.PercentValue,
                 Description = TextMessages.Percent,
                 FormatString = PercentFormatString,
                 Value = data.Value
@@ -189,7 +189,7 @@ namespace BrinoTra.Types.ColumnCalculations
         /// <returns>Enum data type</returns>
         public override ColumnValueDataType GetDataType()
         {
-            return ColumnValueDataType.NumberPercent;
+            return ColumnValueDataType.PercentValue;
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using BrinoTra.OptiTrack;
 using BrinoTra.Plugin.Types;
 using BrinoTra.Types;
 using BrinoTra.Types.Interfaces;
@@ -222,7 +221,7 @@ namespace BrinoTra.Types.ColumnCalculations {
                             var columnDataType = CalculationManager.GetCalculationById(intermData.ColumnId).GetDataType();
                             double value;
                             switch (columnDataType) {
-                                case ColumnValueDataType.Percent:
+                                case ColumnValueDataType.PercentValue:
                                     // Percent strings are parsed with the current culture and
                                     // scaled from "45.0%" to 0.45. Number and radiation strings
                                     // are parsed with the invariant culture, so they must use '.'
@@ -231,8 +230,7 @@ namespace BrinoTra.Types.ColumnCalculations {
                                         NumberStyles.Any, CultureInfo.CurrentCulture);
                                     value /= 100;
                                     break;
-                                case ColumnValueDataType.Number:
-                                case ColumnValueDataType.SolarRadiation:
+                                case ColumnValueDataType.DoubleValue:
                                     value = double.Parse(singleMonthDataString.Value,
                                         NumberStyles.Any, CultureInfo.InvariantCulture);
                                     break;
@@ -278,7 +276,7 @@ namespace BrinoTra.Types.ColumnCalculations {
                     // SummerAverage only adds May through October into sum. The divisor is still
                     // the windowed month count, not the six summer months. Every month row is
                     // added to the column either way.
-                    if (summaryType == ColumnSummaryType.SummerAverage) {
+                    if (summaryType == ColumnSummaryType.MayToOctAverage) {
                         if (kvp.Key >= Month.May && kvp.Key <= Month.October) {
                             sum += combinedMonthValue;
                         }
@@ -311,7 +309,7 @@ namespace BrinoTra.Types.ColumnCalculations {
             };
             var monthValueMap = new Dictionary<Month, ColumnValueData>();
             for (Month m = Month.January; m <= Month.December; ++m) {
-                monthValueMap.Add(m, new ColumnValueData(ColumnValueDataType.Percent, 0, 0));
+                monthValueMap.Add(m, new ColumnValueData(ColumnValueDataType.PercentValue, 0, 0));
             }
 
             double sumNumerator = 0;
@@ -325,7 +323,7 @@ namespace BrinoTra.Types.ColumnCalculations {
                         // The sum of the numerators and the sum of the denominators are kept
                         // separately for each month, so the month's percentage is weighted by its
                         // denominators rather than averaged.
-                        monthValue = new ColumnValueData(ColumnValueDataType.Percent, monthValue.Numerator + singleMonthDataDouble.Numerator, monthValue.Denominator + singleMonthDataDouble.Denominator);
+                        monthValue = new ColumnValueData(ColumnValueDataType.PercentValue, monthValue.Numerator + singleMonthDataDouble.Numerator, monthValue.Denominator + singleMonthDataDouble.Denominator);
                         monthValueMap[singleMonthDataDouble.Month] = monthValue;
                         sumNumerator += singleMonthDataDouble.Numerator;
                         sumDenominator += singleMonthDataDouble.Denominator;
@@ -547,7 +545,7 @@ namespace BrinoTra.Types.ColumnCalculations {
                 denominatorValue += singleMonth.Denominator;
             }
 
-            return new ColumnValueData(ColumnValueDataType.Percent, numeratorValue, denominatorValue);
+            return new ColumnValueData(ColumnValueDataType.PercentValue, numeratorValue, denominatorValue);
         }
 
         /// <summary>
@@ -560,13 +558,13 @@ namespace BrinoTra.Types.ColumnCalculations {
             // This indexes Data by the month's enum value. The column must list its twelve months
             // in enum order with January at 0, and each entry must be a fraction.
             var value = (ColumnSingleMonthDataFraction)columnData.Data[(int)month];
-            return new ColumnValueData(ColumnValueDataType.Percent, value.Numerator, value.Denominator);
+            return new ColumnValueData(ColumnValueDataType.PercentValue, value.Numerator, value.Denominator);
         }
 
         public override ColumnSingleMonthDataSummaryLineDouble SummaryLine1(ColumnData columnData) {
             ColumnValueData value = AverageData(columnData);
             return new ColumnSingleMonthDataSummaryLineDouble {
-                DataType = ColumnValueDataType.Percent,
+                DataType = ColumnValueDataType.PercentValue,
                 Description = TextMessages.Percent,
                 FormatString = ValueFormatString,
                 Value = value.Value
@@ -588,13 +586,13 @@ namespace BrinoTra.Types.ColumnCalculations {
         }
 
         public override ColumnValueDataType GetDataType() {
-            return ColumnValueDataType.Percent;
+            return ColumnValueDataType.PercentValue;
         }
 
         public override ColumnData CombineColumnData(WindowedAccess windowedAccess, ColumnData[] columns, ColumnCombineType combineType = ColumnCombineType.Default) {
             ColumnData data = CombineColumnDataPercent(windowedAccess, columns, out double percentage);
             data.SummaryLine1 = new ColumnSingleMonthDataSummaryLineDouble {
-                DataType = ColumnValueDataType.Percent,
+                DataType = ColumnValueDataType.PercentValue,
                 Description = TextMessages.Percent,
                 FormatString = ValueFormatString,
                 Value = percentage,
@@ -609,7 +607,7 @@ namespace BrinoTra.Types.ColumnCalculations {
         public override string GetMonthData(Month month, IProvideImageData imageData, ShadeMitigationType shadeMitigation, WindowedAccess windowedAccess) {
             // The shadeMitigation argument is ignored and Raw is always passed, since percentage
             // values do not depend on it.
-            return GetMonthDataValue(month, imageData, ShadeMitigationType.Raw, windowedAccess).Value.ToString(ValueFormatString, CultureInfo.CurrentCulture);
+            return GetMonthDataValue(month, imageData, ShadeMitigationType.None, windowedAccess).Value.ToString(ValueFormatString, CultureInfo.CurrentCulture);
         }
     }
 
@@ -628,7 +626,7 @@ namespace BrinoTra.Types.ColumnCalculations {
                 sum += value.Value;
             }
 
-            return new ColumnValueData(ColumnValueDataType.SolarRadiation, sum, 1.0f);
+            return new ColumnValueData(ColumnValueDataType.DoubleValue, sum, 1.0f);
         }
 
         /// <summary>
@@ -640,7 +638,7 @@ namespace BrinoTra.Types.ColumnCalculations {
             return new ColumnSingleMonthDataSummaryLineDouble {
                 Value = GetTotalDataValue(columnData).Value,
                 FormatString = "0.00",
-                DataType = ColumnValueDataType.SolarRadiation,
+                DataType = ColumnValueDataType.DoubleValue,
                 Description = TextMessages.NA
             };
         }
@@ -695,7 +693,7 @@ namespace BrinoTra.Types.ColumnCalculations {
         }
 
         public override ColumnValueDataType GetDataType() {
-            return ColumnValueDataType.SolarRadiation;
+            return ColumnValueDataType.DoubleValue;
         }
 
         /// <summary>
@@ -708,7 +706,7 @@ namespace BrinoTra.Types.ColumnCalculations {
         public override ColumnData CombineColumnData(WindowedAccess windowedAccess, ColumnData[] columns, ColumnCombineType combineType = ColumnCombineType.Default) {
             // Months are always averaged across the columns regardless of the combineType
             // argument. The summary total is the sum of those averaged months.
-            ColumnData combined = CombineColumnData(windowedAccess, ColumnCombineType.Average, ColumnSummaryType.Total, columns, out double average, out double sum);
+            ColumnData combined = CombineColumnData(windowedAccess, ColumnCombineType.Average, ColumnSummaryType.Sum, columns, out double average, out double sum);
             combined.SummaryLine1 = new ColumnSingleMonthDataSummaryLineDouble {
                 DataType = columns[0].SummaryLine1.DataType,
                 Description = columns[0].SummaryLine1.Description,
@@ -784,7 +782,7 @@ namespace BrinoTra.Types.ColumnCalculations {
         public override ColumnValueData GetMonthDataValue(Month month, IProvideImageData imageData, ShadeMitigationType shadeMitigation, WindowedAccess windowedAccess) {
             // The month's enum value is used as both the number and the sort key, with a
             // denominator of 1.
-            return new ColumnValueData(ColumnValueDataType.Number, (int)month, 1);
+            return new ColumnValueData(ColumnValueDataType.DoubleValue, (int)month, 1);
         }
 
 
@@ -801,7 +799,7 @@ namespace BrinoTra.Types.ColumnCalculations {
         }
 
         public override ColumnValueDataType GetDataType() {
-            return ColumnValueDataType.NA;
+            return ColumnValueDataType.StringValue;
         }
 
         public override ColumnData CombineColumnData(WindowedAccess windowedAccess, ColumnData[] columns, ColumnCombineType combine = ColumnCombineType.Default) {

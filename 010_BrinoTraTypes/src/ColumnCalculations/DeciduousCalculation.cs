@@ -105,8 +105,8 @@ namespace BrinoTra.Types.ColumnCalculations
                     // otherwise all 24 hours.
                     if (!windowedAccess.IsFullDay)
                     {
-                        startHour = windowedAccess.StartHour;
-                        endHour = windowedAccess.EndHour;
+                        startHour = (int)windowedAccess.StartHour;
+                        endHour = (int)windowedAccess.EndHour;
                     }
 
                 for (var hour = startHour; hour <= endHour; hour++)
@@ -120,7 +120,7 @@ namespace BrinoTra.Types.ColumnCalculations
 
             // The denominator is 1, so the value is the plain sum rather than a ratio. For
             // example, 0.4, 0.6 and 0.5 over three hours give 1.5.
-            return new ColumnValueData(ColumnValueDataType.Number,
+            return new ColumnValueData(ColumnValueDataType.DoubleValue,
                                        data,
                                        1);
         }

@@ -81,8 +81,8 @@ namespace BrinoTra.Types.ColumnCalculations
                 int startHour = 0, endHour = 23;
                 if (!windowedAccess.IsFullDay)
                 {
-                    startHour = windowedAccess.StartHour;
-                    endHour = windowedAccess.EndHour;
+                    startHour = (int)windowedAccess.StartHour;
+                    endHour = (int)windowedAccess.EndHour;
                 }
                 for (var hour = startHour; hour <= endHour; hour++)
                 {
@@ -94,7 +94,7 @@ namespace BrinoTra.Types.ColumnCalculations
                 }
             }
 
-            return new ColumnValueData(ColumnValueDataType.Percentage, numerator, denominator);
+            return new ColumnValueData(ColumnValueDataType.PercentValue, numerator, denominator);
         }
     }
 }

@@ -84,7 +84,7 @@ namespace BrinoTra.Types.ColumnCalculations {
                 }
             }
 
-            return new BrinoTra.Plugin.Types.ColumnValueData(BrinoTra.Plugin.Types.ColumnValueDataType.Double, solarRadiation, 1);
+            return new BrinoTra.Plugin.Types.ColumnValueData(BrinoTra.Plugin.Types.ColumnValueDataType.DoubleValue, solarRadiation, 1);
         }
     }
 }

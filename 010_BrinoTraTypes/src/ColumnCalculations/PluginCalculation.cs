@@ -45,17 +45,17 @@ namespace BrinoTra.Types.ColumnCalculations
             // numbers are summed across combined data, and percentages are averaged.
             if (FormatString.Contains("C"))
             {
-                _columnValueDataType = ColumnValueDataType.Money;
+                _columnValueDataType = ColumnValueDataType.DollarValue;
                 _columnCombineType = ColumnCombineType.Sum;
             }
             else if (FormatString.Contains("P"))
             {
-                _columnValueDataType = ColumnValueDataType.Percentage;
+                _columnValueDataType = ColumnValueDataType.PercentValue;
                 _columnCombineType = ColumnCombineType.Average;
             }
             else
             {
-                _columnValueDataType = ColumnValueDataType.Standard;
+                _columnValueDataType = ColumnValueDataType.DoubleValue;
                 _columnCombineType = ColumnCombineType.Sum;
             }
         }
@@ -101,7 +101,7 @@ namespace BrinoTra.Types.ColumnCalculations
             catch (Exception ex)
             {
                 Logger.LogException("[PluginCalculation::GetMonthData] Exception encountered", ex);
-                return new ColumnValueData(ColumnValueDataType.Standard, 0, 1);
+                return new ColumnValueData(ColumnValueDataType.DoubleValue, 0, 1);
             }
         }
 
@@ -158,7 +158,7 @@ namespace BrinoTra.Types.ColumnCalculations
         {
             switch (_columnSummaryType)
             {
-                case ColumnSummaryType.MayToOctober:
+                case ColumnSummaryType.MayToOctAverage:
                 {
                     var avgNumerator = 0.0;
                     var avgDenominator = 0.0;
@@ -170,9 +170,9 @@ namespace BrinoTra.Types.ColumnCalculations
                         avgNumerator += data.Numerator;
                         avgDenominator += data.Denominator;
                     }
-                    return new ColumnValueData(ColumnValueDataType.Percentage, avgNumerator, avgDenominator);
+                    return new ColumnValueData(ColumnValueDataType.PercentValue, avgNumerator, avgDenominator);
                 }
-                case ColumnSummaryType.YearlyAverage:
+                case ColumnSummaryType.Average:
                 {
                     var avgNumerator = 0.0;
                     var avgDenominator = 0.0;
@@ -182,7 +182,7 @@ namespace BrinoTra.Types.ColumnCalculations
                         avgNumerator += data.Numerator;
                         avgDenominator += data.Denominator;
                     }
-                    return new ColumnValueData(ColumnValueDataType.Percentage, avgNumerator, avgDenominator);
+                    return new ColumnValueData(ColumnValueDataType.PercentValue, avgNumerator, avgDenominator);
                 }
                 default:
                 {
@@ -193,7 +193,7 @@ namespace BrinoTra.Types.ColumnCalculations
                         sum += data.Value;
                     }
                     // The default case is a plain yearly total, carried as sum/1.
-                    return new ColumnValueData(ColumnValueDataType.Standard, sum, 1);
+                    return new ColumnValueData(ColumnValueDataType.DoubleValue, sum, 1);
                 }
             }
         }
@@ -257,7 +257,7 @@ namespace BrinoTra.Types.ColumnCalculations
                 DataType = _columnValueDataType,
                 Description = Description,
                 FormatString = FormatString,
-                Value = _columnSummaryType == ColumnSummaryType.MayToOctober || _columnSummaryType == ColumnSummaryType.YearlyAverage
+                Value = _columnSummaryType == ColumnSummaryType.MayToOctAverage || _columnSummaryType == ColumnSummaryType.Average
                     ? fractionNumerator
                     : valueValue
             };

@@ -52,8 +52,8 @@ namespace BrinoTra.Types.ColumnCalculations
                 // EndHour, both included.
                 if (!windowedAccess.IsFullDay)
                 {
-                    startHour = windowedAccess.StartHour;
-                    endHour = windowedAccess.EndHour;
+                    startHour = (int)windowedAccess.StartHour;
+                    endHour = (int)windowedAccess.EndHour;
                 }
                 for (var hour = startHour; hour <= endHour; hour++)
                 {
@@ -63,7 +63,7 @@ namespace BrinoTra.Types.ColumnCalculations
                     denominator += hourData[hour].IdealSolarRadiation;
                 }
             }
-            return new ColumnValueData(ColumnValueDataType.Percentage, numerator, denominator);
+            return new ColumnValueData(ColumnValueDataType.PercentValue, numerator, denominator);
         }
     }
 }

@@ -208,10 +208,10 @@ namespace BrinoTra.Types.PVWatts
             // Any module type not listed is treated as Standard.
             switch (moduleType)
             {
-                case ModuleType.MonoSi:
+                case ModuleType.Premium:
                     tempCoefficient = -0.0035; //Typical mono-x Si
                     break;
-                case ModuleType.Premium:
+                case ModuleType.ThinFilm:
                     tempCoefficient = -0.0020; //Typical premium CdTe, CIS, HIT, or other TF
                     break;
                 case ModuleType.Standard:

@@ -83,9 +83,9 @@ namespace BrinoTra.Types.Serialization
             {
                 switch (DataType)
                 {
-                    case ColumnValueDataType.Fraction:
+                    case ColumnValueDataType.PercentValue:
                         return Value.ToString(@"p1", CultureInfo.CurrentCulture);
-                    case ColumnValueDataType.Currency:
+                    case ColumnValueDataType.DollarValue:
                         return Value.ToString(@"c", CultureInfo.CurrentCulture);
                     default:
                         return Value.ToString(@"n2", CultureInfo.CurrentCulture);

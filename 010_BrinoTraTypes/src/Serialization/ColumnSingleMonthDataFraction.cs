@@ -21,7 +21,7 @@ namespace BrinoTra.Types.Serialization
         {
             Numerator = numerator;
             Denominator = denominator;
-            DataType = ColumnValueDataType.Percent;
+            DataType = ColumnValueDataType.PercentValue;
             FormatString = "p1";
         }
 

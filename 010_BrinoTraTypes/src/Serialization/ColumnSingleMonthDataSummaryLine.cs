@@ -45,9 +45,9 @@ namespace BrinoTra.Types.Serialization
             {
                 switch (DataType)
                 {
-                    case ColumnValueDataType.Percent:
+                    case ColumnValueDataType.PercentValue:
                         return Value.ToString("p1", System.Globalization.CultureInfo.CurrentCulture);
-                    case ColumnValueDataType.Currency:
+                    case ColumnValueDataType.DollarValue:
                         return Value.ToString("c", System.Globalization.CultureInfo.CurrentCulture);
                     default:
                         return Value.ToString("n2", System.Globalization.CultureInfo.CurrentCulture);

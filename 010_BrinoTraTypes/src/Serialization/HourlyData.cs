@@ -72,7 +72,7 @@ namespace BrinoTra.Types.Serialization
             // Example: an unshaded factor of 0.8 with ACEnergy 2 and DiffuseACEnergy 0.5 gives
             // 1.6, or 1.7 once the diffuse share is added.
             var unshadedFactor = UnshadedFactor;
-            if (shadeMitigation != ShadeMitigationType.NotMitigated)
+            if (shadeMitigation != ShadeMitigationType.None)
             {
                 unshadedFactor = AddShadeMitigationFactor(unshadedFactor);
             }

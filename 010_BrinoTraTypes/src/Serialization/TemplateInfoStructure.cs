@@ -416,7 +416,7 @@ namespace BrinoTra.Types.Serialization
 
 		public override string ToString()
 		{
-			var hemisphere = Hemisphere == Hemisphere.North
+			var hemisphere = Hemisphere == Hemisphere.Northern
 				? TextMessages.North
 				: TextMessages.South;
 

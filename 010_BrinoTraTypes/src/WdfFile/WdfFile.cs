@@ -7,7 +7,6 @@ using System.Reflection;
 using BrinoTra.Types.NasaWeather;
 using BrinoTra.Types.PVWatts;
 using BrinoTra.Types.Serialization;
-using BrinoTra.Utility;
 
 namespace BrinoTra.Types.WdfFile
 {

@@ -21,9 +21,9 @@ namespace RM.NonPresenterForms.Options
 			rbSouthZero.Text = BrinoTra.Forms.Resources.TextMessages.DefaultSouth0Deg;
 			rbSouthOneEighty.Text = BrinoTra.Forms.Resources.TextMessages.ReverseSouth180Deg;
 
-			// Any scheme other than SouthZeroIsDefault selects the 180-degree button, so exactly
+			// Any scheme other than Default selects the 180-degree button, so exactly
 			// one radio in group 1 is checked.
-			if (UserConfigDb.AngleEstimationScheme == AngleEstimationScheme.SouthZeroIsDefault)
+			if (UserConfigDb.AngleEstimationScheme == AngleEstimationScheme.Default)
 				rbSouthZero.Checked = true;
 			else
 				rbSouthOneEighty.Checked = true;
@@ -43,14 +43,14 @@ namespace RM.NonPresenterForms.Options
 
 			// Compares against the report's current scheme rather than the stored setting, so roof
 			// images are rebuilt only when the convention actually changes.
-			bool reportSchemeIsSouthZero = RoofReport.AngleEstimationScheme == AngleEstimationScheme.SouthZeroIsDefault;
+			bool reportSchemeIsSouthZero = RoofReport.AngleEstimationScheme == AngleEstimationScheme.Default;
 			bool southZeroChecked = rbSouthZero.Checked;
 			
 			if (reportSchemeIsSouthZero != southZeroChecked)
 			{
 				// The report is updated first and then copied into the user config, so both always
 				// hold the same scheme.
-				RoofReport.AngleEstimationScheme = southZeroChecked ? AngleEstimationScheme.SouthZeroIsDefault : AngleEstimationScheme.SouthOneEightyIsDefault;
+				RoofReport.AngleEstimationScheme = southZeroChecked ? AngleEstimationScheme.Default : AngleEstimationScheme.Reverse;
 				UserConfigDb.AngleEstimationScheme = RoofReport.AngleEstimationScheme;
 				UpdateAllRoofImages.Rebuild(OptionForm, RoofReport);
 			}

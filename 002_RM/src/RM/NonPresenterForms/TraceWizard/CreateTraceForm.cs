@@ -322,7 +322,7 @@ namespace RM.NonPresenterForms.TraceWizard
         /// </summary>
         private void UpdateDeciduousHemisphereString(Hemisphere hemisphere)
         {
-            if (hemisphere == Hemisphere.North)
+            if (hemisphere == Hemisphere.Northern)
             {
                 lblHemisphere.Text = EnumToString.Convert(hemisphere);
                 if (cmbDeciduousFirstMonth.SelectedIndex == -1)
@@ -1004,7 +1004,7 @@ namespace RM.NonPresenterForms.TraceWizard
                 string[] leftRight = new string[2];
 
 
-                if (hemisphere == Hemisphere.North)
+                if (hemisphere == Hemisphere.Northern)
                 {
                     topBottom[0] = TextMessages.South;
                     topBottom[1] = TextMessages.North;
