@@ -863,11 +863,11 @@ namespace RM.Presentation
             bool doCalculationThreadStart = false;
             switch (changeType)
             {
-                case TargetChangeType.Moved:
+                case TargetChangeType.Move:
                     ReportIsDirty = true;
                     doCalculationThreadStart = true;
                     break;
-                case TargetChangeType.Created:
+                case TargetChangeType.Add:
                     if (!string.IsNullOrEmpty(surveyLocationKey))
                     {
                         _view.SurveyManagerDelete(surveyLocationKey);
@@ -875,7 +875,7 @@ namespace RM.Presentation
                         doCalculationThreadStart = true;
                     }
                     break;
-                case TargetChangeType.Removed:
+                case TargetChangeType.Delete:
                     if (!string.IsNullOrEmpty(surveyLocationKey))
                     {
                         _view.SurveyManagerAdd(surveyLocationKey);
@@ -902,7 +902,7 @@ namespace RM.Presentation
                 RoofReport roofReport = _task.RoofReport;
                 switch (changeType)
                 {
-                    case TargetChangeType.Created:
+                    case TargetChangeType.Add:
                         // Add the panel
                         foreach (PanelLocation panelLocation in changedPanels)
                         {
@@ -913,7 +913,7 @@ namespace RM.Presentation
                         // We're dirty
                         ReportIsDirty = true;
                         break;
-                    case TargetChangeType.Removed:
+                    case TargetChangeType.Delete:
                         // Remove the panel
                         foreach (PanelLocation panelLocation in changedPanels)
                         {
@@ -925,7 +925,7 @@ namespace RM.Presentation
                         // We're dirty
                         ReportIsDirty = true;
                         break;
-                    case TargetChangeType.Moved:
+                    case TargetChangeType.Move:
                         // We're dirty
                         ReportIsDirty = true;
                         break;

@@ -526,7 +526,7 @@ namespace BrinoTra.Controls
                         Cursor = Cursors.Cross;
                     } else if (FindPointIndexCloseToExpanded(_obstructionArea, unscaledMouseLocation) != -1 && !_keyboard.CtrlKeyDown) {
                         Cursor = Cursors.Hand;
-                    } else if (ImageType == ImageType.Eas && (unscaledMouseLocation.Y >= Image.Height || unscaledMouseLocation.X >= Image.Width)) {
+                    } else if (ImageType == ImageType.Rectilinear && (unscaledMouseLocation.Y >= Image.Height || unscaledMouseLocation.X >= Image.Width)) {
                         Cursor = Cursors.No;
                     } else {
                         Cursor = _keyboard.CtrlKeyDown ? Cursors.UpArrow : Cursors.Cross;
@@ -683,9 +683,9 @@ namespace BrinoTra.Controls
         protected override void HandleKeyControl()
         {
             if (_keyboard.CtrlKeyDown) {
-                // && binds tighter than ||, so the mouse-inside-image test applies only to Eas;
-                // MemoryMapped always switches the cursor.
-                if (ImageType == ImageType.MemoryMapped || ImageType == ImageType.Eas && lastUnscaledMouseLocation.Y < Image.Height && lastUnscaledMouseLocation.X < Image.Width) {
+                // && binds tighter than ||, so the mouse-inside-image test applies only to
+                // Rectilinear; MemoryMapped always switches the cursor.
+                if (ImageType == ImageType.MemoryMapped || ImageType == ImageType.Rectilinear && lastUnscaledMouseLocation.Y < Image.Height && lastUnscaledMouseLocation.X < Image.Width) {
                     if (Cursor != Cursors.UpArrow) {
                         // The cursor is saved only once, so repeated key events don't overwrite it
                         // with UpArrow.

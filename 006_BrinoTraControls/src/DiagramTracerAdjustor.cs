@@ -116,8 +116,8 @@ namespace BrinoTra.Controls
         public MoveSurveyStatus MoveSurvey(double upDown, double forwardBackward, double rightLeft)
         {
 
-            // Moving the survey is only supported for high-resolution rectilinear images.
-            if (ImageType != ImageType.RectilinearHighRes)
+            // Moving the survey is only supported for rectilinear images.
+            if (ImageType != ImageType.Rectilinear)
             {
                 return MoveSurveyStatus.ImageIsNotRectilinear;
             }
@@ -824,7 +824,7 @@ namespace BrinoTra.Controls
                     for (int i = 0; i < _potentialRegionPoints.Count; i++)
                     {
                         var dataPoint = _potentialRegionPoints[i];
-                        if (dataPoint.MarkerType == MarkerType.Shade)
+                        if (dataPoint.MarkerType == MarkerType.NoMarker)
                         {
                             //Shade points at the ends of the new region are left out
                             if ((dataPoint.SameLocation(firstPoint) || dataPoint.SameLocation(lastPoint)) &&

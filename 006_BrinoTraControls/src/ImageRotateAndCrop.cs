@@ -10,7 +10,7 @@ using Point=System.Drawing.Point;
 using System.Drawing.Imaging;
 using System.Drawing.Text;
 using Region=System.Drawing.Region;
-using Resources=BrinoTra.Controls.Resources.TextMessages;
+using BrinoTra.Controls.Resources;
 using System.Globalization;
 
 namespace BrinoTra.Controls
@@ -168,7 +168,7 @@ namespace BrinoTra.Controls
             {
                 // Shows the crop box height divided by its width, computed in image pixels and not
                 // screen pixels.
-                var skewFactorString = String.Format(CultureInfo.CurrentCulture, Resources.HeightToWidthFactorIdeal + GetSkewFactor().ToString("0.0000", CultureInfo.CurrentCulture));
+                var skewFactorString = String.Format(CultureInfo.CurrentCulture, TextMessages.HeightToWidthFactorIdeal + GetSkewFactor().ToString("0.0000", CultureInfo.CurrentCulture));
                 var skewFactorSize = graphics.MeasureString(skewFactorString, Font);
                 // The label is pinned to the bottom-left corner on a translucent backing so it
                 // stays readable over the photo.

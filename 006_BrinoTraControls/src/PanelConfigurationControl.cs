@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using BradaVik.SolarTarget;
 using BrinoTra.Plugin.Types;
 using BrinoTra.Types;
 using BrinoTra.Types.Serialization;
@@ -113,8 +114,8 @@ namespace BrinoTra.Controls
 
         protected override void InitializeData()
         {
-            _surveyCursor = CustomCursorManager.CreateCursor(Resources.survey, 16, 16);
-            _notSurveyCursor = CustomCursorManager.CreateCursor(Resources.notsurvey, 16, 16);
+            _surveyCursor = CustomCursorManager.CreateCursor(Properties.Resources.survey, 16, 16);
+            _notSurveyCursor = CustomCursorManager.CreateCursor(Properties.Resources.notsurvey, 16, 16);
             _selectedSurveyPen = new Pen(SelectedSurveyLocationColor, 2);
             _surveyOutlinePen = new Pen(Color.Black, 3);
             _surveyLocFont = new Font("Arial", 10);
@@ -215,7 +216,7 @@ namespace BrinoTra.Controls
             Rectangle rect = new Rectangle(point, size);
 
             // Draw the marker
-            graphics.DrawImage(Resources.survey, rect);
+            graphics.DrawImage(Properties.Resources.survey, rect);
 
             // Draw the selection ring around the marker
             if (selected)

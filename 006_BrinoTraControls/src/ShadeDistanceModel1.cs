@@ -31,8 +31,8 @@ namespace BrinoTra.Controls
         [Localizable(false)]
         public void PaintToGraphics(Graphics graphics, RectangleF bounds)
         {
-            // Drawing happens only in obstruction-distance mode and only when there are points.
-            if (_diagramTracerAdjustor.ImageType != ImageType.ObstructionDistance)
+            // Drawing happens only on rectilinear images and only when there are points.
+            if (_diagramTracerAdjustor.ImageType != ImageType.Rectilinear)
                 return;
             List<ShadeDataPoint> points = _shadeDistanceInfo.ShadeDataPoints;
             if (points == null || points.Count == 0)
@@ -40,7 +40,7 @@ namespace BrinoTra.Controls
             foreach (ShadeDataPoint p in points)
             {
                 RectangleF hitRectangle = _diagramTracerAdjustor.GetHitRectangle(_diagramTracerAdjustor.GetDataPointScaled(p, bounds), bounds);
-                if (p.MarkerType == MarkerType.None)
+                if (p.MarkerType == MarkerType.NoMarker)
                 {
                     // Points with a negative distance belong to no set region and are drawn light
                     // blue.
@@ -115,7 +115,7 @@ namespace BrinoTra.Controls
                 var pointsForRegion = new List<ShadeDataPoint>();
                 foreach (ShadeDataPoint p in _shadeDistanceInfo.ShadeDataPoints)
                 {
-                    if (p.MarkerType == MarkerType.None)
+                    if (p.MarkerType == MarkerType.NoMarker)
                     {
                         var pt = new ShadeDataPoint(p.OriginalOffsetFactor);
                         pt.OriginalIndex = p.OriginalIndex;
@@ -306,7 +306,7 @@ namespace BrinoTra.Controls
         [Obfuscation(Feature = "renaming")]
         public void AddDefaultDistanceObstructionRegions()
         {
-            if (_diagramTracerAdjustor.ImageType == ImageType.ObstructionDistance &&
+            if (_diagramTracerAdjustor.ImageType == ImageType.Rectilinear &&
                 _shadeDistanceInfo.ShadeDataPoints.Count > 1)
             {
                 // With no regions yet, a single default region covers the whole curve, with copies
@@ -603,15 +603,15 @@ namespace BrinoTra.Controls
                             double r2EndAzimuth = r2Points[r2Points.Count - 1].Azimuth;
                             var bt = RegionBlockingType.None;
                             // The tests are ordered from widest to narrowest, so a blocker that
-                            // covers the whole span is recorded as Full, not Before or After.
+                            // covers the whole span is recorded as Complete, not Beginning or End.
                             if (r2StartAzimuth <= r1StartAzimuth && r2EndAzimuth >= r1EndAzimuth)
-                                bt = RegionBlockingType.Full;
+                                bt = RegionBlockingType.Complete;
                             else if (r2StartAzimuth > r1StartAzimuth && r2EndAzimuth < r1EndAzimuth)
-                                bt = RegionBlockingType.Interior;
+                                bt = RegionBlockingType.Middle;
                             else if (r2StartAzimuth <= r1StartAzimuth && r2EndAzimuth > r1StartAzimuth)
-                                bt = RegionBlockingType.Before;
+                                bt = RegionBlockingType.Beginning;
                             else if (r2StartAzimuth < r1EndAzimuth && r2EndAzimuth >= r1EndAzimuth)
-                                bt = RegionBlockingType.After;
+                                bt = RegionBlockingType.End;
                             if (bt != RegionBlockingType.None)
                             {
                                 // Add a new blocking region to the region.
@@ -1138,7 +1138,7 @@ namespace BrinoTra.Controls
                 foreach (int i in foundIndexes)
                 {
                     ShadeDataPoint region = mainPoints[i];
-                    if (region.MarkerType != MarkerType.None)
+                    if (region.MarkerType != MarkerType.NoMarker)
                         break;
                     DistanceObstructionRegion r = region.DistanceObstructionRegion;
                     if (r != null && r.RegionId != newRegion.RegionId)
@@ -1220,7 +1220,7 @@ namespace BrinoTra.Controls
                 // The copy is a plain, unowned point at the marker's position, so the marker can
                 // be paired with it.
                 var newPoint = (ShadeDataPoint)initialPoint.Clone();
-                newPoint.MarkerType = MarkerType.None;
+                newPoint.MarkerType = MarkerType.NoMarker;
                 newPoint.RegionId = Guid.Empty;
                 newPoint.DistanceObstructionRegion = null;
                 newPoint.ClearCachedUnscaledPointF();
@@ -1247,7 +1247,7 @@ namespace BrinoTra.Controls
                     }
                 }
                 var newPoint = (ShadeDataPoint)finalPoint.Clone();
-                newPoint.MarkerType = MarkerType.None;
+                newPoint.MarkerType = MarkerType.NoMarker;
                 newPoint.RegionId = Guid.Empty;
                 newPoint.DistanceObstructionRegion = null;
                 newPoint.ClearCachedUnscaledPointF();

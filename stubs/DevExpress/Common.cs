@@ -12,6 +12,8 @@ namespace DevExpress.Utils
 
     public enum FormatType { None, Numeric }
 
+    public enum Locations { Default, Top }
+
     /// <summary>Display or edit format of an editor: a .NET format string for numbers.</summary>
     public class FormatInfo
     {

@@ -1,4 +1,3 @@
-using BrinoTra.Forms.Controls;
 using BrinoTra.Types.Interfaces;
 using BrinoTra.Types.Serialization;
 using System;

@@ -44,9 +44,9 @@ namespace BradaVik.SolarTarget{
 
 		private void CancelActiveAddModule(){
 			if (AddModule){
-				// A null panel list with PanelErased signals that the pending module is dropped;
+				// A null panel list with Cancel signals that the pending module is dropped;
 				// clearing AddModule after raising makes a second cancel do nothing.
-				SolarTarget.DoEventPanelChanged(TargetChangeType.PanelErased, null);
+				SolarTarget.DoEventPanelChanged(TargetChangeType.Cancel, null);
 				AddModule = false;
 				Control.CursorProperty = Cursors.Default;
 			}
@@ -70,13 +70,13 @@ namespace BradaVik.SolarTarget{
 					deselectedList.Add(panel);
 				}
 				// An event is raised only if at least one panel changed, carrying clones of the
-				// now unselected panels as PanelMoved so listeners redraw them.
+				// now unselected panels as SelectionChanged so listeners redraw them.
 				if (deselectedList.Count > 0){
 					PanelLocation[] deselected = new PanelLocation[deselectedList.Count];
 					for (int i = 0; i < deselectedList.Count; i++){
 						deselected[i] = (PanelLocation) deselectedList[i].Clone();
 					}
-					SolarTarget.DoEventPanelChanged(TargetChangeType.PanelMoved, deselected);
+					SolarTarget.DoEventPanelChanged(TargetChangeType.SelectionChanged, deselected);
 				}
 			}
 		}

@@ -77,7 +77,7 @@ namespace BradaVik.SolarTarget
 
                     UndoPanelState undoItem = new UndoPanelState
                     {
-                        TargetChangeType = TargetChangeType.AddedPanels
+                        TargetChangeType = TargetChangeType.Add
                     };
                     // The undo item and the event get clones so later edits to the live panel
                     // cannot alter what they recorded.
@@ -90,7 +90,7 @@ namespace BradaVik.SolarTarget
                     // Add mode ends after one successful placement; a blocked click leaves it
                     // active so the user can try another spot.
                     AddModule = false;
-                    SolarTarget.DoEventPanelChanged(TargetChangeType.AddedPanels, new[] { (PanelLocation)panelLocation.Clone() });
+                    SolarTarget.DoEventPanelChanged(TargetChangeType.Add, new[] { (PanelLocation)panelLocation.Clone() });
                     SolarTarget.FireUndoStateEvent();
 
                     Control.CursorProperty = Cursors.Default;
@@ -120,7 +120,7 @@ namespace BradaVik.SolarTarget
                         {
                             panelLocation.Selected = true;
                             if (SolarTarget.SaveData.PanelLocations.Count > 0)
-                                SolarTarget.DoEventPanelChanged(TargetChangeType.SelectedChanged, new[] { (PanelLocation)panelLocation.Clone() });
+                                SolarTarget.DoEventPanelChanged(TargetChangeType.SelectionChanged, new[] { (PanelLocation)panelLocation.Clone() });
                         }
 
                         // Snapshot of all selected panels before any drag; mouse up saves it as
@@ -132,14 +132,14 @@ namespace BradaVik.SolarTarget
                         PanelLocation panelLocation = SolarTarget.SaveData.PanelLocations[index];
                         UndoPanelState undoItem = new UndoPanelState
                         {
-                            TargetChangeType = TargetChangeType.RemovedPanels
+                            TargetChangeType = TargetChangeType.Delete
                         };
                         undoItem.SaveAffectedPanels(new[] { (PanelLocation)panelLocation.Clone() });
                         SolarTarget.UndoModuleStateManager.SaveUndoState(undoItem);
 
                         // The clone taken for undo above holds the removed panel's data.
                         SolarTarget.SaveData.PanelLocations.RemoveAt(index);
-                        SolarTarget.DoEventPanelChanged(TargetChangeType.RemovedPanels, new[] { (PanelLocation)panelLocation.Clone() });
+                        SolarTarget.DoEventPanelChanged(TargetChangeType.Delete, new[] { (PanelLocation)panelLocation.Clone() });
                         SolarTarget.FireUndoStateEvent();
                     }
                 }
@@ -155,7 +155,7 @@ namespace BradaVik.SolarTarget
             {
                 // Cleared first so a later mouse up without movement does not record another move.
                 PanelPointMoved = false;
-                SolarTarget.DoEventPanelChanged(TargetChangeType.MovedPanels, SolarTarget.SaveData.ClonedSelectedPanelLocations);
+                SolarTarget.DoEventPanelChanged(TargetChangeType.Move, SolarTarget.SaveData.ClonedSelectedPanelLocations);
 
                 // Null when no snapshot was taken, in which case the move is announced but no undo
                 // entry is added.
@@ -163,7 +163,7 @@ namespace BradaVik.SolarTarget
                 {
                     UndoPanelState undoItem = new UndoPanelState
                     {
-                        TargetChangeType = TargetChangeType.MovedPanels
+                        TargetChangeType = TargetChangeType.Move
                     };
                     undoItem.SaveAffectedPanels(StartModuleMoveState);
                     SolarTarget.UndoModuleStateManager.SaveUndoState(undoItem);
@@ -207,7 +207,7 @@ namespace BradaVik.SolarTarget
                     for (int pX = 0; pX < selectedPanelLocations.Count; pX++)
                         panelLocations[pX] = (PanelLocation)selectedPanelLocations[pX].Clone();
 
-                    SolarTarget.DoEventPanelChanged(TargetChangeType.SelectedChanged, panelLocations);
+                    SolarTarget.DoEventPanelChanged(TargetChangeType.SelectionChanged, panelLocations);
                 }
 
                 SolarTarget.SelectingRectangle = RectangleF.Empty;
@@ -323,13 +323,13 @@ namespace BradaVik.SolarTarget
                 if (PanelPointMoved)
                 {
                     PanelPointMoved = false;
-                    SolarTarget.DoEventPanelChanged(TargetChangeType.MovedPanels, SolarTarget.SaveData.ClonedSelectedPanelLocations);
+                    SolarTarget.DoEventPanelChanged(TargetChangeType.Move, SolarTarget.SaveData.ClonedSelectedPanelLocations);
 
                     if (StartModuleMoveState != null)
                     {
                         UndoPanelState undoItem = new UndoPanelState
                         {
-                            TargetChangeType = TargetChangeType.MovedPanels
+                            TargetChangeType = TargetChangeType.Move
                         };
                         undoItem.SaveAffectedPanels(StartModuleMoveState);
                         SolarTarget.UndoModuleStateManager.SaveUndoState(undoItem);
@@ -444,7 +444,7 @@ namespace BradaVik.SolarTarget
             if (AddModule)
             {
                 // Listeners are told of the cancel only if an add was in progress.
-                SolarTarget.DoEventPanelChanged(TargetChangeType.CanceledAdd, null);
+                SolarTarget.DoEventPanelChanged(TargetChangeType.Cancel, null);
                 AddModule = false;
                 Control.CursorProperty = Cursors.Default;
             }
@@ -515,7 +515,7 @@ namespace BradaVik.SolarTarget
                     for (int pX = 0; pX < changedPanelLocations.Count; pX++)
                         panelLocations[pX] = (PanelLocation)changedPanelLocations[pX].Clone();
 
-                    SolarTarget.DoEventPanelChanged(TargetChangeType.SelectedChanged, panelLocations);
+                    SolarTarget.DoEventPanelChanged(TargetChangeType.SelectionChanged, panelLocations);
                 }
             }
         }

@@ -81,7 +81,7 @@ namespace BradaVik.SolarTarget
                 else if (SolarTarget.IsInWorkspace(mouredownPoint))
                 {
                     // The new point becomes selected, and add mode ends after a single placement.
-                    // A key that already exists keeps its old location, but the Added event still
+                    // A key that already exists keeps its old location, but the Add event still
                     // fires.
                     string key = NextSurveyId;
                     SelectedSurveyKey = key;
@@ -90,14 +90,14 @@ namespace BradaVik.SolarTarget
                     if (!SolarTarget.SaveData.SurveyLocations.ContainsKey(key))
                         SolarTarget.SaveData.SurveyLocations.Add(key, Control.PixelsToCm(mouredownPoint));
 
-                    SolarTarget.DoEventSurveyChanged(TargetChangeType.Added, key);
+                    SolarTarget.DoEventSurveyChanged(TargetChangeType.Add, key);
 
                     Control.CursorProperty = Cursors.Default;
                 }
             }
             else if (FindSurveyCloseTo(mouredownPoint) is string key)
             {
-                // Any current selection is cleared first, which also raises a Selected event with
+                // Any current selection is cleared first, which also raises a SelectionChanged event with
                 // null before the new selection or removal.
                 DeselectAll();
                 if (e.Button == MouseButtons.Left)
@@ -123,14 +123,14 @@ namespace BradaVik.SolarTarget
                         pixelLocation = Control.CmToPixels(cmLocation);
                         LastSelectedSurveyOffset = new PointF(mouredownPoint.X - pixelLocation.X, mouredownPoint.Y - pixelLocation.Y);
                     }
-                    SolarTarget.DoEventSurveyChanged(TargetChangeType.Selected, key);
+                    SolarTarget.DoEventSurveyChanged(TargetChangeType.SelectionChanged, key);
                 }
                 else if (e.Button == MouseButtons.Right)
                 {
                     SelectedSurveyKey = null;
 
                     // Only user-placed locations are removed; auto-adjusted keys are not removed
-                    // from that collection, and then no Removed event is raised.
+                    // from that collection, and then no Delete event is raised.
                     if (SolarTarget.SaveData.SurveyLocations.Remove(key))
                     {
                         // When the last survey point is gone the heatmap is dropped, because there
@@ -138,14 +138,14 @@ namespace BradaVik.SolarTarget
                         if (SolarTarget.SaveData.SurveyLocations.Count == 0)
                             SolarTarget.SaveData.Heatmap = null;
 
-                        SolarTarget.DoEventSurveyChanged(TargetChangeType.Removed, key);
+                        SolarTarget.DoEventSurveyChanged(TargetChangeType.Delete, key);
                     }
                 }
             }
             else if (SelectedSurveyKey != null)
             {
                 SelectedSurveyKey = null;
-                SolarTarget.DoEventSurveyChanged(TargetChangeType.Selected, null);
+                SolarTarget.DoEventSurveyChanged(TargetChangeType.SelectionChanged, null);
             }
         }
 
@@ -156,12 +156,12 @@ namespace BradaVik.SolarTarget
         /// <param name="e">mouse details</param>
         public override void HandleMouseUp(PointF currentMousePoint, MouseEventArgs e)
         {
-            // A single Moved event is raised per drag, on release, instead of one per mouse-move
+            // A single Move event is raised per drag, on release, instead of one per mouse-move
             // step.
             if (SurveyPointMoved)
             {
                 SurveyPointMoved = false;
-                SolarTarget.DoEventSurveyChanged(TargetChangeType.Moved, SelectedSurveyKey);
+                SolarTarget.DoEventSurveyChanged(TargetChangeType.Move, SelectedSurveyKey);
             }
         }
 
@@ -232,8 +232,8 @@ namespace BradaVik.SolarTarget
                 currentLocation.Y += yChange;
 
                 MoveSelectedSurvey(currentLocation);
-                SolarTarget.DoEventSurveyChanged(TargetChangeType.Moved, SelectedSurveyKey);
-                // The Moved event has already been raised here, so the flag is reset to stop the
+                SolarTarget.DoEventSurveyChanged(TargetChangeType.Move, SelectedSurveyKey);
+                // The Move event has already been raised here, so the flag is reset to stop the
                 // next mouse up from raising it again.
                 SurveyPointMoved = false;
             }
@@ -265,7 +265,7 @@ namespace BradaVik.SolarTarget
         {
             if (AddSurvey)
             {
-                SolarTarget.DoEventSurveyChanged(TargetChangeType.AddCanceled, null);
+                SolarTarget.DoEventSurveyChanged(TargetChangeType.Cancel, null);
 
                 AddSurvey = false;
                 Control.CursorProperty = Cursors.Default;
@@ -280,7 +280,7 @@ namespace BradaVik.SolarTarget
             if (SelectedSurveyKey != null)
             {
                 SelectedSurveyKey = null;
-                SolarTarget.DoEventSurveyChanged(TargetChangeType.Selected, null);
+                SolarTarget.DoEventSurveyChanged(TargetChangeType.SelectionChanged, null);
             }
         }
 

@@ -6,5 +6,6 @@ namespace BrinoTra.Types.ImageProcessing {
         Fisheye,
         Rectilinear,
         Lanlevio,
+        MemoryMapped,
     };
 }

@@ -6,5 +6,6 @@ namespace BrinoTra.Types.ImageProcessing {
         DomeUnit,
         Template,
         Lanlevio,
+        Off,
     };
 }

@@ -593,7 +593,7 @@ namespace RM.WinForm.Controls
             }
             _editorNavigatorControl.SurveyChanged();
             _presenter.SurveyChanged(changeType, surveyLocationKey);
-            if (changeType == TargetChangeType.ObjectSelected)
+            if (changeType == TargetChangeType.SelectionChanged)
             {
                 UpdateSurveyDetailWindow(surveyLocationKey);
             }

@@ -14,6 +14,9 @@ namespace BradaVik.SolarTarget {
 		SelectionChanged,
 
 		///<summary>The process has been cancelled.</summary>
-		Cancel
+		Cancel,
+
+		///<summary>The targets have been loaded.</summary>
+		Loaded
 	};
 }
