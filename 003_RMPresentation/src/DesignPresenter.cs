@@ -87,7 +87,7 @@ namespace RM.Presentation
                 return;
             }
 
-            _view.SolarTarget.MeasurementUnits = UserConfigDb.UseMetricUnits ? MeasurementUnits.Metric : MeasurementUnits.English;
+            _view.SolarTarget.MeasurementUnits = UserConfigDb.UseMetricUnits ? MeasurementUnits.Meters : MeasurementUnits.Feet;
             _view.SolarTarget.Azimuth = 180;
             _view.ModuleSpacing = UserConfigDb.ModuleSpacing;
             _view.RoofSetbacks = _roofSetbacks;
@@ -817,7 +817,7 @@ namespace RM.Presentation
                 if (_task.RoofReport != null)
                     return _task.RoofReport.MeasurementUnits;
                 else
-                    return UserConfigDb.UseMetricUnits ? MeasurementUnits.Metric : MeasurementUnits.English;
+                    return UserConfigDb.UseMetricUnits ? MeasurementUnits.Meters : MeasurementUnits.Feet;
             }
 
             set
@@ -830,7 +830,7 @@ namespace RM.Presentation
                     UpdateViewFromCurrentState();
                 }
 
-                UserConfigDb.UseMetricUnits = (value == MeasurementUnits.Metric);
+                UserConfigDb.UseMetricUnits = (value == MeasurementUnits.Meters);
             }
         }
 
@@ -1150,7 +1150,7 @@ namespace RM.Presentation
                 _view.DrawDimensions = UserConfigDb.DrawDimensions;
                 _view.SolarTarget.MeasurementUnits = MeasurementUnits;
                 _view.SolarTarget.Azimuth = roofReport.CurrentRoofDesign.AnalysisSettings.Azimuth;
-                _view.EquipmentType = roofReport.UseCSI ? EquipmentType.CSI : EquipmentType.SPEquipment;
+                _view.EquipmentType = roofReport.UseCSI ? EquipmentType.CSI : EquipmentType.V2;
                 _view.UseCSI = roofReport.UseCSI;
                 _view.CombineDesignOutput = roofReport.CombineDesignOutput;
                 _view.AutoAdjustableImagesCheckBox = roofReport.CurrentRoofDesign.AutoAdjustSurvey;
@@ -1280,7 +1280,7 @@ namespace RM.Presentation
                 double newTilt;
                 // The tilt is recalculated only when switching into latitude mode. Other modes
                 // keep the current tilt and do not start a calculation.
-                if (CurrentDesign.AnalysisSettings.WellKnownTiltUse == WellKnownTiltUse.Latitude &&
+                if (CurrentDesign.AnalysisSettings.WellKnownTiltUse == WellKnownTiltUse.UseLatitude &&
                    EnforceUseLatitude(CurrentDesign.AnalysisSettings.WellKnownTiltUse, CurrentDesign.AnalysisSettings.Tilt, roofReport.Location.Latitude,
                        out newTilt))
                 {
@@ -1495,7 +1495,7 @@ namespace RM.Presentation
         {
             get
             {
-                if (MeasurementUnits == MeasurementUnits.English)
+                if (MeasurementUnits == MeasurementUnits.Feet)
                     return new SizeF((float)CurrentDesign.PanelCharacteristics.WidthFeet, (float)CurrentDesign.PanelCharacteristics.HeightFeet);
                 else
                     return new SizeF((float)CurrentDesign.PanelCharacteristics.WidthMeters, (float)CurrentDesign.PanelCharacteristics.HeightMeters);
@@ -1752,11 +1752,11 @@ namespace RM.Presentation
             roofReport.ReportType = data.ReportType;
             userSettings.ReportType = data.ReportType.InvariantTypeName;
             // A latitude of exactly 0 counts as the northern hemisphere.
-            roofReport.TemplateInfo = new TemplateInfo(TemplateIdentity.RoofScan,
+            roofReport.TemplateInfo = new TemplateInfo(TemplateIdentity.None,
                                                        (location.Latitude >= 0)
                                                            ? Hemisphere.Northern
                                                            : Hemisphere.Southern,
-                                                       Purpose.Residential);
+                                                       Purpose.SolarIndustry);
             userSettings.DefaultLatitude = location.Latitude;
             userSettings.DefaultLongitude = location.Longitude;
             userSettings.Save();
@@ -1773,7 +1773,7 @@ namespace RM.Presentation
             newAngle = 0;
             // If using the latitude, force it to be the value. Needs to be done here because copying from
             // the location happens well after the fact and often the location data is uninitialized.
-            if (wellKnownTiltUse == WellKnownTiltUse.Latitude)
+            if (wellKnownTiltUse == WellKnownTiltUse.UseLatitude)
             {
                 newAngle = Math.Abs(latitude);
                 if (Math.Abs(tiltAngle - newAngle) > .000001)
@@ -1801,11 +1801,11 @@ namespace RM.Presentation
             roofReport.DeclinationData = declinationData;
             //default to PV report
             roofReport.ReportType = new ReportType("PV");
-            roofReport.TemplateInfo = new TemplateInfo(TemplateIdentity.RoofScan,
+            roofReport.TemplateInfo = new TemplateInfo(TemplateIdentity.None,
                                                        (location.Latitude >= 0)
                                                            ? Hemisphere.Northern
                                                            : Hemisphere.Southern,
-                                                       Purpose.Residential);
+                                                       Purpose.SolarIndustry);
             var config = UserConfiguration.GetSingleton();
             config.DefaultLatitude = location.Latitude;
             config.DefaultLongitude = location.Longitude;
@@ -2203,7 +2203,7 @@ namespace RM.Presentation
                                     using (var displayImage = lanlevioImage.Image)
                                     using (var image = Rectilinear.FisheyeToRectilinear(displayImage, latitude, Lanlevio.ElevationFactors))
                                     {
-                                        chosenImage = new ChosenImage(image, displayImage, ImageType.LanlevioSkyView, td.ImageName);
+                                        chosenImage = new ChosenImage(image, displayImage, ImageType.Lanlevio, td.ImageName);
                                     }
                                 }
                             }
@@ -2217,7 +2217,7 @@ namespace RM.Presentation
                     if (chosenImage == null)
                     {
                         //this is a non-sky image, or the sky image could not be processed
-                        chosenImage = new ChosenImage(td.ChosenImage, null, ImageType.Unknown, td.ImageName);
+                        chosenImage = new ChosenImage(td.ChosenImage, null, ImageType.Fisheye, td.ImageName);
                     }
                 }
                 finally
@@ -2233,7 +2233,7 @@ namespace RM.Presentation
                 // sky-image processing.
                 RM.Evaluation.IImageProvider provider = new EvalImageProvider();
                 if (provider.SelectImage(oldImageIdentity))
-                    return new ChosenImage(provider.ChosenImage, null, ImageType.Unknown, provider.ImageName);
+                    return new ChosenImage(provider.ChosenImage, null, ImageType.Fisheye, provider.ImageName);
             }
             return null;
         }
@@ -2963,7 +2963,7 @@ namespace RM.Presentation
             }
 
             string filepath;
-            if (exportReportType == ExportReportType.Csv)
+            if (exportReportType == ExportReportType.CSV)
                 filepath = RoofReport.FullCSVPath;
             else
                 filepath = RoofReport.FullPDFPath;
@@ -2975,7 +2975,7 @@ namespace RM.Presentation
                     var di = Path.GetDirectoryName(RoofReport.FullFilepath);
                     if (di != null)
                     {
-                        var extension = (exportReportType == ExportReportType.Csv) ? ".csv" : ".pdf";
+                        var extension = (exportReportType == ExportReportType.CSV) ? ".csv" : ".pdf";
                         filepath = Path.Combine(di, reportName + extension);
                     }
                 }
@@ -2987,7 +2987,7 @@ namespace RM.Presentation
             }
             var saveFileName = TextMessages.SaveReport;
             string outputFilename;
-            if (exportReportType == ExportReportType.Csv)
+            if (exportReportType == ExportReportType.CSV)
             {
                 var title = string.Format("{0} as CSV", saveFileName);
                 outputFilename = _view.SaveFileManager(title, filepath, "*.csv", "CSV File (*.csv)|*.csv| All Files (*.*)|*.*");
@@ -3005,7 +3005,7 @@ namespace RM.Presentation
             if (!string.IsNullOrWhiteSpace(outputFilename))
             {
                 //Save the CSV/PDF file path so that it can be opened, if it exists, without being prompted again
-                if (exportReportType == ExportReportType.Csv)
+                if (exportReportType == ExportReportType.CSV)
                     RoofReport.FullCSVPath = outputFilename;
                 else
                     RoofReport.FullPDFPath = outputFilename;
@@ -3026,7 +3026,7 @@ namespace RM.Presentation
                     {
                         _view.SetDefaultCursor();
                         string message;
-                        if (exportReportType == ExportReportType.Csv)
+                        if (exportReportType == ExportReportType.CSV)
                         {
                             message = "This report contains errors.  Do you want to to continue creating a CSV file?";
                             // isPdf is cleared only on this error path, so for a CSV without
@@ -3120,7 +3120,7 @@ namespace RM.Presentation
         {
             RectangleF workspaceBoundsCm = solarTargetSaveData.WorkspaceBoundsInCmUnits;
             float widthF;
-            if (solarTargetSaveData.MeasurementUnits == MeasurementUnits.English)
+            if (solarTargetSaveData.MeasurementUnits == MeasurementUnits.Feet)
             {
                 widthF = workspaceBoundsCm.Width;
             }

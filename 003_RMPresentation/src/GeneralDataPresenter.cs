@@ -9,7 +9,7 @@ using BradaVik.CSITool;
 using BrinoTra.Plugin.Interfaces;
 using BrinoTra.Plugin.Types;
 using BrinoTra.Types;
-using BrinoTra.Types.GeneralHelpers;
+using static BrinoTra.Types.GeneralHelpers;
 using BrinoTra.Types.Interfaces;
 using BrinoTra.Types.NasaWeather;
 using BrinoTra.Types.PVWatts;
@@ -137,11 +137,11 @@ namespace RM.Presentation {
             // Only the balanced-database source keeps a weather station, and it is deep-copied so
             // edits on this page do not touch the report until it is saved.
             switch (view.WeatherDataSource) {
-                case WeatherDataSource.PvWatts:
+                case WeatherDataSource.NASASSE:
                     _selectedWeatherStation = null;
                     _extremeTemperatures = roofReport.ExtremeTemperatures;
                     break;
-                case WeatherDataSource.Default:
+                case WeatherDataSource.EnergyPlusWeatherStation:
                 default:
                     _selectedWeatherStation = roofReport.WeatherStation.DeepCopy();
                     _extremeTemperatures = roofReport.ExtremeTemperatures;
@@ -228,7 +228,7 @@ namespace RM.Presentation {
 
                 // The view shows temperatures in the report's units, so they are written back to
                 // the field of that unit.
-                if (_reportData.MeasurementUnits == MeasurementUnits.English) {
+                if (_reportData.MeasurementUnits == MeasurementUnits.Feet) {
                     _extremeTemperatures.MinTemperatureInF = _view.MinTemperature;
                     _extremeTemperatures.MaxTemperatureInF = _view.MaxTemperature;
                 } else {
@@ -363,7 +363,7 @@ namespace RM.Presentation {
 
             RoofReport reportData = (RoofReport)_reportData;
             switch (_view.WeatherDataSource) {
-                case WeatherDataSource.Default:
+                case WeatherDataSource.EnergyPlusWeatherStation:
                     if (_selectedWeatherStation != null) {
                         double distance;
                         string distanceStr;
@@ -395,7 +395,7 @@ namespace RM.Presentation {
                         _view.MsgWeatherDataInformation = TextMessages.NotConfigured;
                     }
                     break;
-                case WeatherDataSource.PvWatts:
+                case WeatherDataSource.NASASSE:
                     string status2 = NasaWeather.WeatherDataSourceText(_location);
                     _view.MsgWeatherDataInformation = status2;
                     break;
@@ -409,7 +409,7 @@ namespace RM.Presentation {
             if (!_extremeTemperatures.Override) {
                 _extremeTemperatures = reportData.ExtractExtremeTemperatures(this);
             }
-            if (reportData.MeasurementUnits == MeasurementUnits.English) {
+            if (reportData.MeasurementUnits == MeasurementUnits.Feet) {
                 minimum = _extremeTemperatures.MinTemperatureInF;
                 maximum = _extremeTemperatures.MaxTemperatureInF;
             } else {

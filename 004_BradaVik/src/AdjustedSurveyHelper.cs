@@ -105,26 +105,26 @@ namespace BradaVik {
 			switch (moveSurveyStatus) {
 				// On failure the clone is disposed here because the caller receives null and could
 				// not release it.
-				case MoveSurveyStatus.Failure:
+				case MoveSurveyStatus.ImageIsNotRectilinear:
 					// problem! need to cancel
 					newSurvey.Dispose();
 					return null;
 				// Every partial-move status forces maximum shade so any area that could not be
 				// moved counts as shaded.
-				case MoveSurveyStatus.MovedWithWarning:
+				case MoveSurveyStatus.CollisionForward:
 					// just in case we ran into any stuck pixels
 					_shadeDistance.SetMaxShade();
 					break;
-				case MoveSurveyStatus.MovedFailRight:
+				case MoveSurveyStatus.CollisionRight:
 					_shadeDistance.SetMaxShade();
 					break;
-				case MoveSurveyStatus.MovedFailLeft:
+				case MoveSurveyStatus.CollisionLeft:
 					_shadeDistance.SetMaxShade();
 					break;
 			}
 
 			// create reference data for new survey
-			TemplateReference source = ((RoofReport) report).GetTemplateReference(ImageType.Shade);
+			TemplateReference source = ((RoofReport) report).GetTemplateReference(ImageType.Rectilinear);
 			// The reference data is disposed at the end of the using block, so the composite image
 			// is copied into a new ImageInfo rather than shared.
 			using (ReferenceImageData refData = _shadeDistance.GetReferenceImageData(source, report.AngleEstimationScheme, hemisphere, Color.Red, false)) {
@@ -201,7 +201,7 @@ namespace BradaVik {
 				_diagramTracer = new DiagramTracer {
 					DrawCurve = true,
 					DrawRegion = false,
-					ReferencePointOptions = ReferencePointOptions.CompassMarker,
+					ReferencePointOptions = ReferencePointOptions.Disabled,
 					ShowNoTraceZone = true
 				};
 			}
@@ -211,7 +211,7 @@ namespace BradaVik {
 					DistanceUnits = TextMessages.Feet,
 					DrawCurve = true,
 					DrawRegion = false,
-					ReferencePointOptions = ReferencePointOptions.CompassMarker,
+					ReferencePointOptions = ReferencePointOptions.Disabled,
 					ShowNoTraceZone = false
 				};
 			}

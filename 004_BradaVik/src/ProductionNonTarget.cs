@@ -93,7 +93,7 @@ namespace BradaVik {
 				// The first image's column at each index picks the calculation used to combine
 				// that column across all surveys.
 				ColumnData newColumnData = CalculationManager.GetCalculationById(images[0].ImageAndDesignColumnData[i].ColumnId)
-					.CombineColumnData(roofDesign.WindowedAccess, columnDatas.ToArray(), ColumnCombineType.Aggregate);
+					.CombineColumnData(roofDesign.WindowedAccess, columnDatas.ToArray(), ColumnCombineType.Default);
 
 				colDatasNew.Add(newColumnData);
 			}

@@ -549,7 +549,7 @@ namespace BradaVik
             var baseCalculation = CalculationManager.GetCalculationById(columns[0].ColumnId);
             if (baseCalculation != null)
             {
-                var cd = baseCalculation.CombineColumnData(WindowedAccess, columns.ToArray(), ColumnCombineType.Averaged);
+                var cd = baseCalculation.CombineColumnData(WindowedAccess, columns.ToArray(), ColumnCombineType.Average);
                 // The result is appended, not merged. Calling this twice for the same calculation
                 // stores two entries, and GetAggregateColumnDataById returns the first one.
                 AggregateColumnData.Add(cd);
@@ -978,7 +978,7 @@ namespace BradaVik
                 var extremeTemperatures = ((RoofReport)reportData).ExtremeTemperatures;
                 int maxmodules = inverter.MaximumModulesPerString(extremeTemperatures, templatePanel);
                 int minmodules = inverter.MinimumModulesPerString(extremeTemperatures, templatePanel);
-                int maxstrings = inverter.MaximumStrings(extremeTemperatures, templatePanel, StringAutofillStrategy.HighestModulesPerString);
+                int maxstrings = inverter.MaximumStrings(extremeTemperatures, templatePanel, StringAutofillStrategy.Max);
                 // The string limits are computed for the template module at the report's extreme
                 // temperatures. If the minimum is zero or less, no flag is raised and no string
                 // check is made. If the minimum is above the maximum, only the extreme-voltage
@@ -1415,7 +1415,7 @@ namespace BradaVik
         {
             get
             {
-                return new TemplateInfo(TemplateIdentity.Default, Location.Latitude >= 0d ? Hemisphere.Northern : Hemisphere.Southern, Purpose.SolarElectric);
+                return new TemplateInfo(TemplateIdentity.None, Location.Latitude >= 0d ? Hemisphere.Northern : Hemisphere.Southern, Purpose.SolarIndustry);
             }
         }
 
@@ -1427,7 +1427,7 @@ namespace BradaVik
                 double tilt = Report.CustomerIdealTiltAngle;
                 if (Math.Abs(tilt - -1d) < 1e-05)
                 {
-                    if (TemplateInfo.Purpose == Purpose.SolarElectric)
+                    if (TemplateInfo.Purpose == Purpose.SolarIndustry)
                     {
                         // With no customer tilt set, the tilt equals the absolute latitude. For
                         // example, a latitude of -33.9 gives a tilt of 33.9.
@@ -1677,7 +1677,7 @@ namespace BradaVik
             // uses, not copies; only the auto-adjusted survey images are cloned. ActiveSurveys on
             // the copy therefore prunes this design's dictionary too. SolarTargetSaveData must be
             // non-null here.
-            var target = new Tasks.SolarTarget.SolarTargetSaveData();
+            var target = new SolarTarget.SolarTargetSaveData();
             target.WorkspaceBoundsInCmUnits = SolarTargetSaveData.WorkspaceBoundsInCmUnits;
             target.SurveyLocations = SolarTargetSaveData.SurveyLocations;
             result.SolarTargetSaveData = target;

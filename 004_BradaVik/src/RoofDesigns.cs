@@ -8,7 +8,7 @@ namespace BradaVik
     /// <summary>
     /// Container for <see cref="RoofDesign">RoofDesigns</see>.
     /// </summary>
-    public class RoofDesigns : IDisposable, IEnumerable
+    public class RoofDesigns : IDisposable, IEnumerable<RoofDesign>
     {
         /// <summary>
         /// Creates a <see cref="RoofDesigns"/> container.
@@ -117,10 +117,12 @@ namespace BradaVik
         /// <summary>
         /// Returns the enumerator for this <see cref="RoofDesigns"/>.
         /// </summary>
-        public IEnumerator GetEnumerator()
+        public IEnumerator<RoofDesign> GetEnumerator()
         {
             return this._roofDesigns.GetEnumerator();
         }
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         public void Dispose()
         {

@@ -447,7 +447,7 @@ namespace BradaVik
 			if (wdfFile == null)
 			{
 				// Here the error is logged only when the weather data comes from the database.
-				if (!_loggedWeatherStationError && reportData.WeatherDataSource == WeatherDataSource.Database)
+				if (!_loggedWeatherStationError && reportData.WeatherDataSource == WeatherDataSource.EnergyPlusWeatherStation)
 				{
 					Logger.LogMessage("[RoofImage::AnalyzeData] could not find weather file for WMO #{0}", reportData.WeatherStation.WmoNumber);
 					_loggedWeatherStationError = true;
@@ -987,7 +987,7 @@ namespace BradaVik
 								if (hemisphere == Hemisphere.Northern)
 								{
 									//This will detect shading during fall & winter
-									if (start.Month >= firstMonth || start.Month <= lastMonth)
+									if ((int)start.Month >= firstMonth || (int)start.Month <= lastMonth)
 									{
 										isShadyMonth = true;
 									}
@@ -995,7 +995,7 @@ namespace BradaVik
 								else
 								{
 									//This will detect shading during the months between first and last month
-									if (start.Month >= firstMonth && start.Month <= lastMonth)
+									if ((int)start.Month >= firstMonth && (int)start.Month <= lastMonth)
 									{
 										isShadyMonth = true;
 									}

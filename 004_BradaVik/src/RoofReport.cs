@@ -11,7 +11,7 @@ using BrinoTra.Plugin.Interfaces;
 using BrinoTra.Plugin.Types;
 using BrinoTra.Types;
 using BrinoTra.Types.ColumnCalculations;
-using BrinoTra.Types.GeneralHelpers;
+using static BrinoTra.Types.GeneralHelpers;
 using BrinoTra.Types.ImageProcessing;
 using BrinoTra.Types.Interfaces;
 using BrinoTra.Types.PVWatts;
@@ -39,7 +39,7 @@ namespace BradaVik
             _currentDesignIndex = 0;
             _roofDesigns[_currentDesignIndex] = roofDesign;
 
-            _measurementUnits = UserConfigDb.UseMetricUnits ? MeasurementUnits.UseMetricUnits : MeasurementUnits.UseImperialUnits;
+            _measurementUnits = UserConfigDb.UseMetricUnits ? MeasurementUnits.Meters : MeasurementUnits.Feet;
             
             var tempConfig = UserConfiguration.GetSingleton();
             CustomerIdealAzimuth = tempConfig.IdealAzimuth;
@@ -173,7 +173,7 @@ namespace BradaVik
         {
             get
             {
-                if (WeatherDataSource != WeatherDataSource.WeatherStation)
+                if (WeatherDataSource != WeatherDataSource.EnergyPlusWeatherStation)
                 {
                     _weatherStation = _dummyWeatherStation;
                     return _weatherStation;
@@ -206,7 +206,7 @@ namespace BradaVik
         {
             switch (iWeatherData.WeatherDataSource)
             {
-                case WeatherDataSource.WeatherStation:
+                case WeatherDataSource.EnergyPlusWeatherStation:
                     {
                         var wmoNumber = iWeatherData.WeatherStation.WmoNumber;
                         // For a station source, the file is reloaded only when none is loaded or
@@ -218,7 +218,7 @@ namespace BradaVik
                         }
                         return _weatherData;
                     }
-                case WeatherDataSource.BrinoTraAssistant:
+                case WeatherDataSource.NASASSE:
                     var latitude = iWeatherData.Location.Latitude;
                     var longitude = iWeatherData.Location.Longitude;
                     _weatherData = WdfFile.CreateFromNASAData(latitude, longitude);
@@ -250,7 +250,7 @@ namespace BradaVik
         /// </summary>
         public ExtremeTemperatures ExtractExtremeTemperatures(IWeatherData iWeatherData)
         {
-            if (iWeatherData.WeatherDataSource == WeatherDataSource.WeatherStation)
+            if (iWeatherData.WeatherDataSource == WeatherDataSource.EnergyPlusWeatherStation)
             {
                 var cachedTemps = WeatherStation.GetExtremeTemperatures(iWeatherData.WeatherStation.WmoNumber);
                 if (cachedTemps != null)
@@ -284,7 +284,7 @@ namespace BradaVik
             PVWattsCalculator.CalculateHourly(weatherData,
                 1000,
                 0.77,
-                TiltMode.FixedTilt,
+                TiltMode.Fixed,
                 0 /* Tilt Angle */,
                 180 /* Azimuth Angle */,
                 roofDesign.ModuleType,
@@ -408,9 +408,9 @@ namespace BradaVik
                 if ((_templateInfo == null) && (Location != null))
                 {
                     _templateInfo = new TemplateInfo(
-                        TemplateIdentity.SunpathDiagramImage,
+                        TemplateIdentity.None,
                         Location.Latitude < 0 ? Hemisphere.Southern : Hemisphere.Northern,
-                        Purpose.Obstructions);
+                        Purpose.SolarIndustry);
                 }
 
                 return _templateInfo;
@@ -971,7 +971,7 @@ namespace BradaVik
                     if (calculation != null)
                     {
                         var roofDesignAggregated = calculation.CombineColumnData(
-                            legacyWindowedAccess, columnDataList.ToArray(), ColumnCombineType.MultiDesign);
+                            legacyWindowedAccess, columnDataList.ToArray(), ColumnCombineType.Default);
                         returnData.Add(roofDesignAggregated);
                     }
                 }
@@ -1209,7 +1209,7 @@ namespace BradaVik
 
         #endregion
 
-        private GridFrequencyMask _gridFrequency = GridFrequencyMask.Hz60;
+        private GridFrequencyMask _gridFrequency = GridFrequencyMask.SixtyHertz;
         public GridFrequencyMask GridFrequency
         {
             get { return _gridFrequency; }
@@ -1248,7 +1248,7 @@ namespace BradaVik
                     return _roofDesigns[_currentDesignIndex].SolarTargetSaveData.WorkspaceBoundsInCmUnits;
                 }
 
-                if (MeasurementUnits == MeasurementUnits.UseImperialUnits)
+                if (MeasurementUnits == MeasurementUnits.Feet)
                 {
                     return new RectangleF(0, 0, 40, 20);
                 }

@@ -1,4 +1,3 @@
-using BrinoTra.Controls.Dialogs;
 using BrinoTra.Types;
 using System;
 using System.Drawing;
@@ -23,7 +22,7 @@ namespace BrinoTra.Controls
 		protected static readonly Color NoTraceZoneBrushColor = Color.FromArgb(150, Color.LightGreen);
 
 		protected ReferencePointOptions referencePointOptions;
-		private ReferencePointEnum selectedReferencePoint = ReferencePointEnum.NONE;
+		private ReferencePointEnum selectedReferencePoint = ReferencePointEnum.None;
 
 		private System.ComponentModel.IContainer components;
 
@@ -41,7 +40,7 @@ namespace BrinoTra.Controls
         protected OffsetFactor contrivedTopOffset = new OffsetFactor();
         protected OffsetFactor contrivedBottomOffset = new OffsetFactor();
 
-		protected ReferencePointEnum MovingReferencePoint = ReferencePointEnum.NONE;
+		protected ReferencePointEnum MovingReferencePoint = ReferencePointEnum.None;
 
 		protected Pen circlePen;
 		protected Pen crossHairPen;
@@ -210,7 +209,7 @@ namespace BrinoTra.Controls
 
 			// The level marker starts selected, so keyboard moves act on it until Tab switches to
 			// the compass.
-			SelectedReferencePoint = ReferencePointEnum.LEVEL;
+			SelectedReferencePoint = ReferencePointEnum.Level;
 			Size = new Size(200, 200);
 			ResetReferencePoints();
 		}
@@ -240,8 +239,8 @@ namespace BrinoTra.Controls
 			levelOffset = CreateOffsetFactor(center);
 			compassOffset = CreateOffsetFactor(compass);
 			// Both events carry wasReset = true so listeners can tell a reset from a user move.
-			DoReferencePointMoved(ReferencePointEnum.LEVEL, true);
-			DoReferencePointMoved(ReferencePointEnum.COMPASS, true);
+			DoReferencePointMoved(ReferencePointEnum.Level, true);
+			DoReferencePointMoved(ReferencePointEnum.Compass, true);
 			Invalidate();
 		}
 
@@ -255,8 +254,8 @@ namespace BrinoTra.Controls
 				compassOffset != null && Math.Abs(compassOffset.SizingReferenceDistance - 0) > .0001 &&
 				levelOffset != null && Math.Abs(levelOffset.SizingReferenceDistance - 0) > .0001)
 			{
-				DrawReferencePoint(graphics, ReferencePointEnum.LEVEL, bounds);
-				DrawReferencePoint(graphics, ReferencePointEnum.COMPASS, bounds);
+				DrawReferencePoint(graphics, ReferencePointEnum.Level, bounds);
+				DrawReferencePoint(graphics, ReferencePointEnum.Compass, bounds);
 				ConnectReferencePoints(graphics, bounds);
 			}
 
@@ -302,7 +301,7 @@ namespace BrinoTra.Controls
 			if (e.Button == MouseButtons.Left)
 			{
 				var refPoint = FindReferencePointCloseTo(mouseLocationUnscaled);
-				if (refPoint != ReferencePointEnum.NONE && referencePointOptions == ReferencePointOptions.Draggable)
+				if (refPoint != ReferencePointEnum.None && referencePointOptions == ReferencePointOptions.Enabled)
 				{
 					SelectedReferencePoint = refPoint;
 					// The grab offset is recorded so the marker does not jump to the cursor when
@@ -326,7 +325,7 @@ namespace BrinoTra.Controls
 			}
 			else
 			{
-				Cursor = referencePointOptions == ReferencePointOptions.Draggable && FindReferencePointCloseTo(mouseLocationUnscaled) != ReferencePointEnum.NONE ? Cursors.Hand : Cursors.Default;
+				Cursor = referencePointOptions == ReferencePointOptions.Enabled && FindReferencePointCloseTo(mouseLocationUnscaled) != ReferencePointEnum.None ? Cursors.Hand : Cursors.Default;
 			}
 		}
 
@@ -342,7 +341,7 @@ namespace BrinoTra.Controls
 				{
 					switch (MovingReferencePoint)
 					{
-						case ReferencePointEnum.LEVEL:
+						case ReferencePointEnum.Level:
 							// Each snapshot is used once and then cleared, so a later cancel
 							// cannot restore a stale position.
 							if (_startMoveLevelOffset != null)
@@ -351,7 +350,7 @@ namespace BrinoTra.Controls
 								_startMoveLevelOffset = null;
 							}
 							break;
-						case ReferencePointEnum.COMPASS:
+						case ReferencePointEnum.Compass:
 							if (_startMoveCompassOffset != null)
 							{
 								compassOffset = _startMoveCompassOffset;
@@ -359,7 +358,7 @@ namespace BrinoTra.Controls
 							}
 							break;
 					}
-					MovingReferencePoint = ReferencePointEnum.NONE;
+					MovingReferencePoint = ReferencePointEnum.None;
 					Capture = false;
 					Invalidate();
 				}
@@ -401,13 +400,13 @@ namespace BrinoTra.Controls
 			var pointLocation = GetReferencePoint(referencePoint, bounds);
 			graphics.DrawEllipse(GetCirclePen(referencePoint), hitRectangleForCircle);
 			
-			if (referencePoint == ReferencePointEnum.LEVEL)
+			if (referencePoint == ReferencePointEnum.Level)
 			{
 				graphics.DrawLine(crossHairPen, new PointF(pointLocation.X, pointLocation.Y - DefaultCircleRadius), new PointF(pointLocation.X, pointLocation.Y + DefaultCircleRadius));
 				graphics.DrawLine(crossHairPen, new PointF(pointLocation.X - DefaultCircleRadius, pointLocation.Y), new PointF(pointLocation.X + DefaultCircleRadius, pointLocation.Y));
 			}
 
-			var message = referencePoint == ReferencePointEnum.LEVEL ? TextMessages.Level : TextMessages.BelowCompass;
+			var message = referencePoint == ReferencePointEnum.Level ? TextMessages.Level : TextMessages.BelowCompass;
 			var textSize = graphics.MeasureString(message, Font).ToSize();
 			var textLocationOffset = new PointF(pointLocation.X + DefaultCircleRadius + TextBoxPadding, pointLocation.Y - DefaultCircleRadius - TextBoxPadding);
 			var textBox = new RectangleF(textLocationOffset, textSize);
@@ -433,10 +432,10 @@ namespace BrinoTra.Controls
 		{
 			switch (referencePointEnum)
 			{
-				case ReferencePointEnum.LEVEL:
+				case ReferencePointEnum.Level:
 					LevelOffset = newOffset;
 					break;
-				case ReferencePointEnum.COMPASS:
+				case ReferencePointEnum.Compass:
 					CompassOffset = newOffset;
 					break;
 			}
@@ -446,9 +445,9 @@ namespace BrinoTra.Controls
 		{
 			switch (referencePointEnum)
 			{
-				case ReferencePointEnum.LEVEL:
+				case ReferencePointEnum.Level:
 					return GetLevelPoint();
-				case ReferencePointEnum.COMPASS:
+				case ReferencePointEnum.Compass:
 					return GetCompassPoint();
 				default:
 					return PointF.Empty;
@@ -459,9 +458,9 @@ namespace BrinoTra.Controls
 		{
 			switch (referencePointEnum)
 			{
-				case ReferencePointEnum.LEVEL:
+				case ReferencePointEnum.Level:
 					return GetLevelPoint(bounds);
-				case ReferencePointEnum.COMPASS:
+				case ReferencePointEnum.Compass:
 					return GetCompassPoint(bounds);
 				default:
 					return PointF.Empty;
@@ -474,7 +473,7 @@ namespace BrinoTra.Controls
 		/// </summary>
 		protected void SetReferencePoint(ReferencePointEnum referencePointEnum, PointF point)
 		{
-			if (referencePointEnum == ReferencePointEnum.COMPASS)
+			if (referencePointEnum == ReferencePointEnum.Compass)
 			{
 				point = FixCompassLocation(point);
 			}
@@ -513,22 +512,22 @@ namespace BrinoTra.Controls
         }
 
         /// <summary>
-        /// The LEVEL marker is checked first, so when both markers are under the cursor the level
+        /// The Level marker is checked first, so when both markers are under the cursor the level
         /// point wins.
         /// </summary>
         protected ReferencePointEnum FindReferencePointCloseTo(PointF pointToCheck)
         {
             var origin = GetHitRectangle(pointToCheck);
             var compass = GetHitRectangle(pointToCheck);
-            if (origin.Contains(GetReferencePoint(ReferencePointEnum.LEVEL)))
+            if (origin.Contains(GetReferencePoint(ReferencePointEnum.Level)))
             {
-                return ReferencePointEnum.LEVEL;
+                return ReferencePointEnum.Level;
             }
-            if (compass.Contains(GetReferencePoint(ReferencePointEnum.COMPASS)))
+            if (compass.Contains(GetReferencePoint(ReferencePointEnum.Compass)))
             {
-                return ReferencePointEnum.COMPASS;
+                return ReferencePointEnum.Compass;
             }
-            return ReferencePointEnum.NONE;
+            return ReferencePointEnum.None;
         }
 
 		protected virtual RectangleF GetHitRectangle(PointF referencePoint)
@@ -538,7 +537,7 @@ namespace BrinoTra.Controls
 
         protected virtual bool IsMoving()
         {
-            return MovingReferencePoint != ReferencePointEnum.NONE;
+            return MovingReferencePoint != ReferencePointEnum.None;
         }
 
         /// <summary>
@@ -550,10 +549,10 @@ namespace BrinoTra.Controls
             MovingReferencePoint = referencePoint;
             switch (referencePoint)
             {
-                case ReferencePointEnum.LEVEL:
+                case ReferencePointEnum.Level:
                     _startMoveLevelOffset = (OffsetFactor) LevelOffset.Clone();
                     break;
-                case ReferencePointEnum.COMPASS:
+                case ReferencePointEnum.Compass:
                     _startMoveCompassOffset = (OffsetFactor) CompassOffset.Clone();
                     break;
             }
@@ -563,7 +562,7 @@ namespace BrinoTra.Controls
         protected virtual void EndMove(PointF destinationPoint)
         {
             SetReferencePoint(MovingReferencePoint, destinationPoint);
-            MovingReferencePoint = ReferencePointEnum.NONE;
+            MovingReferencePoint = ReferencePointEnum.None;
             Capture = false;
             Invalidate();
         }
@@ -635,7 +634,7 @@ namespace BrinoTra.Controls
 			if (movedArgs != null && movedArgs.Cancel)
 				return;
 			var existingLabelLocation = GetReferencePoint(SelectedReferencePoint, Bounds);
-			if (SelectedReferencePoint == ReferencePointEnum.LEVEL)
+			if (SelectedReferencePoint == ReferencePointEnum.Level)
 			{
 				// move origin
 				existingLabelLocation.X += xChange;
@@ -643,7 +642,7 @@ namespace BrinoTra.Controls
 			}
 			else
 			{
-				var angleFromOriginRadians = (float)GeneralHelpers.AngleForLine(GetLevelPoint(), GetCompassPoint(), Axis.Y);
+				var angleFromOriginRadians = (float)GeneralHelpers.AngleForLine(GetLevelPoint(), GetCompassPoint(), Axis.NegativeY);
 				// A step of 5 on either axis turns the compass by 1 degree (0.017453292 rad); any
 				// other step turns it by 1/8 degree (0.0021816615 rad). Right or up turns one way,
 				// left or down the other.
@@ -670,7 +669,7 @@ namespace BrinoTra.Controls
 		/// </summary>
 		protected override void HandleTab(bool forwards)
 		{
-			var nextSelected = SelectedReferencePoint == ReferencePointEnum.LEVEL ? ReferencePointEnum.COMPASS : ReferencePointEnum.LEVEL;
+			var nextSelected = SelectedReferencePoint == ReferencePointEnum.Level ? ReferencePointEnum.Compass : ReferencePointEnum.Level;
 			SelectedReferencePoint = nextSelected;
 		}
 
@@ -683,7 +682,7 @@ namespace BrinoTra.Controls
 		{
 			var origin = GetLevelPoint();
 
-			var angleFromOriginRadians = (float)GeneralHelpers.AngleForLine(origin, suggestedLocationUnscaled, Axis.Y);
+			var angleFromOriginRadians = (float)GeneralHelpers.AngleForLine(origin, suggestedLocationUnscaled, Axis.NegativeY);
 			var minDimension = Math.Min(ClippingRectangle.Width, ClippingRectangle.Height);
 			var distanceLabelFromOrigin = .45f * minDimension;
 			var xBump = (float)(distanceLabelFromOrigin * Math.Sin(angleFromOriginRadians));

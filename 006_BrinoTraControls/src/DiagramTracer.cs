@@ -9,7 +9,6 @@ using BrinoTra.Controls.Resources;
 using BrinoTra.Types;
 using BrinoTra.Types.ImageProcessing;
 using BrinoTra.Types.Serialization;
-using BrinoTra.Utility;
 using Region = System.Drawing.Region;
 
 namespace BrinoTra.Controls
@@ -187,7 +186,7 @@ namespace BrinoTra.Controls
                         var azimuthTrace = angleTemplateReference.GetDataPoint(i, 0);
                         azimuthTrace = angleTemplateReference.ConvertDataOffset(azimuthTrace, userImageLevelPoint, userImageReferenceDistance);
                         var azimuthTracePoint = azimuthTrace.Offset.FisheyePoint(userImageLevelPoint, userImageReferenceDistance);
-                        double angle = GeneralHelpers.AngleForLine(userImageLevelPoint, azimuthTracePoint, Axis.Y);
+                        double angle = GeneralHelpers.AngleForLine(userImageLevelPoint, azimuthTracePoint, Axis.PositiveY);
                         double distance = GeneralHelpers.DistanceBetweenPoints(azimuthTracePoint, userImageLevelPoint);
                         // Pulls the label 15 pixels toward the level point so it sits inside the
                         // horizon line.

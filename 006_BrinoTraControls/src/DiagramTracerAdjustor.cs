@@ -150,7 +150,7 @@ namespace BrinoTra.Controls
             //Allow the manager to reset the distances.
             var status = _shadeDistanceManager.MoveSurvey(upDown, forwardBackward, rightLeft);
 
-            if (status == MoveSurveyStatus.Success)
+            if (status == MoveSurveyStatus.OK)
             {
                 Invalidate();
             }
@@ -329,7 +329,7 @@ namespace BrinoTra.Controls
 
                         PointF localizedAngleImagePoint = localizedAngleDataPoint.Offset.FisheyePoint(userImageLevelPoint, userImageReferenceDistance);
 
-                        double imageAngle = GeneralHelpers.AngleForLine(userImageLevelPoint, localizedAngleImagePoint, Axis.YAxis);
+                        double imageAngle = GeneralHelpers.AngleForLine(userImageLevelPoint, localizedAngleImagePoint, Axis.PositiveY);
                         double angleMagnitude = GeneralHelpers.DistanceBetweenPoints(localizedAngleImagePoint, userImageLevelPoint);
 
                         //Magnitude is a little to far past the data point for our number

@@ -1,4 +1,3 @@
-using BrinoTra.Mvc;
 using BrinoTra.Types.ImageProcessing;
 using System.Drawing;
 

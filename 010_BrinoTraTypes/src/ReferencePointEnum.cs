@@ -6,5 +6,6 @@ namespace BrinoTra.Types {
         Level,
         Compass,
         None,
+        DataPoint,
     };
 }

@@ -77,7 +77,7 @@ namespace BrinoTra.Types
             }
         }
 
-        public static ReferenceTemplates GetTemplateReference(ImageProcessing.ImageType imageType, ExactLocation location, WdfFile.WdfFile weatherData, TiltMode tiltMode, WellKnownTiltUse wellKnownTiltUse, double tiltAngle, double surfaceAzimuth, Image originalImage)
+        public static ReferenceTemplates GetTemplateReference(ImageProcessing.ImageType imageType, ExactLocation location, WdfFile.WdfFile weatherData, TiltMode tiltMode, WellKnownTiltUse wellKnownTiltUse, double tiltAngle, double surfaceAzimuth, Image originalImage = null)
         {
             bool reverseSunpath = UserConfigDb.ReverseSunpath;
 

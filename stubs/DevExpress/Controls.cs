@@ -88,17 +88,31 @@ namespace DevExpress.XtraEditors
         public bool AutoWidthInLayoutControl { get; set; }
     }
 
+    /// <summary>Panel1 keeps its width when the control is resized.</summary>
     public class SplitContainerControl : SplitContainer, ISupportInitialize
     {
-        /// <summary>Width of Panel1; kept within what the current size allows.</summary>
+        private int _wanted = -1;
+
+        public SplitContainerControl() { FixedPanel = FixedPanel.Panel1; }
+
+        /// <summary>Width of Panel1; a width the current size cannot take yet is applied once it can.</summary>
         public int SplitterPosition
         {
-            get => SplitterDistance;
-            set
-            {
-                int max = Math.Max(Panel1MinSize, Width - SplitterWidth - Panel2MinSize);
-                SplitterDistance = Math.Max(Panel1MinSize, Math.Min(max, value));
-            }
+            get => _wanted >= 0 ? _wanted : SplitterDistance;
+            set { _wanted = value; ApplyPosition(); }
+        }
+
+        private void ApplyPosition()
+        {
+            if (_wanted < Panel1MinSize || _wanted > Width - SplitterWidth - Panel2MinSize) return;
+            SplitterDistance = _wanted;
+            _wanted = -1;
+        }
+
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            ApplyPosition();
         }
 
         void ISupportInitialize.BeginInit() { }

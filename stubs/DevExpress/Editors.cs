@@ -21,7 +21,10 @@ namespace DevExpress.XtraEditors.Repository
 
         public int MaxLength { get => _owner.MaxLength; set => _owner.MaxLength = value; }
 
-        /// <summary>Grey text shown while the editor is empty and not focused.</summary>
+        /// <summary>
+        /// Grey text shown while the editor is empty and not focused. The text of the stand-in is
+        /// never null, so the prompt shows for empty text whatever NullValuePromptShowForEmptyValue says.
+        /// </summary>
         public string NullValuePrompt { get => _prompt; set { _prompt = value; _owner.UpdatePrompt(); } }
 
         public bool NullValuePromptShowForEmptyValue { get; set; }
@@ -187,6 +190,7 @@ namespace DevExpress.XtraEditors
 
         internal void UpdatePrompt()
         {
+            if (Properties == null) return;
             bool show = !string.IsNullOrEmpty(Properties.NullValuePrompt) && TextLength == 0 && !ContainsFocus;
             if (_prompt == null)
             {
@@ -257,6 +261,7 @@ namespace DevExpress.XtraEditors
         /// <summary>Rounds the value to what IsFloatValue and the mask allow.</summary>
         internal bool Normalize()
         {
+            if (Properties == null) return false;
             int decimals = AllowedDecimals();
             if (decimals < 0) return false;
             decimal rounded = Math.Max(Minimum, Math.Min(Maximum, Math.Round(Value, decimals)));
@@ -275,6 +280,11 @@ namespace DevExpress.XtraEditors
         /// <summary>Shows the value in the edit format while focused and the display format otherwise.</summary>
         protected override void UpdateEditText()
         {
+            if (Properties == null)
+            {
+                base.UpdateEditText();
+                return;
+            }
             string format = ContainsFocus ? Properties.EditFormat.FormatString : Properties.DisplayFormat.FormatString;
             if (string.IsNullOrEmpty(format)) format = Properties.DisplayFormat.FormatString;
             if (string.IsNullOrEmpty(format)) format = Properties.Mask.EditMask;
@@ -327,16 +337,19 @@ namespace DevExpress.XtraEditors
             Popup?.Invoke(this, e);
         }
 
+        /// <summary>Without a text editor, typed characters and deletions do not reach the text.</summary>
+        protected override bool ProcessKeyPreview(ref Message m)
+        {
+            const int WM_KEYDOWN = 0x100, WM_CHAR = 0x102;
+            Keys key = (Keys)(int)m.WParam & Keys.KeyCode;
+            if (!TextEditable && (m.Msg == WM_CHAR || (m.Msg == WM_KEYDOWN && (key == Keys.Delete || key == Keys.Back)))) return true;
+            return base.ProcessKeyPreview(ref m);
+        }
+
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
             base.OnKeyPress(e);
             if (!TextEditable) e.Handled = true;
-        }
-
-        protected override void OnKeyDown(KeyEventArgs e)
-        {
-            base.OnKeyDown(e);
-            if (!TextEditable && (e.KeyCode == Keys.Delete || e.KeyCode == Keys.Back)) e.Handled = true;
         }
 
         protected override void OnMouseDown(MouseEventArgs e)
@@ -403,6 +416,8 @@ namespace DevExpress.XtraEditors
 
     public class DateEdit : DateTimePicker
     {
+        public DateEdit() { Format = DateTimePickerFormat.Short; }
+
         public RepositoryItemDateEdit Properties { get; } = new RepositoryItemDateEdit();
 
         public DateTime DateTime
@@ -452,6 +467,7 @@ namespace DevExpress.XtraEditors
         {
             Properties = new RepositoryItemZoomTrackBar(this);
             TickStyle = TickStyle.None;
+            ValueChanged += (s, e) => EditValueChanged?.Invoke(this, e);
         }
 
         public RepositoryItemZoomTrackBar Properties { get; }
@@ -461,12 +477,6 @@ namespace DevExpress.XtraEditors
 
         public object EditValue { get => Value; set => Value = Convert.ToInt32(value, CultureInfo.InvariantCulture); }
         public event EventHandler EditValueChanged;
-
-        protected override void OnValueChanged(EventArgs e)
-        {
-            base.OnValueChanged(e);
-            EditValueChanged?.Invoke(this, e);
-        }
 
         void ISupportInitialize.BeginInit() { }
         void ISupportInitialize.EndInit() { }

@@ -206,6 +206,12 @@ namespace DevExpress.XtraBars.Docking
             base.OnMouseUp(e);
             _dragging = false;
         }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) _menu?.Dispose();
+            base.Dispose(disposing);
+        }
     }
 
     public class DockPanelCollection : List<DockPanel>

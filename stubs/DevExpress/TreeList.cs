@@ -153,6 +153,7 @@ namespace DevExpress.XtraTreeList
 
         internal void ClearNodes()
         {
+            SelectedNode = null;
             base.Nodes.Clear();
             _byId.Clear();
             _nextId = 0;

@@ -193,14 +193,19 @@ namespace OpenCvSharp
         internal static List<CvRect> Group(List<CvRect> hits, int minNeighbors)
         {
             if (minNeighbors <= 0) return hits;
+            hits = hits.OrderBy(r => r.X).ToList();
             var parent = Enumerable.Range(0, hits.Count).ToArray();
-            Func<int, int> find = null;
-            find = i => parent[i] == i ? i : (parent[i] = find(parent[i]));
+            Func<int, int> find = i =>
+            {
+                while (parent[i] != i) i = parent[i] = parent[parent[i]];
+                return i;
+            };
             for (int i = 0; i < hits.Count; i++)
                 for (int j = i + 1; j < hits.Count; j++)
                 {
                     CvRect a = hits[i], b = hits[j];
                     double delta = 0.2 * (Math.Min(a.Width, b.Width) + Math.Min(a.Height, b.Height)) / 2;
+                    if (b.X - a.X > 0.2 * (a.Width + a.Height) / 2) break; // sorted by X: no later b is close
                     if (Math.Abs(a.X - b.X) <= delta && Math.Abs(a.Y - b.Y) <= delta &&
                         Math.Abs(a.Right - b.Right) <= delta && Math.Abs(a.Bottom - b.Bottom) <= delta)
                         parent[find(i)] = find(j);

@@ -86,7 +86,7 @@ namespace BradaVik.Report
 		/// <param name="text">Text to write</param>
         /// <param name="fontType">Representing the font used to write the text</param>
 		/// <returns>Total vertical space used</returns>
-        float WriteText(string text, FontType fontType); 
+        float WriteText(string text, FontType fontType = FontType.Default); 
 
         /// <summary>
 		/// Calculates the height of the specified azimuth altitude table data set

@@ -19,7 +19,7 @@ using PageSize = iTextSharp.text.PageSize;
 using Image = iTextSharp.text.Image;
 using Font = iTextSharp.text.Font;
 using Rectangle = iTextSharp.text.Rectangle;
-using Color = iTextSharp.text.Color;
+using Color = iTextSharp.text.BaseColor;
 using iTextSharp.text.pdf.draw;
 
 // ReSharper disable once CheckNamespace
@@ -103,7 +103,7 @@ namespace BradaVik.Report
       switch (UserConfigDb.PDFPageSize)
       {
         case PDFPageSize.Legal:
-          _defaultPageSize = PageSize.LEGAL;
+          _defaultPageSize = PageSize.Legal;
           break;
 
         case PDFPageSize.A4:
@@ -111,7 +111,7 @@ namespace BradaVik.Report
           break;
 
         default:
-          _defaultPageSize = PageSize.LETTER;
+          _defaultPageSize = PageSize.Letter;
           break;
       }
       // Rotate swaps width and height. The scratch file uses the same _defaultPageSize, so
@@ -129,7 +129,7 @@ namespace BradaVik.Report
 
             // The PDF version, compression, viewer preference and metadata are all set before
             // Open, which starts writing the file.
-            writer.SetPdfVersion(PdfWriter.PDF_VERSION_1_6);
+            writer.SetPdfVersion(PdfWriter.PdfVersion16);
             writer.SetFullCompression();
 
             // The viewer opens with the bookmarks panel shown.
@@ -1199,16 +1199,16 @@ namespace BradaVik.Report
             float columnFontSize = UserConfigDb.PDFColumnFontSize;
             float coverTitleFontSize = UserConfigDb.PDFCoverTitleFontSize;
 
-            _columnFont = FontFactory.GetFont("Helvetica", columnFontSize, Font.NORMAL, Color.BLACK);
-            _columnBoldFont = FontFactory.GetFont("Helvetica", columnFontSize, Font.BOLD, Color.BLACK);
+            _columnFont = FontFactory.GetFont("Helvetica", columnFontSize, Font.NORMAL, Color.Black);
+            _columnBoldFont = FontFactory.GetFont("Helvetica", columnFontSize, Font.BOLD, Color.Black);
 
-            _defaultFont = FontFactory.GetFont("Helvetica", defaultFontSize, Font.NORMAL, Color.BLACK);
-            _boldFont = FontFactory.GetFont("Helvetica", defaultFontSize, Font.BOLD, Color.BLACK);
-            _reportTitleFont = FontFactory.GetFont("Helvetica", titleFontSize, Font.BOLD, Color.BLACK);
-            _coverPageTitleFont = FontFactory.GetFont("Helvetica", coverTitleFontSize, Font.BOLD, Color.BLACK);
+            _defaultFont = FontFactory.GetFont("Helvetica", defaultFontSize, Font.NORMAL, Color.Black);
+            _boldFont = FontFactory.GetFont("Helvetica", defaultFontSize, Font.BOLD, Color.Black);
+            _reportTitleFont = FontFactory.GetFont("Helvetica", titleFontSize, Font.BOLD, Color.Black);
+            _coverPageTitleFont = FontFactory.GetFont("Helvetica", coverTitleFontSize, Font.BOLD, Color.Black);
 
-            _footerFont = FontFactory.GetFont("Helvetica", 6.0f, Font.NORMAL, Color.LIGHT_GRAY);
-            _footerNumberFont = FontFactory.GetFont("Helvetica", 8.0f, Font.NORMAL, Color.BLACK);
+            _footerFont = FontFactory.GetFont("Helvetica", 6.0f, Font.NORMAL, Color.LightGray);
+            _footerNumberFont = FontFactory.GetFont("Helvetica", 8.0f, Font.NORMAL, Color.Black);
         }
 
         private void AddDocumentMetaData()

@@ -305,7 +305,7 @@ namespace BradaVik.Report
             currentPageSize.Height = 200;
             Size imageSize = currentPageSize;
 
-            ImageSize whichScale = UserConfigDb.UseSmallerSiteImagesInPDF ? ImageSize.Half : ImageSize.Normal;
+            ImageSize whichScale = UserConfigDb.UseSmallerSiteImagesInPDF ? ImageSize.Smaller : ImageSize.Normal;
 
             Image tracedImage = reportImage.TracedImage.GetImage();
             exportReport.WriteImage(tracedImage, imageSize, whichScale);
@@ -342,7 +342,7 @@ namespace BradaVik.Report
             currentPageSize.Height = 200;
             Size imageSize = currentPageSize;
 
-            ImageSize whichScale = UserConfigDb.UseSmallerSiteImagesInPDF ? ImageSize.Half : ImageSize.Normal;
+            ImageSize whichScale = UserConfigDb.UseSmallerSiteImagesInPDF ? ImageSize.Smaller : ImageSize.Normal;
 
             // first create the combined image
             Image tracedImage = reportImage.TracedImage.GetImage();
@@ -531,7 +531,7 @@ namespace BradaVik.Report
             float unitMultiplier;
             // Setback and spacing values are multiplied by 12 for English units and by 1000
             // otherwise before display. For example, 1.5 shows as 18 or 1500.
-            if (roofDesign.SolarTargetSaveData.MeasurementUnits == MeasurementUnits.English)
+            if (roofDesign.SolarTargetSaveData.MeasurementUnits == MeasurementUnits.Feet)
             {
                 unitLabel = TextMessages.SubFeetLCAbbr;
                 unitMultiplier = 12f;
@@ -1889,7 +1889,7 @@ namespace BradaVik.Report
             dataTable.Rows.Add(new object[] { TextMessages.LatLong, latLong });
 
             RoofReport roofReport = (RoofReport)report;
-            if (roofReport.WeatherDataSource == WeatherDataSource.WeatherStation)
+            if (roofReport.WeatherDataSource == WeatherDataSource.EnergyPlusWeatherStation)
             {
                 string elevation;
                 if (UserConfigDb.UseMetricUnits)
@@ -1921,7 +1921,7 @@ namespace BradaVik.Report
 
                 dataTable.Rows.Add(new[] { TextMessages.SiteDistance, distance });
             }
-            else if (roofReport.WeatherDataSource == WeatherDataSource.Nasa)
+            else if (roofReport.WeatherDataSource == WeatherDataSource.NASASSE)
             {
                 string dataSourceText = NasaWeather.WeatherDataSourceText(report.Location);
                 dataTable.Rows.Add(new [] {"Weather Data Source", dataSourceText});
@@ -1934,7 +1934,7 @@ namespace BradaVik.Report
             ExtremeTemperatures extremeTemperatures = roofReport.ExtremeTemperatures;
             string unitString1;
             string unitString2;
-            if (report.MeasurementUnits == MeasurementUnits.English)
+            if (report.MeasurementUnits == MeasurementUnits.Feet)
             {
                 unitString1 = extremeTemperatures.MinTemperatureInF.ToString("n1", CultureInfo.CurrentCulture) + " " + "°F";
                 unitString2 = extremeTemperatures.MaxTemperatureInF.ToString("n1", CultureInfo.CurrentCulture) + " " + "°F";

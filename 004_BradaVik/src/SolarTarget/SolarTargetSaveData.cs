@@ -313,12 +313,12 @@ namespace BradaVik.SolarTarget
                 _measurementUnits = measurementUnits;
                 switch (_measurementUnits)
                 {
-                    case MeasurementUnits.Imperial:
+                    case MeasurementUnits.Feet:
                         // For example, 2.0 becomes 6.56168, and converting back multiplies by
                         // 0.3048 to give about 2.0.
                         ConvertUnits(3.28084f);
                         break;
-                    case MeasurementUnits.Metric:
+                    case MeasurementUnits.Meters:
                         ConvertUnits(0.3048f);
                         break;
                 }

@@ -97,8 +97,8 @@ namespace BradaVik.SolarTarget
             }
             else if (FindSurveyCloseTo(mouredownPoint) is string key)
             {
-                // Any current selection is cleared first, which also raises a SelectionChanged event with
-                // null before the new selection or removal.
+                // Any current selection is cleared first, which also raises a SelectionChanged event
+                // with null before the new selection or removal.
                 DeselectAll();
                 if (e.Button == MouseButtons.Left)
                 {

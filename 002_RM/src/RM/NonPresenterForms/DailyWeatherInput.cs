@@ -93,13 +93,13 @@ namespace RM.NonPresenterForms
 
         public WeatherDataSource WeatherDataSource
         {
-            get => rbNasaSse.Checked ? WeatherDataSource.NasaSse : WeatherDataSource.UserEntered;
+            get => rbNasaSse.Checked ? WeatherDataSource.NASASSE : WeatherDataSource.UserProvided;
             set
             {
                 // Guarded so that switching to NasaSse here only changes the UI state and does not
                 // reload data from the dataset.
                 _ignoreInterrupt = true;
-                if (value == WeatherDataSource.NasaSse)
+                if (value == WeatherDataSource.NASASSE)
                     rbNasaSse.Checked = true;
                 else
                     rbUserEnterData.Checked = true;

@@ -222,7 +222,7 @@ namespace RM.NonPresenterForms.TraceWizard
             if (!_rectilinearImageWasInput)
             {
                 _imageResizer = new ImageResizer {Parent = panCalibrationRight, Dock = DockStyle.Fill};
-                _imageResizer.ReferencePointOptions = ReferencePointOptions.Offset;
+                _imageResizer.ReferencePointOptions = ReferencePointOptions.Enabled;
                 _imageResizer.ShowNoTraceZone = false;
                 _imageResizer.ResetReferencePoints();
                 // Color.Empty means no color was configured, so the control keeps its own
@@ -242,7 +242,7 @@ namespace RM.NonPresenterForms.TraceWizard
             }
 
             _diagramTracer = new DiagramTracer {Parent = panTracerRight, DrawCurve = true, DrawRegion = false, Dock = DockStyle.Fill};
-            _diagramTracer.ReferencePointOptions = ReferencePointOptions.Adjustment;
+            _diagramTracer.ReferencePointOptions = ReferencePointOptions.Disabled;
             _diagramTracer.ShowNoTraceZone = true;
 
             lblTraceColor.BackColor = BrinoTra.Types.UserConfiguration.GetSingleton().TraceColor;
@@ -256,7 +256,7 @@ namespace RM.NonPresenterForms.TraceWizard
                 DrawRegion = false,
                 Dock = DockStyle.Fill
             };
-            _shadeDistance.ReferencePointOptions = ReferencePointOptions.Adjustment;
+            _shadeDistance.ReferencePointOptions = ReferencePointOptions.Disabled;
             _shadeDistance.ShowNoTraceZone = false;
 
             if (!_rectilinearImageWasInput)
@@ -1200,7 +1200,7 @@ namespace RM.NonPresenterForms.TraceWizard
             {
                 OffsetFactor levelOffset, compassOffset;
                 _imageResizer.GetCorrectedReferencesBasedOnClippingRectangle(out levelOffset, out compassOffset);
-                var correctedLineAngle = GeneralHelpers.AngleForLine(_imageResizer.GetLevelPoint(), _imageResizer.GetCompassPoint(), Axis.Y);
+                var correctedLineAngle = GeneralHelpers.AngleForLine(_imageResizer.GetLevelPoint(), _imageResizer.GetCompassPoint(), Axis.NegativeY);
                 _diagramTracer.ImageAngleInRadians = -GetDeclinationData().InRadians() - correctedLineAngle;
 
 
@@ -1338,12 +1338,12 @@ namespace RM.NonPresenterForms.TraceWizard
                     Math.Abs(_forwardBackward) > MoveTolerance ||
                     Math.Abs(_rightLeft) > MoveTolerance)
                 {
-                    // Any out-of-range status resets the survey and reports the direction. Success
+                    // Any out-of-range status resets the survey and reports the direction. OK
                     // locks the inputs until the user resets.
                     MoveSurveyStatus status = _shadeDistance.MoveSurvey(_upDown, _forwardBackward, _rightLeft);
                     switch (status)
                     {
-                        case MoveSurveyStatus.ErrorForward:
+                        case MoveSurveyStatus.CollisionForward:
                             ResetShadeDistance();
                             XtraMessageBox.Show(TextMessages.YouWentTooFarForward,
                                                 TextMessages.MovementError,
@@ -1351,7 +1351,7 @@ namespace RM.NonPresenterForms.TraceWizard
                                                 MessageBoxIcon.Error,
                                                 MessageBoxDefaultButton.Button1);
                             break;
-                        case MoveSurveyStatus.ErrorRight:
+                        case MoveSurveyStatus.CollisionRight:
                             ResetShadeDistance();
                             XtraMessageBox.Show(TextMessages.YouWentTooFarToTheRight,
                                                 TextMessages.MovementError,
@@ -1359,7 +1359,7 @@ namespace RM.NonPresenterForms.TraceWizard
                                                 MessageBoxIcon.Error,
                                                 MessageBoxDefaultButton.Button1);
                             break;
-                        case MoveSurveyStatus.ErrorLeft:
+                        case MoveSurveyStatus.CollisionLeft:
                             ResetShadeDistance();
                             XtraMessageBox.Show(TextMessages.YouWentTooFarToTheLeft,
                                                 TextMessages.MovementError,
@@ -1367,7 +1367,7 @@ namespace RM.NonPresenterForms.TraceWizard
                                                 MessageBoxIcon.Error,
                                                 MessageBoxDefaultButton.Button1);
                             break;
-                        case MoveSurveyStatus.Success:
+                        case MoveSurveyStatus.OK:
                             ResetEnabledDistanceControls();
                             break;
                         default:

@@ -40,17 +40,17 @@ namespace RM.WinForm.Controls
             // The caption is reset on every call so a previous "Weather Station" title does not
             // stay.
             lcgLocationInformation.Text = @"Weather Data Source";
-            if (weatherData.WeatherDataSource == WeatherDataSource.BrinoTraWeatherStation)
+            if (weatherData.WeatherDataSource == WeatherDataSource.EnergyPlusWeatherStation)
             {
                 lcgLocationInformation.Text = @"Weather Station";
                 DisplayWeatherStation(weatherData, measurementUnits, extremeTemps);
             }
-            else if (weatherData.WeatherDataSource == WeatherDataSource.NasaWeather)
+            else if (weatherData.WeatherDataSource == WeatherDataSource.NASASSE)
             {
                 // "\r\n" followed by "\n" leaves a blank line before the temperatures.
                 lblWeatherDataInfo.Text = $@"{NasaWeather.WeatherDataSourceText(weatherData.Location)}{"\r\n"}{"\n"}{extremeTemps}";
             }
-            else if (weatherData.WeatherDataSource == WeatherDataSource.UserProvidedData)
+            else if (weatherData.WeatherDataSource == WeatherDataSource.UserProvided)
             {
                 lblWeatherDataInfo.Text = $@"{weatherData.UserProvidedDataDescription}{"\r\n"}{"\n"}{extremeTemps}";
             }
@@ -72,7 +72,7 @@ namespace RM.WinForm.Controls
                 string locationInfo = $@"{weatherStation.Latitude.ToString("0.00", CultureInfo.CurrentCulture)}{" / "}{weatherStation.Longitude.ToString("0.00", CultureInfo.CurrentCulture)}";
                 string elevationAndTemperatureRangeInfo;
                 string distance;
-                if (measurementUnits == MeasurementUnits.English)
+                if (measurementUnits == MeasurementUnits.Feet)
                 {
                     // "n0" rounds and groups digits, e.g. 1234.6 becomes "1,235" in an en-US
                     // culture.

@@ -98,7 +98,7 @@ namespace RM.WinForm.Controls
             else
             {
                 workspaceBoundsInCm = new RectangleF(0, 0, 40, 20);
-                measurementUnits = MeasurementUnits.English;
+                measurementUnits = MeasurementUnits.Feet;
             }
 
             _siteImageAndOverlayControl = new SiteImageAndOverlay { Dock = DockStyle.Fill };

@@ -358,10 +358,10 @@ namespace RM.WinForm.Controls
 
                 switch (value)
                 {
-                    case MeasurementUnits.Imperial:
+                    case MeasurementUnits.Feet:
                         lblValue = BrinoTra.Types.Resources.TextMessages.Feet_LC_Abbr;
                         break;
-                    case MeasurementUnits.Metric:
+                    case MeasurementUnits.Meters:
                         lblValue = BrinoTra.Types.Resources.TextMessages.Meter_LC_Abbr;
                         break;
                     default:

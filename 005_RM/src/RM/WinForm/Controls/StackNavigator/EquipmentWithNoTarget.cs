@@ -380,7 +380,7 @@ namespace RM.WinForm.Controls.StackNavigator
         /// These fallback values are used until RefreshFromPresenter copies the roof report's
         /// values in.
         /// </summary>
-        private GridFrequencyMask _gridFrequency = GridFrequencyMask.Freq_60_Hz;
+        private GridFrequencyMask _gridFrequency = GridFrequencyMask.SixtyHertz;
         private int _acOutputVoltage = 240;
         private SP_EquipmentType _equipmentType;
         private DesignPresenter _designPresenter;

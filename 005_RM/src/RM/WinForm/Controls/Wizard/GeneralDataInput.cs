@@ -347,7 +347,7 @@ namespace RM.WinForm.Controls.Wizard
             set
             {
                 // Any unit other than US shows Celsius.
-                if (value == MeasurementUnits.US)
+                if (value == MeasurementUnits.Feet)
                 {
                     lblMinTemperatureUnit.Text = "°F";
                     lblMaxTemperatureUnit.Text = "°F";
@@ -477,13 +477,13 @@ namespace RM.WinForm.Controls.Wizard
             {
                 // If neither radio is checked the value reads as 50 Hz.
                 if (rb60Hertz.Checked)
-                    return GridFrequencyMask.Hertz60;
-                return GridFrequencyMask.Hertz50;
+                    return GridFrequencyMask.SixtyHertz;
+                return GridFrequencyMask.FiftyHertz;
             }
             set
             {
                 // Any value other than Hertz50 selects 60 Hz.
-                if (value == GridFrequencyMask.Hertz50)
+                if (value == GridFrequencyMask.FiftyHertz)
                     rb50Hertz.Checked = true;
                 else
                     rb60Hertz.Checked = true;
@@ -1056,7 +1056,7 @@ namespace RM.WinForm.Controls.Wizard
                     lblWeatherDataInformation.Text = string.Empty;
 
                     // Clear out any alternate weather data
-                    WeatherDataSource = WeatherDataSource.Nasa;
+                    WeatherDataSource = WeatherDataSource.NASASSE;
                     _presenter.WeatherDataSourceChanged();
                 }
             }
@@ -1076,7 +1076,7 @@ namespace RM.WinForm.Controls.Wizard
             {
                 using (var dailyWeatherInput = new DailyWeatherInput())
                 {
-                    if (WeatherDataSource == WeatherDataSource.User)
+                    if (WeatherDataSource == WeatherDataSource.UserProvided)
                     {
                         // Initialize the form with the data we already have
                         dailyWeatherInput.WeatherDataSource = WeatherDataSource;
@@ -1096,7 +1096,7 @@ namespace RM.WinForm.Controls.Wizard
                     {
                         var weatherDataSource = dailyWeatherInput.WeatherDataSource;
 
-                        if (weatherDataSource == WeatherDataSource.User)
+                        if (weatherDataSource == WeatherDataSource.UserProvided)
                         {
                             WeatherDataSource = weatherDataSource;
                             UserProvidedDailyWeatherData = dailyWeatherInput.DailyWeatherData;
