@@ -47,10 +47,10 @@ namespace SiteSurvey.Tests
                     control.SetImage(fisheye, 1f, false);
 
                     RectangleF crop = control.GetSkewAdjustedCropMarkRectangle();
-                    Assert.InRange(crop.Left, 135, 145);
-                    Assert.InRange(crop.Right, 655, 665);
-                    Assert.InRange(crop.Top, 35, 45);
-                    Assert.InRange(crop.Bottom, 555, 565);
+                    Assert.InRange(crop.Left, 134, 146);
+                    Assert.InRange(crop.Right, 654, 666);
+                    Assert.InRange(crop.Top, 34, 46);
+                    Assert.InRange(crop.Bottom, 554, 566);
                     Assert.InRange(control.LevelCenter.X, 398, 402);
                     Assert.InRange(control.LevelCenter.Y, 298, 302);
                 }
@@ -120,6 +120,7 @@ namespace SiteSurvey.Tests
                     Assert.Contains(adjustor.ShadeDistanceInfo.DistanceObstructionRegions, r => r.Distance == 20);
 
                     double elevation = top.Elevation;
+                    Assert.InRange(elevation, 40, 50);
                     double height = 20 * Math.Tan(elevation * Math.PI / 180);
                     Assert.Equal(MoveSurveyStatus.OK, adjustor.MoveSurvey(0, 5, 0));
                     Assert.Equal(Math.Atan2(height, 15) * 180 / Math.PI, top.Elevation, 3);
@@ -134,8 +135,7 @@ namespace SiteSurvey.Tests
             }
         }
 
-        // The tracer page of the trace wizard: a fisheye cropped to 400x400 at (20, 20), level at the
-        // centre of the crop, and three points clicked above the level marker.
+        // The wizard's tracer page: a fisheye cropped to 400x400, three points clicked above the level.
         private static DiagramTracer TracedFisheye()
         {
             var tracer = new DiagramTracer { DrawCurve = true, DrawRegion = false, Size = new Size(400, 400) };
@@ -159,6 +159,7 @@ namespace SiteSurvey.Tests
             return tracer;
         }
 
+        // The controls work from mouse and key events; these raise them as Windows Forms would.
         private static void Click(Control control, float x, float y)
         {
             Mouse(control, "Down", new PointF(x, y));

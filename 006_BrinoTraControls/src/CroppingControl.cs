@@ -1016,7 +1016,7 @@ namespace BrinoTra.Controls
                                 // Clear the color, so we only look at edges...
                                 for ( int j = i; j < i + imageColorRunValue; j++ )
                                 {
-                                    imageStats[i].ColorRunLeft = 0;
+                                    imageStats[j].ColorRunLeft = 0;
                                 }
                             }
                             else

@@ -1,6 +1,5 @@
 using DevExpress.XtraEditors;
 using BradaVik;
-using BradaVik.Inspections;
 using BrinoTra.Controls;
 using BrinoTra.Forms;
 using BrinoTra.Forms.Resources;
@@ -953,7 +952,7 @@ namespace RM.NonPresenterForms.TraceWizard
             _diagramTracer.UnHighlightDeciduousArea();
             _shadeDistance.DisplayDeciduousAreas = true;
 
-            RoofImage.TraceToShow = TraceSelectionType.Site;
+            RoofImage.TraceToShow = TraceSelectionType.Sunpath;
             RoofImage.ClippingRectangle = new RectangleType(_diagramTracer.ClippingRectangle);
 
             if (MayUseDeciduous())
@@ -1040,7 +1039,7 @@ namespace RM.NonPresenterForms.TraceWizard
                 {
                     // TraceToShow was set to Site above, so this branch always runs and the
                     // AngleEstimator branch below does not.
-                    if (RoofImage.TraceToShow == TraceSelectionType.Site)
+                    if (RoofImage.TraceToShow == TraceSelectionType.Sunpath)
                     {
                         RoofImage.CompositeImage = new ImageInfo(referenceImageData.CompositeImage);
                     }
@@ -1048,7 +1047,7 @@ namespace RM.NonPresenterForms.TraceWizard
                     RoofImage.AnalyzeData(_report.CurrentRoofDesign, referenceImageData, templateReference.SunpathTemplate);
                 }
 
-                if (RoofImage.TraceToShow == TraceSelectionType.AngleEstimator)
+                if (RoofImage.TraceToShow == TraceSelectionType.Angle)
                 {
                     using (ReferenceImageData referenceImageData = _shadeDistance.GetReferenceImageData(
                             TemplateDataManager.GetAngleEstimatorTemplateReference(_report.TemplateInfo.Hemisphere), _report.AngleEstimationScheme, _report.TemplateInfo.Hemisphere,
@@ -1068,7 +1067,7 @@ namespace RM.NonPresenterForms.TraceWizard
                 Hemisphere hemisphere = _report.TemplateInfo.Hemisphere;
                 using (ReferenceImageData referenceImageData = _diagramTracer.GetReferenceImageData(templateReference.SunpathTemplate, _report.AngleEstimationScheme, hemisphere, lblTraceColor.BackColor))
                 {
-                    if (RoofImage.TraceToShow == TraceSelectionType.Site)
+                    if (RoofImage.TraceToShow == TraceSelectionType.Sunpath)
                     {
                         RoofImage.CompositeImage = new ImageInfo(referenceImageData.CompositeImage);
                     }
@@ -1076,7 +1075,7 @@ namespace RM.NonPresenterForms.TraceWizard
                     RoofImage.AnalyzeData(_report.CurrentRoofDesign, referenceImageData, templateReference.SunpathTemplate);
                 }
 
-                if (RoofImage.TraceToShow == TraceSelectionType.AngleEstimator)
+                if (RoofImage.TraceToShow == TraceSelectionType.Angle)
                 {
                     using (ReferenceImageData referenceImageData = _diagramTracer.GetReferenceImageData(
                             TemplateDataManager.GetAngleEstimatorTemplateReference(_report.TemplateInfo.Hemisphere), _report.AngleEstimationScheme, _report.TemplateInfo.Hemisphere,

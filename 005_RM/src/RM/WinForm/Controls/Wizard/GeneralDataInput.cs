@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using RM.NonPresenterForms;
+using RM.NonPresenterForms.TraceWizard;
 using RM.Presentation;
 using BradaVik.CSITool;
 using BrinoTra.Plugin.Types;

@@ -1,6 +1,7 @@
 using RM.WinForm.Controls.Wizard;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
+using RM.NonPresenterForms.TraceWizard;
 
 namespace RM.WinForm.Controls.Wizard {
     /// <summary>
