@@ -60,8 +60,8 @@ namespace RM.Presentation
         /// Returns the path the user chose; filterIndex selects which entry of the filter string is
         /// preselected.
         /// </summary>
-        string OpenFileManager(string title, string defaultFullPath, string defaultExtension, string filter, int filterIndex);
-        string SaveFileManager(string title, string defaultFullPath, string defaultExtension, string filter, int filterIndex);
+        string OpenFileManager(string title, string defaultFullPath, string defaultExtension, string filter, int filterIndex = 1);
+        string SaveFileManager(string title, string defaultFullPath, string defaultExtension, string filter, int filterIndex = 1);
         void UpdateLocationData(IWeatherData weatherData, BrinoTra.Plugin.Types.MeasurementUnits measurementUnits);
         /// <summary>
         /// The layout is limited by both moduleCount and maxRows inside layoutArea, after spacing

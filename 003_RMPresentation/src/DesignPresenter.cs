@@ -1712,7 +1712,7 @@ namespace RM.Presentation
             roofReport.CustomerInfo = data.CustomerInfo;
             roofReport.GridFrequency = data.GridFrequency;
             roofReport.AcOutputVoltage = data.UtilityVoltage;
-            roofReport.ElectricCost = data.UtilityCost;
+            roofReport.ElectricCost = (double)data.UtilityCost;
             if (data.WeatherStation != null)
             {
                 var miles = location.MilesFrom(data.WeatherStation);
@@ -2859,7 +2859,7 @@ namespace RM.Presentation
                     break;
 
                 var challengeResult = ValidInstall.IssueChallenge(factory, serialNumber);
-                if (challengeResult != ChallengeResult.PoorNetwork || useAlternateMethod)
+                if (challengeResult != ChallengeResult.Fallback || useAlternateMethod)
                 {
                     break;
                 }
@@ -3062,7 +3062,7 @@ namespace RM.Presentation
                                         var size = CalculateSolarTargetSize(targetSaveData);
                                         var designIndex = RoofReport.GetDesignIndex(roofDesign);
                                         // only need the poster sized one for the pdf report
-                                        roofDesign.SolarTargetImage = SolarTargetImage(targetSaveData, size, designIndex, SolarTargetDrawStyle.PosterSize);
+                                        roofDesign.SolarTargetImage = SolarTargetImage(targetSaveData, size, designIndex, SolarTargetDrawStyle.Report);
 
                                         roofDesign.SolarTargetLegendImage = _view.SolarTargetLegendImage(targetSaveData);
                                     }

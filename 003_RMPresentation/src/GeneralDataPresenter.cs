@@ -711,7 +711,7 @@ namespace RM.Presentation {
                         CSIUtilityType curUtilityType = _view.CSIUtilityType;
                         // The unknown PG&E entry always comes first, and the current choice is
                         // restored after the list is refilled.
-                        var curUtilityTypes = new List<CSIUtilityType> { CSIUtilityType.UnknownPgeUtility };
+                        var curUtilityTypes = new List<CSIUtilityType> { CSIUtilityType.Undefined };
                         List<CSIUtilityType> zipUtilityTypes;
                         if (CSIUtilityZipManager.TryGetUtilities(zipCode, out zipUtilityTypes)) {
                             curUtilityTypes.AddRange(zipUtilityTypes);

@@ -633,7 +633,7 @@ namespace BradaVik
 				// A tension of 0 joins the traced region points with straight segments. The region
 				// is built once and shared by all months and azimuths.
 				hourPath.AddCurve(referenceImageData.RegionPoints, 0f);
-				using (var region = new Region(hourPath))
+				var region = hourPath;
 				{
 					// Initialize all solar values for each pixel, for each hour (24 hours).  Each hour
 					// is marked with its Hour level (0-24) and whether its for the first half of the hour
@@ -707,7 +707,7 @@ namespace BradaVik
 		/// <param name="azimuthAngle">The azimuth angle.</param>
 		/// <param name="region">The region.</param>
 		/// <returns></returns>
-		private static AzimuthData ProcessRectilinearAzimuthAngleData(int azimuthAngle, Region region)
+		private static AzimuthData ProcessRectilinearAzimuthAngleData(int azimuthAngle, GraphicsPath region)
 		{
 			var data = new AzimuthData {AzimuthAngle = azimuthAngle};
 
@@ -762,7 +762,7 @@ namespace BradaVik
 		/// <param name="userImageReferenceDistance">Reference distance to the users level point.</param>
 		/// <returns>Collection of hours used to store solar values for each half hour.</returns>
 		private static List<HourlyData> ProcessMonthObstructionData(Hemisphere hemisphere,
-			DataOffset[] singleMonthDictionary, Region region, DeciduousShadeAreaInfo deciduousShadeAreaInfo,
+			DataOffset[] singleMonthDictionary, GraphicsPath region, DeciduousShadeAreaInfo deciduousShadeAreaInfo,
 			DeciduousShadeAreas deciduousShadeAreas, PointF userImageLevelPoint, double userImageReferenceDistance)
 		{
 			var hourlyData = new List<HourlyData>();
@@ -853,7 +853,7 @@ namespace BradaVik
 		private static MonthData ProcessMonthTraceData(Month month, TemplateReference templateReference,
 			DataOffset[] singleMonthDictionary, 
 			PVWattsResultHourly[] idealMonthPVData, PVWattsResultHourly[] monthPVData,
-			Region region, DeciduousShadeAreaInfo deciduousShadeAreaInfo, 
+			GraphicsPath region, DeciduousShadeAreaInfo deciduousShadeAreaInfo, 
 			DeciduousShadeAreas deciduousShadeAreas,
 			PointF userImageLevelPoint, double userImageReferenceDistance)
 		{
@@ -902,7 +902,7 @@ namespace BradaVik
 		/// </returns>
 		private static HalfHourPercentage ProcessHalfHourPeriod(DataOffset[] singleMonthDictionary,
 			SampleHour sampleHourStart, PointF levelPoint, double referenceDistance,
-			Region obstructionRegion, DeciduousShadeAreaInfo deciduousShadeAreaInfo,
+			GraphicsPath obstructionRegion, DeciduousShadeAreaInfo deciduousShadeAreaInfo,
 			DeciduousShadeAreas deciduousShadeAreas, Hemisphere hemisphere)
 		{
 			// Get the next hour, for the given hour.  This allows us to process the hour

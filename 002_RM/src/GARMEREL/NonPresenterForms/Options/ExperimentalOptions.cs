@@ -8,7 +8,7 @@ using DevExpress.XtraEditors.Controls;
 using BradaVik;
 using BrinoTra.Types;
 
-namespace GARMEREL.NonPresenterForms.Options
+namespace RM.NonPresenterForms.Options
 {
 	/// <summary>
 	/// Options page for experimental calculation switches and the interface skin; skin changes

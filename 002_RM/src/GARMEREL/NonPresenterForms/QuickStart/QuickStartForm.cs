@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 
-namespace GARMEREL.NonPresenterForms.QuickStart
+namespace RM.NonPresenterForms.QuickStart
 {
 	/// <summary>
 	/// Start-up dialog whose picture buttons swap between a normal and a hover image taken from

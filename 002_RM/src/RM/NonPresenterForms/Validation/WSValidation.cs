@@ -148,9 +148,9 @@ namespace RM.NonPresenterForms.Validation {
 
                 using (var challengeForm = new WSChallengeForm()) {
                     // This allows at most 3 rounds. A round counts when registration returns
-                    // ValidationFailed, UpgradeNeeded, ExceededLicense or an unlisted result. When
+                    // InvalidUser, InvalidLicense, ExceededLicense or an unlisted result. When
                     // paramSerial is given, the dialog is skipped and the same serial is sent each
-                    // round, so 3 rejections end with ValidationFailed.
+                    // round, so 3 rejections end with InvalidUser.
                     while (tries < 3) {
                         DialogResult dialogResult;
                         string serialNumber = null;
@@ -182,16 +182,16 @@ namespace RM.NonPresenterForms.Validation {
 
                                     processingFrom.Hide();
                                     Application.DoEvents();
-                                    // Only CancelledByUser, Fallback and ValidationSucceeded leave
+                                    // Only Eval (cancelled), Fallback and OK leave
                                     // the method; every other result shows its message and falls
                                     // through to the next try.
                                     switch (success) {
-                                            case ChallengeResult.ValidationFailed:
+                                            case ChallengeResult.InvalidUser:
                                                 XtraMessageBox.Show(TextMessages.RegistrationInformationI,
                                                     TextMessages.InvalidInformation, MessageBoxButtons.OK,
                                                     MessageBoxIcon.Error);
                                                 break;
-                                            case ChallengeResult.UpgradeNeeded:
+                                            case ChallengeResult.InvalidLicense:
                                                 XtraMessageBox.Show(TextMessages.YourLicenseIsTooOldForTh,
                                                     TextMessages.OldLicense, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                                 var process = new System.Diagnostics.Process();
@@ -204,8 +204,8 @@ namespace RM.NonPresenterForms.Validation {
                                                 process.Start();
                                                 break;
 
-                                            case ChallengeResult.CancelledByUser:
-                                                return ChallengeResult.CancelledByUser;
+                                            case ChallengeResult.Eval:
+                                                return ChallengeResult.Eval;
 
                                             case ChallengeResult.Fallback:
                                                 return ChallengeResult.Fallback;
@@ -214,14 +214,14 @@ namespace RM.NonPresenterForms.Validation {
                                                 ShowLicenseExceeded();
                                                 break;
 
-                                            case ChallengeResult.ValidationSucceeded:
+                                            case ChallengeResult.OK:
                                                 // The license blob is written before the cache flag
                                                 // is set. A later IsValidInstall in a new process
                                                 // then depends on the file alone.
                                                 WriteLicenseFileBlob(signature);
                                                 CachedValidInstall = true;
                                                 ShowThankYou();
-                                                return ChallengeResult.ValidationSucceeded;
+                                                return ChallengeResult.OK;
                                             default:
                                                 break;
                                         }
@@ -230,14 +230,14 @@ namespace RM.NonPresenterForms.Validation {
                                 }
                             case DialogResult.Cancel:
                             case DialogResult.Ignore:
-                                return ChallengeResult.CancelledByUser;
+                                return ChallengeResult.Eval;
                         }
                         tries++;
                     }
                 }
             }
 
-            return ChallengeResult.ValidationFailed;
+            return ChallengeResult.InvalidUser;
         }
 
         static void UpdateResellerSerial(string serialNumber) {
@@ -340,7 +340,7 @@ namespace RM.NonPresenterForms.Validation {
         static PingStatus IsServerAlive() {
             try {
                 // The probe sends fixed dummy serial, MAC and version values. Any answer other
-                // than UnableToValidate counts as the server being alive, so an InvalidUser reply
+                // than Failed counts as the server being alive, so an InvalidUser reply
                 // to these values still yields Ok.
                 var registerUserVersionType = new RegisterUserVersionType {
                     MacAddress = DummyMacAddress,
@@ -350,7 +350,7 @@ namespace RM.NonPresenterForms.Validation {
 
                 Logger.LogMessage("[WSValidation::IsServerAlive]  Hitting server");
                 var registerUserResponseType = LicenseServer.RegisterUserVersion(registerUserVersionType);
-                if (registerUserResponseType.ResponseCode == RegisterUserResponseCodeType.UnableToValidate) {
+                if (registerUserResponseType.ResponseCode == RegisterUserResponseCodeType.Failed) {
                     return PingStatus.Unreachable;
                 }
 
@@ -394,33 +394,33 @@ namespace RM.NonPresenterForms.Validation {
                 var registerUserVersionResponse = LicenseServer.RegisterUserVersion(registerUserVersionType);
                 Application.DoEvents();
                 switch (registerUserVersionResponse.ResponseCode) {
-                    case RegisterUserResponseCodeType.ValidationSucceeded:
+                    case RegisterUserResponseCodeType.Success:
                         signature = registerUserVersionResponse.License;
                         Logger.LogMessage("[WSValidation::RegisterUser] Validation successful");
-                        return ChallengeResult.ValidationSucceeded;
-                    case RegisterUserResponseCodeType.UnableToValidate:
+                        return ChallengeResult.OK;
+                    case RegisterUserResponseCodeType.Failed:
                         Logger.LogMessage("[WSValidation::RegisterUser] Validation FAILED ... do Fallback");
                         return ChallengeResult.Fallback;
                     case RegisterUserResponseCodeType.InvalidUser:
                         Logger.LogMessage("[WSValidation::RegisterUser] Invalid User");
-                        return ChallengeResult.ValidationFailed;
-                    case RegisterUserResponseCodeType.InvalidLicenseVersionCombo:
+                        return ChallengeResult.InvalidUser;
+                    case RegisterUserResponseCodeType.InvalidLicense:
                         Logger.LogMessage("[WSValidation::RegisterUser] Invalid License");
-                        return ChallengeResult.UpgradeNeeded;
+                        return ChallengeResult.InvalidLicense;
                     case RegisterUserResponseCodeType.ExceededLicense:
                         Logger.LogMessage("[WSValidation::RegisterUser] ExceededLicense");
                         return ChallengeResult.ExceededLicense;
                 }
                 Logger.LogMessage("[WSValidation::RegisterUser] Unknown Response Code:" +
                                   registerUserVersionResponse.ResponseCode);
-                return ChallengeResult.ValidationFailed;
+                return ChallengeResult.InvalidUser;
             } catch (WebException exception) {
                 Logger.LogException("[WSValidation::RegisterUser] WebException trying to register user", exception);
                 var status = exception.Status;
                 switch (status) {
                     case WebExceptionStatus.ConnectFailure:
                     case WebExceptionStatus.ProtocolError:
-                        return ChallengeResult.ValidationFailed;
+                        return ChallengeResult.InvalidUser;
                     default:
                         return ChallengeResult.Fallback;
                 }

@@ -1,0 +1,58 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using BrinoTra.Types;
+
+namespace RM.NonPresenterForms
+{
+    /// <summary>
+    /// Opens the help file and the PDF manual with the shell's handler; a missing file or a
+    /// failed start is logged and otherwise ignored.
+    /// </summary>
+    public static class FormHelpers
+    {
+        /// <summary>
+        /// Opens the help file at the topic named pageName (the topic's page without ".htm"); an
+        /// empty name opens the help file at its start page.
+        /// </summary>
+        public static void OpenHelpFilePage(string pageName)
+        {
+            string helpFile = GeneralHelpers.HelpFile;
+            if (string.IsNullOrEmpty(pageName))
+            {
+                Open(helpFile, helpFile, string.Empty);
+            }
+            else
+            {
+                Open(helpFile, "hh.exe", "\"" + helpFile + "::/" + pageName + ".htm\"");
+            }
+        }
+
+        /// <summary>
+        /// Opens the PDF manual, which lies next to the executable like the help file.
+        /// </summary>
+        public static void OpenManual()
+        {
+            string manual = Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), GeneralHelpers.PDFManualFile);
+            Open(manual, manual, string.Empty);
+        }
+
+        private static void Open(string file, string fileName, string arguments)
+        {
+            if (!File.Exists(file))
+            {
+                Logger.LogError("[FormHelpers::Open] File not found: {0}", file);
+                return;
+            }
+            try
+            {
+                Process.Start(new ProcessStartInfo(fileName, arguments) { UseShellExecute = true });
+            }
+            catch (Exception ex)
+            {
+                Logger.LogException("[FormHelpers::Open] Could not open {0}", ex, file);
+            }
+        }
+    }
+}

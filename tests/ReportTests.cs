@@ -1,0 +1,320 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using BradaVik;
+using BradaVik.Report;
+using BradaVik.ReportHealth;
+using BrinoTra.Controls;
+using BrinoTra.Plugin.Interfaces;
+using BrinoTra.Plugin.Types;
+using BrinoTra.Types;
+using BrinoTra.Types.ColumnCalculations;
+using BrinoTra.Types.ImageProcessing;
+using BrinoTra.Types.Serialization;
+using Xunit;
+
+namespace SiteSurvey.Tests
+{
+    public class ReportTests : IDisposable
+    {
+        private static readonly CityStateLocation SanFrancisco =
+            new CityStateLocation("San Francisco", "CA", "USA", 37.77, -122.42);
+
+        private static readonly Month[] Winter = { Month.November, Month.December, Month.January };
+
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "ReportTests-" + Guid.NewGuid().ToString("N"));
+
+        public ReportTests()
+        {
+            Directory.CreateDirectory(_folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
+        [Fact]
+        public void SavedReportOpensWithBothDesignsAndTheSurvey()
+        {
+            var task = new DesignTask();
+            RoofReport saved = BuildReport(task);
+            string file = Path.Combine(_folder, "Harbor View.sprd");
+            Assert.True(task.SaveReport(file, new Version(2, 1, 0), out string error), error);
+
+            var reopened = new DesignTask();
+            Assert.True(reopened.OpenReport(file, out error), error);
+
+            RoofReport report = reopened.RoofReport;
+            Assert.Equal("Harbor View Residence", report.Title);
+            Assert.Equal("724940", report.WeatherStation.WmoNumber);
+            Assert.Equal(new[] { "South Roof", "Garage" }, report.RoofDesigns.Select(d => d.DesignName));
+            Assert.All(report.RoofDesigns, d => Assert.True(d.DisableModuleLayout));
+            Assert.Equal(new[] { 16, 8 }, report.RoofDesigns.Select(d => d.EquipmentCollNoTarget.ModuleCount));
+            Assert.Equal(new[] { 5000.0, 3000.0 }, report.RoofDesigns.Select(d => d.EquipmentCollNoTarget.InverterTemplate.Rating));
+            Assert.Equal(315, report.RoofDesigns[1].EquipmentCollNoTarget.PanelTemplate.STCRating);
+            Assert.All(report.RoofDesigns, d => Assert.Equal(new[] { "South wall" }, d.ActiveSurveys.Keys));
+            RoofImage before = saved.Surveys["South wall"], after = report.Surveys["South wall"];
+            Assert.Equal(before.ShadeDistanceInfo.ShadeDataPoints.Count, after.ShadeDistanceInfo.ShadeDataPoints.Count);
+            WindowedAccess allYear = report.RoofDesigns[0].WindowedAccess;
+            Assert.Equal(Energy(before, Month.December, allYear), Energy(after, Month.December, allYear), 9);
+        }
+
+        [Fact]
+        public void TracedSurveyIsShadedOnlyInTheWinterMonths()
+        {
+            RoofReport report = BuildReport(new DesignTask());
+            RoofDesign design = report.RoofDesigns[0];
+            ProductionNonTarget.BuildAggregateColumnsForNonTarget(design);
+            var trace = (ITrace)report.Surveys["South wall"];
+
+            for (Month month = Month.January; month <= Month.December; month++)
+            {
+                double shaded = Monthly(design, ActualShadedSolarRadiationCalculation.ColumnId, month);
+                double unshaded = Monthly(design, ActualUnshadedSolarRadiationCalculation.ColumnId, month);
+                double energy = trace.ActualACEnergy(month, ShadeMitigationType.None, design.WindowedAccess);
+                double unshadedEnergy = trace.ActualUnshadedACEnergy(month, design.WindowedAccess);
+                Assert.True(energy > 0, $"{month} energy {energy}");
+                if (Winter.Contains(month))
+                {
+                    Assert.True(shaded < 0.7 * unshaded, $"{month}: shaded {shaded}, unshaded {unshaded}");
+                    Assert.True(energy < 0.7 * unshadedEnergy, $"{month}: energy {energy}, unshaded {unshadedEnergy}");
+                }
+                else if (month >= Month.April && month <= Month.August)
+                {
+                    Assert.InRange(shaded / unshaded, 0.995, 1.0);
+                }
+            }
+        }
+
+        [Fact]
+        public void PdfReportHoldsTheDesignFigures()
+        {
+            RoofReport report = BuildReport(new DesignTask());
+            string text = PdfText(Export(report, ExportReportType.PDF, "Harbor View.pdf"));
+
+            RoofDesign design = report.RoofDesigns[0];
+            Assert.Contains("Harbor View Residence", text);
+            Assert.Contains("Garage: Summary Results", text);
+            Assert.Contains("1 inverter & 8 modules", text);
+            Assert.Contains("1 inverter & 16 modules", text);
+            Assert.Matches(@"Unshaded Percent\s+" + Regex.Escape(design.UnshadedPercent(design.WindowedAccess).ToString("p1")), text);
+            string december = text.Split('\n').First(line => line.StartsWith("December"));
+            Assert.Contains(Monthly(design, ActualShadedSolarRadiationCalculation.ColumnId, Month.December).ToString("0.00"), december);
+        }
+
+        [Fact]
+        public void CsvReportHoldsTheDesignFigures()
+        {
+            RoofReport report = BuildReport(new DesignTask());
+            string[][] rows = File.ReadAllLines(Export(report, ExportReportType.CSV, "Harbor View.csv"))
+                .Select(line => line.Split(new[] { "\",\"" }, StringSplitOptions.None).Select(f => f.Trim('"')).ToArray())
+                .ToArray();
+
+            Assert.Contains(rows, r => r.SequenceEqual(new[] { "Equipment Count", "1 inverter & 16 modules" }));
+            Assert.Contains(rows, r => r.SequenceEqual(new[] { "Equipment Count", "1 inverter & 8 modules" }));
+            string[] header = rows.First(r => r[0] == "Month");
+            int shadedColumn = Array.FindIndex(header, h => h.StartsWith("Actual Shaded Solar Radiation"));
+            string[] december = rows.First(r => r[0] == "December");
+            RoofDesign design = report.RoofDesigns[0];
+            Assert.Equal(Monthly(design, ActualShadedSolarRadiationCalculation.ColumnId, Month.December).ToString("0.00"), december[shadedColumn]);
+        }
+
+        [Fact]
+        public void ShadingCsvShowsTheWallAtWinterNoonOnly()
+        {
+            RoofReport report = BuildReport(new DesignTask());
+            var shading = new CSVShadingReport();
+            Assert.True(shading.CreateReport(report));
+            string file = Path.Combine(_folder, "shading.csv");
+            Assert.True(shading.Save(file, out string error), error);
+
+            // Per month: 48 half hours from midnight, unobstructed percent; then the same as daylight 0/1.
+            string[][] rows = File.ReadAllLines(file).Select(line => line.Split(',')).ToArray();
+            const int noon = 1 + 24;
+            string[][] december = rows.Where(r => r[0] == "December").ToArray();
+            string[][] june = rows.Where(r => r[0] == "June").ToArray();
+            Assert.Equal(2, december.Length);
+            Assert.Equal(new[] { "0", "1" }, december.Select(r => r[noon]));
+            Assert.Equal(new[] { "100", "1" }, june.Select(r => r[noon]));
+            Assert.Equal(new[] { "0", "0" }, june.Select(r => r[1]));
+        }
+
+        [Fact]
+        public void ObstructionXmlHoldsTheTracedWall()
+        {
+            // The obstruction angles are read off the rectilinear trace, so the wall is traced
+            // rectilinear, as when the user chose so.
+            UserConfiguration config = UserConfiguration.GetSingleton();
+            bool useRectilinear = config.UseRectilinear;
+            config.UseRectilinear = true;
+            string file = Path.Combine(_folder, "obstructions.xml");
+            try
+            {
+                new SolarObstructionReport(BuildReport(new DesignTask())).Save(file);
+            }
+            finally
+            {
+                config.UseRectilinear = useRectilinear;
+            }
+
+            XNamespace ns = "http://www.clean-power.com/schemas/SolarObstructions.xsd";
+            Dictionary<double, double> elevations = XDocument.Load(file).Root.Elements(ns + "SolarObstruction")
+                .ToDictionary(e => (double)e.Element(ns + "AzimuthAngle"), e => (double)e.Element(ns + "ElevationAngle"));
+            Assert.Equal(261, elevations.Count);
+            Assert.InRange(elevations[180], 30, 36);
+            Assert.InRange(elevations[160], 30, 36);
+            Assert.Equal(0, elevations[100]);
+            Assert.Equal(0, elevations[260]);
+        }
+
+        [Fact]
+        public void HealthCheckFlagsADesignWithoutASurvey()
+        {
+            RoofReport report = BuildReport(new DesignTask());
+            RoofDesign garage = report.RoofDesigns[1];
+            Assert.False(garage.Validate(report));
+
+            garage.SystemPictureLayout.LayoutDataPoints.Remove("South wall");
+
+            Assert.True(garage.Validate(report));
+            HealthEntry error = Assert.Single(garage.HealthEntries, e => e.HealthEntryType == HealthEntryType.Error);
+            Assert.Equal("A design requires at least 1 survey.", error.Description);
+        }
+
+        private static double Monthly(RoofDesign design, Guid column, Month month)
+        {
+            return ((ColumnSingleMonthDataDouble)design.GetAggregateColumnDataById(column).GetMonthData(month)).Value;
+        }
+
+        private static double Energy(ITrace survey, Month month, WindowedAccess windowedAccess)
+        {
+            return survey.ActualACEnergy(month, ShadeMitigationType.None, windowedAccess);
+        }
+
+        // As DesignPresenter.ExportAndDisplayReport: every design's columns are rebuilt, then the
+        // report is written.
+        private string Export(RoofReport report, ExportReportType type, string name)
+        {
+            foreach (RoofDesign design in report.RoofDesigns)
+                ProductionNonTarget.BuildAggregateColumnsForNonTarget(design);
+            string file = Path.Combine(_folder, name);
+            Assert.True(new ReportWriter().ExportReport(report, type, file, out string error, out _), error);
+            return file;
+        }
+
+        private static string PdfText(string pdf)
+        {
+            var start = new ProcessStartInfo("pdftotext", $"-layout \"{pdf}\" -")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            };
+            using (Process process = Process.Start(start))
+            {
+                string text = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                Assert.Equal(0, process.ExitCode);
+                return text;
+            }
+        }
+
+        // A report on the San Francisco station with two designs without module layout, both
+        // placing the survey "South wall": "South Roof", 16 modules of 315 W on one 5000 W
+        // inverter, and "Garage", 8 modules on one 3000 W inverter.
+        private static RoofReport BuildReport(DesignTask task)
+        {
+            task.InitializeReport();
+            RoofReport report = task.RoofReport;
+            report.Title = "Harbor View Residence";
+            report.Location = SanFrancisco;
+            report.WeatherDataSource = WeatherDataSource.EnergyPlusWeatherStation;
+            report.WeatherStation = WbanManager.DetermineClosestStation(SanFrancisco);
+            report.MilesFromSite = SanFrancisco.MilesFrom(report.WeatherStation);
+            report.DeclinationData = Geomag70.GetDeclination(DateTime.Now, SanFrancisco.Latitude, SanFrancisco.Longitude);
+            report.ExtremeTemperatures = report.ExtractExtremeTemperatures(report);
+
+            AddDesign(report, "South Roof", 16, 5000);
+            TraceSurvey(report, "South wall");
+            report.SwitchOrCreateNewDesign(report.GetNextAvailableDesignIndex);
+            AddDesign(report, "Garage", 8, 3000);
+            foreach (RoofDesign design in report.RoofDesigns)
+                design.SystemPictureLayout.LayoutDataPoints.Add("South wall", new OffsetFactor(new PointF(275, 275), new PointF(300, 250), 550));
+            return report;
+        }
+
+        private static void AddDesign(RoofReport report, string name, int modules, double inverterWatts)
+        {
+            RoofDesign design = report.CurrentRoofDesign;
+            design.ConvertDesignToDisableModuleLayout();
+            design.DesignName = name;
+            design.AnalysisSettings = new AnalysisSettings(TiltMode.Fixed, 20, WellKnownTiltUse.Normal, 180);
+            EquipmentCollNoTarget equipment = design.EquipmentCollNoTarget;
+            equipment.PanelTemplate = new PanelCharacteristics
+            {
+                Manufacturer = "Halvorsen Solar", Model = "HS-315M60", STCRating = 315,
+                Voc = 40.1, Isc = 10.1, MPPVoltage = 33.2, MPPCurrent = 9.5,
+            };
+            equipment.InverterTemplate = new InverterCharacteristics
+            {
+                Manufacturer = "Meridian Inverter Co.", Model = "MIC-" + inverterWatts, Rating = inverterWatts, DeRate = 0.96,
+            };
+            equipment.ModuleCount = modules;
+            equipment.InverterCount = 1;
+            using (var picture = new Bitmap(550, 550))
+            {
+                design.BaseSaveData = new SystemPictureLayout { CompositeLayoutImage = new ImageInfo(picture) };
+            }
+        }
+
+        // As the trace wizard: points traced on the fisheye, turned rectilinear when the user chose
+        // to trace rectilinear (UserConfiguration.UseRectilinear), the site's sun-path template of
+        // the traced kind, the tracer's reference data, and the survey analysed against them. The
+        // trace is a wall due south, 35 degrees high from azimuth -30 to 30: it hides the low
+        // winter sun at midday and none of the summer sun.
+        private static void TraceSurvey(RoofReport report, string key)
+        {
+            TemplateReference fisheye = Sunpath(report, ImageType.Fisheye);
+            PointF level = FisheyeTemplate.GetCenterPointF();
+            List<ShadeDataPoint> trace = Enumerable.Range(-6, 13)
+                .Select(i => new ShadeDataPoint(new OffsetFactor(level, FisheyeTemplate.InterpolateAzimuthPointF(5 * i, 35), fisheye.ReferenceDistance)))
+                .ToList();
+
+            using (var tracer = new DiagramTracer { ImageType = ImageType.Fisheye, ShadeDataPoints = trace })
+            {
+                tracer.SetImage(fisheye.ImageInfo.GetImage(), 1f, true);
+                tracer.SetReferenceDistance(fisheye.ReferenceDistance);
+                tracer.LevelOffset = fisheye.LevelOffset;
+                tracer.ConvertFisheyeToRectilinear(report.Location.Latitude);
+                TemplateReference sunpath = Sunpath(report, tracer.ImageType);
+                using (ReferenceImageData data = tracer.GetReferenceImageData(sunpath, report.AngleEstimationScheme, report.TemplateInfo.Hemisphere, Color.Yellow))
+                {
+                    var survey = new RoofImage
+                    {
+                        Report = report,
+                        Key = key,
+                        ShadeDistanceInfo = new ShadeDistanceInfo { ShadeDataPoints = trace },
+                        ClippingRectangle = new RectangleType(tracer.ClippingRectangle),
+                        TracedImage = new ImageInfo(data.CompositeImage),
+                        CompositeImage = new ImageInfo(data.CompositeImage),
+                    };
+                    survey.AnalyzeData(report.CurrentRoofDesign, data, sunpath);
+                    report.SurveyManagerAdd(survey);
+                }
+                tracer.RectilinearData?.Dispose();
+            }
+        }
+
+        private static TemplateReference Sunpath(RoofReport report, ImageType type)
+        {
+            AnalysisSettings settings = report.CurrentRoofDesign.AnalysisSettings;
+            return SunPathGenerator.GetTemplateReference(type, report.Location, report.WeatherData(report),
+                settings.TiltMode, settings.WellKnownTiltUse, settings.Tilt, settings.Azimuth).SunpathTemplate;
+        }
+    }
+}
