@@ -519,7 +519,7 @@ namespace PVTool.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to PV Solar Tools.
+        ///   Looks up a localized string similar to PV.
         /// </summary>
         internal static string PV {
             get {

@@ -1,4 +1,4 @@
-namespace GARMEREL.WinForm.Controls
+namespace RM.WinForm.Controls
 {
     /// <summary>
     /// Month is stored as free text with no validation.

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using BrinoTra.Plugin.Types;
 
 
-namespace GARMEREL.WinForm.Controls
+namespace RM.WinForm.Controls
 {
     /// <summary>
     /// All instances share one static dialog, so the last constructor's settings win and a FileName

@@ -8,7 +8,7 @@ using BrinoTra.Plugin.Types;
 using DxScroll = DevExpress.XtraEditors;
 
 
-namespace GARMEREL.WinForm.Controls
+namespace RM.WinForm.Controls
 {
     public partial class SolarTargetControl : DxScroll.XtraScrollableControl, ISolarTargetControl
     {
@@ -161,7 +161,7 @@ namespace GARMEREL.WinForm.Controls
                         draggingLocation = SolarTarget.SelectedDraggingNoModuleZoneLocation;
                     }
 
-                    position = rulerX.Orientation == EnumOrientation.egoRulerHorizontal
+                    position = rulerX.Orientation == EnumOrientation.OrHorizontal
                         ? draggingLocation.X
                         : draggingLocation.Y;
                 }
@@ -170,7 +170,7 @@ namespace GARMEREL.WinForm.Controls
                 // sitting exactly on the origin also falls back to the mouse point.
                 if (Math.Abs(position) < 0.001)
                 {
-                    position = rulerX.Orientation == EnumOrientation.egoRulerHorizontal ? mousePoint.X : mousePoint.Y;
+                    position = rulerX.Orientation == EnumOrientation.OrHorizontal ? mousePoint.X : mousePoint.Y;
                 }
 
                 rulerX.ChangeMousePosition(position);

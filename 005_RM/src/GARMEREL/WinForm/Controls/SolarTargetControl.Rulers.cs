@@ -7,7 +7,7 @@ using BradaVik.SolarTarget;
 using BrinoTra.Plugin.Types;
 using DxScroll = DevExpress.XtraEditors;
 
-namespace GARMEREL.WinForm.Controls
+namespace RM.WinForm.Controls
 {
     /// <summary>
     /// One row of the ruler scale table: at or below PixelsPerCm, use MajorInterval and Divisions.
@@ -113,8 +113,8 @@ namespace GARMEREL.WinForm.Controls
             _rulerX = SetupRuler(_rulerX);
             _rulerY = SetupRuler(_rulerY);
 
-            _rulerX.Orientation = EnumOrientation.egoRulerHorizontal;
-            _rulerY.Orientation = EnumOrientation.egoRulerVertical;
+            _rulerX.Orientation = EnumOrientation.OrHorizontal;
+            _rulerY.Orientation = EnumOrientation.OrVertical;
             _rulerX.Location = new Point(WorkspacePixelOffset.X, 0);
             _rulerY.Location = new Point(0, WorkspacePixelOffset.Y);
 
@@ -151,9 +151,8 @@ namespace GARMEREL.WinForm.Controls
 
             ruler.MiddleMarkFactor = 2;
             ruler.MouseTrackingOn = false;
-            ruler.RulerAlignment = EnumRulerAlignment.egaRightOrBottom;
+            ruler.RulerAlignment = EnumRulerAlignment.RaBottomOrRight;
             ruler.RulerScale = 100F;
-            ruler.ScaleMode = EnumScaleMode.egsCustom;
             ruler.StartValue = 0.0F;
             ruler.VerticalNumbers = true;
             ruler.Visible = true;

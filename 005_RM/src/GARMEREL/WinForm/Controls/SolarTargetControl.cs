@@ -15,7 +15,7 @@ using BrinoTra.Plugin.Types;
 using DxScroll = DevExpress.XtraEditors;
 
 
-namespace GARMEREL.WinForm.Controls
+namespace RM.WinForm.Controls
 {
     /// <summary>
     /// Displays a SolarTarget object derived from the IGraphicObject which
@@ -224,7 +224,7 @@ namespace GARMEREL.WinForm.Controls
 
         
         /// <summary>
-        /// Returns a new bitmap owned by the caller, or null when no target is set. In Uniform
+        /// Returns a new bitmap owned by the caller, or null when no target is set. In ModuleOnly
         /// style the workspace is rendered first and then cropped to ModuleBounds.
         /// </summary>
         public Bitmap Bitmap
@@ -235,7 +235,7 @@ namespace GARMEREL.WinForm.Controls
                 if (null != SolarTarget)
                 {
                     Size size = Size;
-                    if (SolarTarget.DrawStyle == SolarTargetDrawStyle.Uniform)
+                    if (SolarTarget.DrawStyle == SolarTargetDrawStyle.ModuleOnly)
                     {
                         size = Size.Round(SolarTarget.WorkspaceBoundsInPixels.Size);
                     }
@@ -251,7 +251,7 @@ namespace GARMEREL.WinForm.Controls
                         PaintToGraphics(graphics);
                     }
                     
-                    if (SolarTarget.DrawStyle == SolarTargetDrawStyle.Uniform)
+                    if (SolarTarget.DrawStyle == SolarTargetDrawStyle.ModuleOnly)
                     {
                         RectangleF destSize = SolarTarget.ModuleBounds;
 
@@ -312,16 +312,15 @@ namespace GARMEREL.WinForm.Controls
         public ISolarTarget SolarTarget { get; set; }
 
         /// <summary>
-        /// In Normal and Custom styles the background and workspace frame are drawn in scrolled
-        /// coordinates. Uniform draws only the target and no rulers.
+        /// In the Default style the background and workspace frame are drawn in scrolled
+        /// coordinates. ModuleOnly draws only the target and no rulers.
         /// </summary>
         private void PaintToGraphics(Graphics graphics)
         {
             if (null != SolarTarget)
             {
                 bool scrolled = false;
-                if (SolarTarget.DrawStyle == SolarTargetDrawStyle.Normal ||
-                    SolarTarget.DrawStyle == SolarTargetDrawStyle.Custom)
+                if (SolarTarget.DrawStyle == SolarTargetDrawStyle.Default)
                 {
                     graphics.Clear(Color.White);
                     scrolled = AutoScrollPosition.X != 0 || AutoScrollPosition.Y != 0;
@@ -338,7 +337,7 @@ namespace GARMEREL.WinForm.Controls
 
                 SolarTarget.PaintToGraphics(graphics);
 
-                if (SolarTarget.DrawStyle != SolarTargetDrawStyle.Uniform)
+                if (SolarTarget.DrawStyle != SolarTargetDrawStyle.ModuleOnly)
                 {
                     int rulerHeight = _rulerX.Height;
                     int rulerWidth = _rulerY.Width;

@@ -39,8 +39,8 @@ namespace RM.WinForm.Controls
             // Image 0 is the inverter icon and image 1 the string icon; AppendNode below picks
             // them by these indices.
             ImageList imageList = new ImageList();
-            imageList.Images.Add(Resources.inverter);
-            imageList.Images.Add(Resources.inverterString);
+            imageList.Images.Add(BrinoTra.Controls.Properties.Resources.inverter);
+            imageList.Images.Add(BrinoTra.Controls.Properties.Resources.inverterString);
             treeList1.SelectImageList = imageList;
         }
 
@@ -95,7 +95,7 @@ namespace RM.WinForm.Controls
                 if (FocusEvent != null && _navBarSettingDelegate != null)
                 {
                     NavBarControl tab = _navBarSettingDelegate();
-                    if (tab == NavBarControl.Settings)
+                    if (tab == NavBarControl.Inverter)
                     {
                         InverterCharacteristics inverter = null;
                         InverterString inverterString = null;
@@ -187,7 +187,7 @@ namespace RM.WinForm.Controls
             if (_navBarSettingDelegate != null)
             {
                 NavBarControl tab = _navBarSettingDelegate();
-                if (tab == NavBarControl.Settings && FocusEvent != null)
+                if (tab == NavBarControl.Inverter && FocusEvent != null)
                 {
                     GetSelectedInverterAndString(out Guid inverterGuid, out Guid inverterStringGuid);
                     // Nothing is raised when no node is focused. For a focused inverter node the

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Windows.Forms;
 using RM.NonPresenterForms;
 using RM.Presentation;
-using RM.Presentation.PropertyControlHelpers;
 using BrinoTra.Forms;
 using BrinoTra.Plugin.Types;
 using BrinoTra.Types;

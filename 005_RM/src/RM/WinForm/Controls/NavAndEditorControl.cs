@@ -10,7 +10,6 @@ using BrinoTra.Types.ImageProcessing;
 using BrinoTra.Plugin.Types;
 using BrinoTra.Types.OutOfPlaceForms;
 using BrinoTra.Types.Serialization;
-using BrinoTra.Utility;
 using DockingStyle = DevExpress.XtraBars.Docking.DockingStyle;
 using EquipmentType = BrinoTra.Types.EquipmentType;
 using NavBarControl = RM.Presentation.NavBarControl;
@@ -372,7 +371,7 @@ namespace RM.WinForm.Controls
             // The site image step always replaces the editor in the right panel, whatever editor
             // the current design uses. Until RefreshFromPresenter has run, _currentEditorControl
             // is null and editorControl1 is used.
-            if (ActiveNavBar == NavBarControl.SiteImageLayout)
+            if (ActiveNavBar == NavBarControl.SiteImage)
             {
                 RefreshSplitPanel2(_siteImageAndOverlayControl);
             }
@@ -389,7 +388,7 @@ namespace RM.WinForm.Controls
             // editor. Only its visibility is managed, and no equipment detail is added.
             if (disableModuleLayout)
             {
-                _panelConfigControl.Visible = (ActiveNavBar == NavBarControl.SurveyManagement);
+                _panelConfigControl.Visible = (ActiveNavBar == NavBarControl.Shading);
                 return;
             }
 
@@ -398,21 +397,19 @@ namespace RM.WinForm.Controls
             editorControl1.ClearEquipmentDetail();
             switch (ActiveNavBar)
             {
-                case NavBarControl.SolarTargetLayout:
-                case NavBarControl.RoofLayout:
-                case NavBarControl.ObstructionLayout:
+                case NavBarControl.RoofProperties:
                     break;
-                case NavBarControl.Inverters:
+                case NavBarControl.Inverter:
                     editorControl1.AddEquipmentDetail(_inverterTreeControl);
                     _inverterTreeControl.RefreshFocus();
                     break;
-                case NavBarControl.SolarPanelLayout:
+                case NavBarControl.ArrayModules:
                     if (ModulesAreSelected)
                     {
                         editorControl1.AddEquipmentDetail(_panelPositionControl);
                     }
                     break;
-                case NavBarControl.SurveyManagement:
+                case NavBarControl.Shading:
                     // A selected survey takes priority over the heatmap legend, so only one of
                     // them is shown at a time.
                     if (SurveySelected)
@@ -887,7 +884,7 @@ namespace RM.WinForm.Controls
             splitContainerControl1.Panel2.Controls.Clear();
             _currentEditorControl = _presenter.CurrentDesign.DisableModuleLayout ? _panelConfigControl : (System.Windows.Forms.Control)editorControl1;
 
-            if (ActiveNavBar == NavBarControl.SiteImageLayout)
+            if (ActiveNavBar == NavBarControl.SiteImage)
             {
                 splitContainerControl1.Panel2.Controls.Add(_siteImageAndOverlayControl);
             }
@@ -939,7 +936,7 @@ namespace RM.WinForm.Controls
                 // Works on a clone so that drawing the report image never changes the caller's
                 // save data or the live design.
                 var tempSolarTargetSaveData = (SolarTargetSaveData)solarTargetSaveData.Clone();
-                if (solarTargetDrawStyle != SolarTargetDrawStyle.Mask)
+                if (solarTargetDrawStyle != SolarTargetDrawStyle.ModuleOnly)
                 {
                     // The design index is kept in a field because the inverter lookup delegate
                     // carries no index of its own. SolarTargetInverterInformationRequest reads it

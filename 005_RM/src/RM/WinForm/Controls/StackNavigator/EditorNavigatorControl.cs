@@ -195,7 +195,7 @@ namespace RM.WinForm.Controls.StackNavigator
         {
             base.OnLoad(e);
             // Roof Properties is the designer's ActiveGroup, so the first sync normally maps to
-            // NavBarError and switches corner editing on.
+            // RoofProperties and switches corner editing on.
             if (this.navBarControl1.ActiveGroup != null)
             {
                 this.SynchronizeEditorState(this.navBarControl1.ActiveGroup.Name);
@@ -204,7 +204,7 @@ namespace RM.WinForm.Controls.StackNavigator
 
             // With no active group, the editor still syncs so that a group state is established.
             // Corner editing is enabled as it would be for Roof Properties.
-            this.SynchronizeEditorState(RM.Presentation.NavBarControl.NavBarError);
+            this.SynchronizeEditorState(RM.Presentation.NavBarControl.RoofProperties);
         }
 
         #region Properties
@@ -221,8 +221,8 @@ namespace RM.WinForm.Controls.StackNavigator
                 NavBarGroup group = null;
                 foreach (NavBarGroup grp in groups)
                 {
-                    // Roof Properties and any unmapped group both translate to NavBarError. When
-                    // value is NavBarError, the first such group in Groups order is chosen, which
+                    // Roof Properties and any unmapped group both translate to RoofProperties. When
+                    // value is RoofProperties, the first such group in Groups order is chosen, which
                     // is Roof Properties.
                     RM.Presentation.NavBarControl enumValue = TranslateNavBarName(grp.Name);
                     if (enumValue == value)
@@ -390,7 +390,7 @@ namespace RM.WinForm.Controls.StackNavigator
                 // The modules belonging to the chosen inverter or string are selected on the
                 // SolarTarget and then redrawn. This assumes a SolarTargetControl has been set
                 // whenever a presenter exists.
-                var guidList = this.inverterButtonControl1.DesignPresenter.ModulesInInverterOrString(
+                var guidList = this.inverterButtonControl1.DesignPresenter.CurrentDesign.EquipmentCollection.ModulesInInverterOrString(
                     inverter, 
                     inverterString);
                 this._solarTargetControl.SolarTarget.SelectModules(guidList);
@@ -562,10 +562,10 @@ namespace RM.WinForm.Controls.StackNavigator
         /// <returns>NavBarControl that matches name</returns>
         private static RM.Presentation.NavBarControl TranslateNavBarName(string name)
         {
-            // Any name not listed, including "nbgRoofProperties", maps to NavBarError. The strings
+            // Any name not listed, including "nbgRoofProperties", maps to RoofProperties. The strings
             // must match the designer Name of each group, so renaming a group silently moves it to
-            // NavBarError.
-            RM.Presentation.NavBarControl currentNavBarControl = RM.Presentation.NavBarControl.NavBarError;
+            // RoofProperties.
+            RM.Presentation.NavBarControl currentNavBarControl = RM.Presentation.NavBarControl.RoofProperties;
             // A null name throws here, because Equals is called on it.
             if (name.Equals("nbgPlaneOrientation"))
             {
@@ -609,10 +609,10 @@ namespace RM.WinForm.Controls.StackNavigator
                 // ... now modify the prevously active tab as necessary
                 switch (previousNavBarControl)
                 {
-                    // NavBarError also stands for the Roof Properties group, because
+                    // RoofProperties also stands for any unmapped group, because
                     // TranslateNavBarName has no entry for "nbgRoofProperties". Leaving that group
                     // turns corner editing off.
-                    case RM.Presentation.NavBarControl.NavBarError:
+                    case RM.Presentation.NavBarControl.RoofProperties:
                         if (this.EditCorner != null)
                         {
                             this.EditCorner(false);
@@ -655,7 +655,7 @@ namespace RM.WinForm.Controls.StackNavigator
             {
                 // Entering Roof Properties, or any group whose name is not mapped, turns corner
                 // editing on.
-                case RM.Presentation.NavBarControl.NavBarError:
+                case RM.Presentation.NavBarControl.RoofProperties:
                     if (this.EditCorner != null)
                     {
                         this.EditCorner(true);

@@ -60,8 +60,8 @@ namespace RM.WinForm.Controls.StackNavigator
 		public EditorNavigatorControl3()
 		{
 			InitializeComponent();
-			// Site is the first entry, so the stack opens on the size panel.
-			_currentNavBarControl = RM.Presentation.NavBarControl.Site;
+			// RoofProperties is the first entry, so the stack opens on the size panel.
+			_currentNavBarControl = RM.Presentation.NavBarControl.RoofProperties;
 			CreateNavWindows();
 			InitializeEventHandlers();
 			// Starts with no undo or redo text, before any design is loaded.
@@ -394,12 +394,12 @@ namespace RM.WinForm.Controls.StackNavigator
 				{
 					NavBarControl oldNavBarControl = _currentNavBarControl;
 					_currentNavBarControl = newNavBarControl;
-					// Clean-up for the entry being left. Leaving Arrange stops module placement.
+					// Clean-up for the entry being left. Leaving ArrayModules stops module placement.
 					// Leaving Shading raises SurveySelected with null, which also tells the host
 					// that no survey is selected.
 					switch (oldNavBarControl)
 					{
-						case NavBarControl.Arrange:
+						case NavBarControl.ArrayModules:
 							if (_singleSolarTarget != null)
 							{
 								_singleSolarTarget.AddModule = false;
@@ -425,22 +425,22 @@ namespace RM.WinForm.Controls.StackNavigator
 
 				switch (_currentNavBarControl)
 				{
-					case NavBarControl.Site:
+					case NavBarControl.RoofProperties:
 						if (_singleSolarTarget != null)
 						{
-							_singleSolarTarget.ViewMode = SolarTargetViewMode.Measurements;
+							_singleSolarTarget.ViewMode = SolarTargetViewMode.EditCorners;
 						}
 						break;
-					case NavBarControl.Arrange:
+					case NavBarControl.ArrayModules:
 						if (_singleSolarTarget != null)
 						{
-							_singleSolarTarget.ViewMode = SolarTargetViewMode.Arrange;
+							_singleSolarTarget.ViewMode = SolarTargetViewMode.EditModules;
 						}
 						break;
-					case NavBarControl.Inverters:
+					case NavBarControl.Inverter:
 						if (_singleSolarTarget != null)
 						{
-							_singleSolarTarget.ViewMode = SolarTargetViewMode.Inverters;
+							_singleSolarTarget.ViewMode = SolarTargetViewMode.EditInverters;
 						}
 						break;
 					case NavBarControl.Derate:
@@ -452,24 +452,24 @@ namespace RM.WinForm.Controls.StackNavigator
 					    }
 					    if (_singleSolarTarget != null)
 						{
-							_singleSolarTarget.ViewMode = SolarTargetViewMode.Derate;
+							_singleSolarTarget.ViewMode = SolarTargetViewMode.ViewBackground;
 						}
 						break;
 					case NavBarControl.Shading:
 						if (_singleSolarTarget != null)
 						{
-							_singleSolarTarget.ViewMode = SolarTargetViewMode.Shading;
+							_singleSolarTarget.ViewMode = SolarTargetViewMode.EditSurveys;
 						}
 						break;
 					// The site image entry keeps whatever view mode was last set.
 					case NavBarControl.SiteImage:
 						break;
-					// PlaneOrientation, Equipment and any other value fall here and use the Derate
-					// view mode.
+					// PlaneOrientation, EquipmentNoTarget and any other value fall here and use the
+					// ViewBackground view mode.
 					default:
 						if (_singleSolarTarget != null)
 						{
-							_singleSolarTarget.ViewMode = SolarTargetViewMode.Derate;
+							_singleSolarTarget.ViewMode = SolarTargetViewMode.ViewBackground;
 						}
 						break;
 				}
@@ -548,9 +548,9 @@ namespace RM.WinForm.Controls.StackNavigator
 			int i = 0;
 
 			// Walks forward from a hidden active entry to the next visible one, wrapping to 0 past
-			// the end. With module layout disabled, Arrange and Inverters are hidden, so Arrange
-			// moves on to Derate. nCnt counts the wraps, and returning after the second wrap ends
-			// the loop when no button at all is visible.
+			// the end. With module layout disabled, ArrayModules and Inverter are hidden, so
+			// ArrayModules moves on to Derate. nCnt counts the wraps, and returning after the
+			// second wrap ends the loop when no button at all is visible.
 			while (i < buttonOrder.Length)
 			{
 				if (i == (int)_currentNavBarControl)
@@ -566,7 +566,7 @@ namespace RM.WinForm.Controls.StackNavigator
 						nCnt++;
 					}
 					// _currentNavBarControl changes here without the leave-handling in
-					// SynchronizeEditorState, so the Arrange and Shading clean-up does not run for
+					// SynchronizeEditorState, so the ArrayModules and Shading clean-up does not run for
 					// this switch.
 					_currentNavBarControl = (NavBarControl)i;
 
@@ -868,7 +868,7 @@ namespace RM.WinForm.Controls.StackNavigator
 
 		private void btnRoofProperties_Click(object sender, EventArgs e)
 		{
-			SynchronizeEditorState(NavBarControl.Site);
+			SynchronizeEditorState(NavBarControl.RoofProperties);
 		}
 
 		private void btnPlaneOrientation_Click(object sender, EventArgs e)
@@ -883,17 +883,17 @@ namespace RM.WinForm.Controls.StackNavigator
 
 		private void btnEquipment_Click(object sender, EventArgs e)
 		{
-			SynchronizeEditorState(NavBarControl.Equipment);
+			SynchronizeEditorState(NavBarControl.EquipmentNoTarget);
 		}
 
 		private void btnModules_Click(object sender, EventArgs e)
 		{
-			SynchronizeEditorState(NavBarControl.Arrange);
+			SynchronizeEditorState(NavBarControl.ArrayModules);
 		}
 
 		private void btnInverters_Click(object sender, EventArgs e)
 		{
-			SynchronizeEditorState(NavBarControl.Inverters);
+			SynchronizeEditorState(NavBarControl.Inverter);
 		}
 
 		private void btnDerate_Click(object sender, EventArgs e)

@@ -180,7 +180,7 @@ namespace RM.WinForm.Controls.StackNavigator
             // 
             // btnSelectInverter
             // 
-            btnSelectInverter.Image = Resources.edit_16x16;
+            btnSelectInverter.Image = Properties.Resources.edit_16x16;
             btnSelectInverter.Location = new Point(116, 333);
             btnSelectInverter.Name = "btnSelectInverter";
             btnSelectInverter.Size = new Size(145, 22);
@@ -252,7 +252,7 @@ namespace RM.WinForm.Controls.StackNavigator
             // 
             // btnSelectModule
             // 
-            btnSelectModule.Image = Resources.edit_16x16;
+            btnSelectModule.Image = Properties.Resources.edit_16x16;
             btnSelectModule.Location = new Point(117, 78);
             btnSelectModule.Name = "btnSelectModule";
             btnSelectModule.Size = new Size(144, 22);

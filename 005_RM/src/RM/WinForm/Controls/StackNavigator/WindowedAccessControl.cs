@@ -90,7 +90,7 @@ namespace RM.WinForm.Controls.StackNavigator
 				SolarHourTime startTime, endTime;
 				if (rbDaily.Checked)
 				{
-					startTime = SolarHourTime.Midnight;
+					startTime = SolarHourTime.Hour12AMto1AM;
 					endTime = (SolarHourTime) LastHourIndex;
 				}
 				else

@@ -828,8 +828,8 @@ namespace RM.WinForm.Controls.Wizard
             cmbIncentiveType.SuspendLayout();
             cmbIncentiveType.Properties.Items.Clear();
 
-            cmbIncentiveType.Properties.Items.Add(CSIIncentiveType.ExistingSystem);
-            cmbIncentiveType.Properties.Items.Add(CSIIncentiveType.NewSystem);
+            cmbIncentiveType.Properties.Items.Add(CSIIncentiveType.EPBB);
+            cmbIncentiveType.Properties.Items.Add(CSIIncentiveType.PBI);
 
             cmbIncentiveType.SelectedIndex = 0;
             cmbIncentiveType.ResumeLayout();
@@ -857,7 +857,7 @@ namespace RM.WinForm.Controls.Wizard
                 }
 
                 // If no item is selected then we select the "Not Applicable" option
-                return CSIUtilityType.NotApplicable;
+                return CSIUtilityType.Undefined;
             }
             set => SelectCsiUtilityComboBoxItem(value);
         }
