@@ -8,14 +8,12 @@ using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Windows.Forms;
-using System.Xml;
 using BradaVik;
 using BradaVik.SolarTarget;
 using BrinoTra.Controls;
-using BrinoTra.Plugin.Attributes;
-using BrinoTra.Plugin.Interfaces;
 using BrinoTra.Plugin.Types;
 using BrinoTra.Types;
+using BrinoTra.Types.ColumnCalculations;
 using BrinoTra.Types.ImageProcessing;
 using BrinoTra.Types.Serialization;
 using BrinoTra.Types.Validation;
@@ -162,18 +160,17 @@ namespace SiteSurvey.Tests
             Assert.False(File.Exists(ValidInstallBase.GetLicenseFullPath()));
             Assert.False(ValidInstall.IsValidInstall(new ValidatorFactory()));
 
+            // As the main window: the presenter on it, with the PV plug-in from the Plugins folder.
             var view = new FakeView<IDesignView>();
             view["SolarTarget"] = new SingleSolarTarget();
-            WithPvPlugin(() =>
-            {
-                var presenter = new DesignPresenter(view.View);
-                Assert.Null(view["PluginsNotFoundExit"]);
-                Assert.EndsWith(" (Unlicensed Evaluation Mode)", (string)view["SetTitle"]);
+            var presenter = new DesignPresenter(view.View);
+            Assert.Null(view["PluginsNotFoundExit"]);
+            Assert.EndsWith(" (Unlicensed Evaluation Mode)", (string)view["SetTitle"]);
 
-                presenter.Version = new Version(2, 1, 0);
-                presenter.ReportIsDirty = true;
-                Assert.Equal("PV Design Studio 2.1.0 * (Unlicensed Evaluation Mode)", view["SetTitle"]);
-            });
+            // The title after an edit, once the window has told the presenter the version.
+            presenter.Version = new Version(2, 1, 0);
+            presenter.ReportIsDirty = true;
+            Assert.Equal("PV Design Studio 2.1.0 * (Unlicensed Evaluation Mode)", view["SetTitle"]);
         }
 
         private static T Find<T>(Control form, string name) where T : Control
@@ -260,30 +257,6 @@ namespace SiteSurvey.Tests
                 settings.TiltMode, settings.WellKnownTiltUse, settings.Tilt, settings.Azimuth).SunpathTemplate;
         }
 
-        // The design presenter works only beside the PV plug-in, which the program finds in its
-        // plug-in folder once per run. The PV plug-in (001_PVTool) is not in the build yet, so a
-        // folder holding this assembly, with its StandInPvPlugin, is made the plug-in folder and
-        // read afresh as at a start of the program; afterwards the usual folder is read again.
-        private static void WithPvPlugin(Action action)
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "ShellTests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            File.Copy(typeof(StandInPvPlugin).Assembly.Location, Path.Combine(folder, "StandInPvPlugin.dll"));
-            FieldInfo tools = typeof(SPFAPluginProvider).GetField("_tools", BindingFlags.NonPublic | BindingFlags.Static);
-            GeneralHelpers.SetPluginDirectory(folder);
-            tools.SetValue(null, null);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                GeneralHelpers.SetPluginDirectory(null);
-                tools.SetValue(null, null);
-                Directory.Delete(folder, true);
-            }
-        }
-
         // A view for a presenter: it keeps what the presenter sets or calls (by member name, the
         // first argument, or true for a call without one) and hands it back when asked; anything
         // never set reads as null, zero or false.
@@ -317,23 +290,5 @@ namespace SiteSurvey.Tests
                 return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
             }
         }
-    }
-
-    [SPFAToolPlugIn("Stands in for the PV plug-in in the shell tests")]
-    public class StandInPvPlugin : IPlugin
-    {
-        public string GetPluginName => "PV";
-        public string GetPluginVersion => "1.0";
-        public void InitializePlugin(IHost host) { }
-        public void RestoreDefaultSettings() { }
-        public object GetPlugin => null;
-        public void SaveReportData(XmlTextWriter xmlWriter) { }
-        public string GetDataName => "PV";
-        public void LoadReportData(XmlTextReader xmlReader) { }
-        public void OnReportEditComplete(DialogResult dialogResult) { }
-        public void OnReportLoadComplete(IReport report) { }
-        public void OnCloseReport() { }
-        public PluginColumnData[] PluginColumnData => null;
-        public string[] GetTitlePageDataPairs => new string[0];
     }
 }

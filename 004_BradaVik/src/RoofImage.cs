@@ -522,6 +522,7 @@ namespace BradaVik
 							ColumnSingleMonthData monthData = null;
 							switch (calc.GetDataType())
 							{
+								case ColumnValueDataType.DollarValue:
 								case ColumnValueDataType.DoubleValue:
 									var mitigationType = FindShadeMitigationType(designData, calc.Id);
 									var valueData = calc.GetMonthDataValue(month, this, mitigationType, designData.WindowedAccess);

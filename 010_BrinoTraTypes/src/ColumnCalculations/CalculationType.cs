@@ -261,6 +261,7 @@ namespace BrinoTra.Types.ColumnCalculations {
                 foreach (KeyValuePair<Month, double> kvp in monthValueMap) {
                     double combinedMonthValue;
                     switch (combineType) {
+                        case ColumnCombineType.Sum:
                         case ColumnCombineType.Default:
                             combinedMonthValue = kvp.Value;
                             break;

@@ -90,7 +90,7 @@ namespace BrinoTra.Types.ImageProcessing
             int x = 0;
 
             var data = rectilinear.LockBits(new Rectangle(0, 0, rectilinear.Width, rectilinear.Height),
-                ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+                ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
             IntPtr firstPixel = data.Scan0;
             // Stride includes row padding, so rows are addressed by stride rather than Width * 3.
             int pixelsPerRow = data.Stride;  // inc empties

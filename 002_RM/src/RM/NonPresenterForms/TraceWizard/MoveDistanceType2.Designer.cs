@@ -61,7 +61,7 @@ namespace RM.NonPresenterForms.TraceWizard
             // 
             // udUpDown
             // 
-            this.udUpDown.Location = new System.Drawing.Point(82, 3);
+            this.udUpDown.Location = new System.Drawing.Point(88, 3);
             this.udUpDown.Name = "udUpDown";
             this.udUpDown.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
             new DevExpress.XtraEditors.Controls.EditorButton()});
@@ -76,13 +76,13 @@ namespace RM.NonPresenterForms.TraceWizard
             0,
             0,
             0});
-            this.udUpDown.Size = new System.Drawing.Size(52, 20);
+            this.udUpDown.Size = new System.Drawing.Size(50, 20);
             this.udUpDown.TabIndex = 1;
             this.udUpDown.EditValueChanged += new System.EventHandler(this.InputChanged);
             // 
             // lblUpDownUnits
             // 
-            this.lblUpDownUnits.Location = new System.Drawing.Point(138, 7);
+            this.lblUpDownUnits.Location = new System.Drawing.Point(142, 7);
             this.lblUpDownUnits.Name = "lblUpDownUnits";
             this.lblUpDownUnits.Size = new System.Drawing.Size(36, 13);
             this.lblUpDownUnits.TabIndex = 2;
@@ -90,12 +90,12 @@ namespace RM.NonPresenterForms.TraceWizard
             // 
             // cmbUpDown
             // 
-            this.cmbUpDown.Location = new System.Drawing.Point(180, 3);
+            this.cmbUpDown.Location = new System.Drawing.Point(182, 3);
             this.cmbUpDown.Name = "cmbUpDown";
             this.cmbUpDown.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
             new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo)});
             this.cmbUpDown.Properties.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
-            this.cmbUpDown.Size = new System.Drawing.Size(66, 20);
+            this.cmbUpDown.Size = new System.Drawing.Size(64, 20);
             this.cmbUpDown.TabIndex = 3;
             this.cmbUpDown.SelectedIndexChanged += new System.EventHandler(this.InputChanged);
             // 
@@ -109,7 +109,7 @@ namespace RM.NonPresenterForms.TraceWizard
             // 
             // udForwardBackward
             // 
-            this.udForwardBackward.Location = new System.Drawing.Point(82, 31);
+            this.udForwardBackward.Location = new System.Drawing.Point(88, 31);
             this.udForwardBackward.Name = "udForwardBackward";
             this.udForwardBackward.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
             new DevExpress.XtraEditors.Controls.EditorButton()});
@@ -124,13 +124,13 @@ namespace RM.NonPresenterForms.TraceWizard
             0,
             0,
             0});
-            this.udForwardBackward.Size = new System.Drawing.Size(52, 20);
+            this.udForwardBackward.Size = new System.Drawing.Size(50, 20);
             this.udForwardBackward.TabIndex = 5;
             this.udForwardBackward.EditValueChanged += new System.EventHandler(this.InputChanged);
             // 
             // lblForwardBackwardUnits
             // 
-            this.lblForwardBackwardUnits.Location = new System.Drawing.Point(138, 35);
+            this.lblForwardBackwardUnits.Location = new System.Drawing.Point(142, 35);
             this.lblForwardBackwardUnits.Name = "lblForwardBackwardUnits";
             this.lblForwardBackwardUnits.Size = new System.Drawing.Size(36, 13);
             this.lblForwardBackwardUnits.TabIndex = 6;
@@ -138,12 +138,12 @@ namespace RM.NonPresenterForms.TraceWizard
             // 
             // cmbForwardBackward
             // 
-            this.cmbForwardBackward.Location = new System.Drawing.Point(180, 31);
+            this.cmbForwardBackward.Location = new System.Drawing.Point(182, 31);
             this.cmbForwardBackward.Name = "cmbForwardBackward";
             this.cmbForwardBackward.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
             new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo)});
             this.cmbForwardBackward.Properties.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
-            this.cmbForwardBackward.Size = new System.Drawing.Size(66, 20);
+            this.cmbForwardBackward.Size = new System.Drawing.Size(64, 20);
             this.cmbForwardBackward.TabIndex = 7;
             this.cmbForwardBackward.SelectedIndexChanged += new System.EventHandler(this.InputChanged);
             // 
@@ -157,7 +157,7 @@ namespace RM.NonPresenterForms.TraceWizard
             // 
             // udRightLeft
             // 
-            this.udRightLeft.Location = new System.Drawing.Point(82, 59);
+            this.udRightLeft.Location = new System.Drawing.Point(88, 59);
             this.udRightLeft.Name = "udRightLeft";
             this.udRightLeft.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
             new DevExpress.XtraEditors.Controls.EditorButton()});
@@ -172,13 +172,13 @@ namespace RM.NonPresenterForms.TraceWizard
             0,
             0,
             0});
-            this.udRightLeft.Size = new System.Drawing.Size(52, 20);
+            this.udRightLeft.Size = new System.Drawing.Size(50, 20);
             this.udRightLeft.TabIndex = 9;
             this.udRightLeft.EditValueChanged += new System.EventHandler(this.InputChanged);
             // 
             // lblRightLeftUnits
             // 
-            this.lblRightLeftUnits.Location = new System.Drawing.Point(138, 63);
+            this.lblRightLeftUnits.Location = new System.Drawing.Point(142, 63);
             this.lblRightLeftUnits.Name = "lblRightLeftUnits";
             this.lblRightLeftUnits.Size = new System.Drawing.Size(36, 13);
             this.lblRightLeftUnits.TabIndex = 10;
@@ -186,12 +186,12 @@ namespace RM.NonPresenterForms.TraceWizard
             // 
             // cmbRightLeft
             // 
-            this.cmbRightLeft.Location = new System.Drawing.Point(180, 59);
+            this.cmbRightLeft.Location = new System.Drawing.Point(182, 59);
             this.cmbRightLeft.Name = "cmbRightLeft";
             this.cmbRightLeft.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
             new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo)});
             this.cmbRightLeft.Properties.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
-            this.cmbRightLeft.Size = new System.Drawing.Size(66, 20);
+            this.cmbRightLeft.Size = new System.Drawing.Size(64, 20);
             this.cmbRightLeft.TabIndex = 11;
             this.cmbRightLeft.SelectedIndexChanged += new System.EventHandler(this.InputChanged);
             // 

@@ -640,6 +640,7 @@ namespace RM.WinForm.Controls.StackNavigator
 				_equipmentWithNoTarget1.DesignPresenter = _presenter;
 				_inverterButtonControl1.DesignPresenter = _presenter;
 				_systemLossesControl1.Presenter = _presenter;
+				_derateControl1.Presenter = _presenter;
 				_orientationInputVertControl1.Presenter = _presenter;
 				_surveyManager1.Presenter = _presenter;
 				_siteImageControl1.Presenter = _presenter;

@@ -38,7 +38,7 @@ namespace RM.WinForm.Controls.StackNavigator
         public event ArrangeControl.UndoHandler RedoEvent;
 
         private const int Margin0 = 6;
-        private const int EditorWidth = 80;
+        private const int EditorWidth = 68;
         private const string ModuleCaption = "Module";
 
         private DesignPresenter _presenter;
@@ -248,14 +248,15 @@ namespace RM.WinForm.Controls.StackNavigator
 
             PanelCharacteristics = design.PanelCharacteristics;
             ModuleType = _presenter.ModuleType;
-            LoadFromSaveData();
+            LoadFromSaveData(false);
         }
 
         /// <summary>
-        /// Spacing, setbacks and orientation come from the solar target's live save data, which is
-        /// the current design's, or from the design when no target is known.
+        /// Spacing, setbacks and orientation (or only the setbacks) come from the solar target's
+        /// live save data, which is the current design's, or from the design when no target is
+        /// known.
         /// </summary>
-        private void LoadFromSaveData()
+        private void LoadFromSaveData(bool setbacksOnly)
         {
             SolarTargetSaveData saveData = null;
             if (_singleSolarTarget != null)
@@ -277,12 +278,17 @@ namespace RM.WinForm.Controls.StackNavigator
             _ignoreEvents = true;
             try
             {
-                ModuleSpacing = saveData.ModuleSpacing;
                 RoofSetbacks setbacks = saveData.RoofSetbacks;
                 _seSetbackTop.EditValue = (decimal)Math.Max(0F, setbacks.Top);
                 _seSetbackRight.EditValue = (decimal)Math.Max(0F, setbacks.Right);
                 _seSetbackBottom.EditValue = (decimal)Math.Max(0F, setbacks.Bottom);
                 _seSetbackLeft.EditValue = (decimal)Math.Max(0F, setbacks.Left);
+                if (setbacksOnly)
+                {
+                    return;
+                }
+
+                ModuleSpacing = saveData.ModuleSpacing;
                 RectangleF size = saveData.PanelSizeInCmUnits;
                 if (size.Width > 0 && size.Height > 0)
                 {
@@ -301,7 +307,7 @@ namespace RM.WinForm.Controls.StackNavigator
             base.OnVisibleChanged(e);
             if (Visible && _presenter != null)
             {
-                LoadFromSaveData();
+                LoadFromSaveData(true);
             }
         }
 

@@ -96,13 +96,13 @@ namespace RM.WinForm.Controls.StackNavigator
             group.Controls.Add(_chkCompass);
             y += 24;
             AddRow(group, _lblAzimuth, _spinAzimuth, ref y);
+            AddRow(group, new LabelControl { Text = "Tilt (\u00b0):" }, _spinTilt, ref y);
             _lblDeclination.AutoSize = false;
             _lblDeclination.Location = new Point(8, y);
             _lblDeclination.Size = new Size(192, 18);
             _lblDeclination.ForeColor = SystemColors.GrayText;
             group.Controls.Add(_lblDeclination);
-            y += 22;
-            AddRow(group, new LabelControl { Text = "Tilt (\u00b0):" }, _spinTilt, ref y);
+            y += 20;
             var hint = new LabelControl
             {
                 Text = "Azimuth: 0 = north, 90 = east, 180 = south, 270 = west. Tilt: 0 = flat.",

@@ -42,10 +42,11 @@ namespace RM.WinForm.Controls.StackNavigator
         public event NoStateEventHandler AddRectangularZone;
         public event RoofPlaneShapeEventHandler RoofPlaneShapeEvent;
 
-        private const string AddCornerText = "Add Corner";
-        private const string AddRectangularZoneText = "Add Rectangular No-Module Zone";
-        private const string AddRoundZoneText = "Add Round No-Module Zone";
-        private const string CancelText = "Cancel: ";
+        private const string AddCornerText = "Corner";
+        private const string AddRectangularZoneText = "Rectangular Zone";
+        private const string AddRoundZoneText = "Round Zone";
+        private const string AddText = "Add ";
+        private const string CancelText = "Cancel ";
 
         private readonly SpinEdit _spinWidth = NewSpin(0.1m, 100000m, 2);
         private readonly SpinEdit _spinHeight = NewSpin(0.1m, 100000m, 2);
@@ -59,9 +60,9 @@ namespace RM.WinForm.Controls.StackNavigator
         private readonly SpinEdit _spinLeft = NewSpin(0m, 10000m, 2);
 
         private readonly ComboBoxEdit _cboShape = new ComboBoxEdit { Name = "cboShape" };
-        private readonly SimpleButton _btnAddCorner = new SimpleButton { Name = "btnAddCorner", Text = AddCornerText };
-        private readonly SimpleButton _btnAddRectangularZone = new SimpleButton { Name = "btnAddRectangularZone", Text = AddRectangularZoneText };
-        private readonly SimpleButton _btnAddRoundZone = new SimpleButton { Name = "btnAddRoundZone", Text = AddRoundZoneText };
+        private readonly SimpleButton _btnAddCorner = new SimpleButton { Name = "btnAddCorner", Text = AddText + AddCornerText };
+        private readonly SimpleButton _btnAddRectangularZone = new SimpleButton { Name = "btnAddRectangularZone", Text = AddText + AddRectangularZoneText };
+        private readonly SimpleButton _btnAddRoundZone = new SimpleButton { Name = "btnAddRoundZone", Text = AddText + AddRoundZoneText };
         private readonly CheckEdit _chkDrawDimensions = new CheckEdit { Name = "chkDrawDimensions", Text = "Draw Dimensions" };
 
         private MeasurementUnits _measurementUnits = MeasurementUnits.Feet;
@@ -274,6 +275,11 @@ namespace RM.WinForm.Controls.StackNavigator
             AddRow(grpShape, new LabelControl { Text = "Shape:" }, _cboShape, ref gy, labelWidth);
             foreach (SimpleButton button in new[] { _btnAddCorner, _btnAddRectangularZone, _btnAddRoundZone })
             {
+                if (button == _btnAddRectangularZone)
+                {
+                    grpShape.Controls.Add(new LabelControl { Text = "No-module zones:", Location = new Point(8, gy + 2) });
+                    gy += 20;
+                }
                 button.Location = new Point(8, gy);
                 button.Size = new Size(192, 24);
                 button.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right;
@@ -506,9 +512,9 @@ namespace RM.WinForm.Controls.StackNavigator
             bool addCorner = _singleSolarTarget != null && _singleSolarTarget.AddCorner;
             bool addRectangle = _singleSolarTarget != null && _singleSolarTarget.AddRectangularZone;
             bool addRound = _singleSolarTarget != null && _singleSolarTarget.AddRoundZone;
-            _btnAddCorner.Text = addCorner ? CancelText + AddCornerText : AddCornerText;
-            _btnAddRectangularZone.Text = addRectangle ? CancelText + AddRectangularZoneText : AddRectangularZoneText;
-            _btnAddRoundZone.Text = addRound ? CancelText + AddRoundZoneText : AddRoundZoneText;
+            _btnAddCorner.Text = (addCorner ? CancelText : AddText) + AddCornerText;
+            _btnAddRectangularZone.Text = (addRectangle ? CancelText : AddText) + AddRectangularZoneText;
+            _btnAddRoundZone.Text = (addRound ? CancelText : AddText) + AddRoundZoneText;
             _btnAddCorner.Enabled = _roofPlaneShape != RoofPlaneShape.Rectangle || addCorner;
         }
 
