@@ -97,7 +97,7 @@ namespace SiteSurvey.Tests
                 designer.DoLayout(12);
                 List<PanelLocation> modules = designer.Target.SaveData.PanelLocations;
                 string[] sixAndSix = Enumerable.Repeat("1-1", 6).Concat(Enumerable.Repeat("1-2", 6)).ToArray();
-                Assert.Equal(sixAndSix, modules.Select(m => designer.Strings()[m.PanelGuid]));
+                Assert.Equal(sixAndSix, designer.StringsInOrder());
 
                 // As PanelPositionControl: the selected modules go to the string picked in its list.
                 designer.Target.ViewMode = SolarTargetViewMode.EditModules;
@@ -107,7 +107,7 @@ namespace SiteSurvey.Tests
                     designer.Target.SaveData.ClonedSelectedPanelLocations);
 
                 string[] moved = sixAndSix.Take(10).Concat(new[] { "1-1", "1-1" }).ToArray();
-                Assert.Equal(moved, modules.Select(m => designer.Strings()[m.PanelGuid]));
+                Assert.Equal(moved, designer.StringsInOrder());
                 // The inverter view colours the modules by the string the design gives them.
                 designer.Target.ViewMode = SolarTargetViewMode.EditInverters;
                 using (Bitmap view = designer.Paint())
@@ -191,6 +191,7 @@ namespace SiteSurvey.Tests
                 var designer = new Designer();
                 designer.Task.InitializeReport();
                 RoofReport report = designer.Task.RoofReport;
+                // As DesignPresenter.InitBaseSaveDataOnlyIfNull.
                 designer.Design.BaseSaveData = designer.Target.SolarTargetSaveData;
                 report.RestringInverters(2, 6);
                 PanelCharacteristics module = Module();
@@ -291,6 +292,12 @@ namespace SiteSurvey.Tests
                     Design.EquipmentCollection.GetModuleDisplayIndexes(p.PanelGuid, out int inverter, out int inverterString);
                     return inverter + "-" + inverterString;
                 });
+            }
+
+            public IEnumerable<string> StringsInOrder()
+            {
+                Dictionary<Guid, string> strings = Strings();
+                return Target.SaveData.PanelLocations.Select(p => strings[p.PanelGuid]).ToList();
             }
 
             public Bitmap Paint()

@@ -125,7 +125,7 @@ namespace RM.NonPresenterForms.TraceWizard
 
         private static void SetValue( SpinEdit spinEdit, ComboBoxEdit comboBox, double value )
         {
-            decimal distance = (decimal)Math.Round( Math.Abs( value ), 1 );
+            decimal distance = (decimal)Math.Round( Math.Abs( value ), 1, MidpointRounding.AwayFromZero );
             spinEdit.Value = Math.Min( spinEdit.Maximum, distance );
             comboBox.SelectedIndex = value < 0 ? 1 : 0;
         }
