@@ -455,7 +455,7 @@ namespace BrinoTra.EquipmentLists
             try
             {
                 string localAppDataDirPath = Path.Combine(EquipmentPath, EquipmentFilename);
-                var webrequest = WebRequest.Create(new Uri("https://www.brinotra.com/dl/EquipmentListsMD5.txt"));
+                var webrequest = WebRequest.Create(new Uri(BrinoTra.Types.Properties.Settings.Default.EquipmentListsUrl + "EquipmentListsMD5.txt"));
                 var webresponse = webrequest.GetResponse();
                 var stream = webresponse.GetResponseStream();
                 if (stream == null)
@@ -508,7 +508,7 @@ namespace BrinoTra.EquipmentLists
             try
             {
                 string localAppDataDirPath = Path.Combine(EquipmentPath, EquipmentFilename);
-                var webrequest = WebRequest.Create(new Uri("https://www.brinotra.com/dl/EquipmentLists.gz"));
+                var webrequest = WebRequest.Create(new Uri(BrinoTra.Types.Properties.Settings.Default.EquipmentListsUrl + "EquipmentLists.gz"));
                 var webresponse = webrequest.GetResponse();
                 var stream = webresponse.GetResponseStream();
                 if (stream == null)

@@ -348,7 +348,7 @@ namespace BrinoTra.EquipmentLists
 			try
 			{
 				var testEquipmentPath = Path.Combine(EquipmentPath, EquipmentFilename);
-				WebRequest wReq = WebRequest.Create(new Uri("https://www.equipment-updates.example/dl/" + EquipmentMD5Filename));
+				WebRequest wReq = WebRequest.Create(new Uri(BrinoTra.Types.Properties.Settings.Default.EquipmentV2Url + EquipmentMD5Filename));
 				WebResponse wResp = wReq.GetResponse();
 				Stream respStream = wResp.GetResponseStream();
 
@@ -401,7 +401,7 @@ namespace BrinoTra.EquipmentLists
 						File.Delete(eqFilename);
 				}
 
-				WebRequest wReq = WebRequest.Create(new Uri("https://www.equipment-updates.example/dl/" + EquipmentFilename));
+				WebRequest wReq = WebRequest.Create(new Uri(BrinoTra.Types.Properties.Settings.Default.EquipmentV2Url + EquipmentFilename));
 				using (WebResponse wResp = wReq.GetResponse())
 				{
 					Stream respStream = wResp.GetResponseStream();

@@ -73,8 +73,9 @@ namespace BrinoTra.Types
 
                 Version latestVersion = new Version(updateInfo.Version);
 
-                // Get current SPFS assembly version
-                Assembly spfs = Assembly.GetEntryAssembly();
+                // Get current SPFS assembly version; in a domain with no entry assembly (a test
+                // runner's) this part's version stands in.
+                Assembly spfs = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
                 var version = spfs.GetName().Version;
 
                 return latestVersion > version;

@@ -11,7 +11,8 @@ namespace BradaVik.CSITool
     public class CSIException : Exception
     {
         /// <summary>
-        /// This constant is never used by CodeToMessage, which only looks at the enum value.
+        /// The text by which the CSI calculator says it does not serve a ZIP code (CSITool.Upload);
+        /// CodeToMessage does not use it.
         /// </summary>
         public const String InvalidZipCode = "zip code";
         private readonly CSIErrorCode csiErrorCode;

@@ -1,6 +1,11 @@
 using BrinoTra.Controls;
+using System;
 using System.ComponentModel;
+using System.Globalization;
+using System.IO;
+using System.Net;
 using System.Windows.Forms;
+using System.Xml.Serialization;
 using BrinoTra.Plugin.Types;
 using BrinoTra.Plugin.Interfaces;
 using BrinoTra.Types;
@@ -116,6 +121,102 @@ namespace BradaVik.CSITool
             // The whole check is handed to CSIReportData.CSILocation, so null or non-ZIP locations
             // give false here as well.
             return CSIReportData.CSILocation(location);
+        }
+
+        /// <summary>
+        /// Sends the design and the report's CSI choices to the CSI calculator (setting
+        /// CSICalculatorUrl) as a GET query and stores the figures it answers with, a WebResults
+        /// XML document, in the design's CSIDesignData, marked Current. A design with no surveys
+        /// counts as unshaded. On any failure a CSIException is thrown and the design's data is
+        /// left as it was: InvalidZipCode when the calculator refuses the ZIP code, ConnectFailure
+        /// or ProxyFailure when it cannot be reached, Unknown otherwise.
+        /// </summary>
+        public CSIDesignData Upload(RoofDesign roofDesign)
+        {
+            var report = (RoofReport)roofDesign.Report;
+            var location = report.Location as CodedLocation;
+            if (!IsCSILocation(location))
+                throw new CSIException(CSIErrorCode.InvalidZipCode);
+
+            CSIReportData reportData = report.CSIReportData ?? new CSIReportData();
+            PanelCharacteristics module = roofDesign.PanelCharacteristics ?? new PanelCharacteristics();
+            int moduleCount = roofDesign.DisableModuleLayout
+                ? roofDesign.EquipmentCollNoTarget.ModuleCount
+                : roofDesign.EquipmentCollection.PanelCollection.Count;
+            double access = roofDesign.ActiveSurveys.Count > 0 ? roofDesign.UnshadedPercent(roofDesign.WindowedAccess) : 1.0;
+
+            string query = string.Format(CultureInfo.InvariantCulture,
+                "{0}?zip={1}&utility={2}&customer={3}&incentive={4}&mounting={5}&latitude={6}&longitude={7}" +
+                "&manufacturer={8}&model={9}&modules={10}&stc={11}&efficiency={12}&tilt={13}&azimuth={14}&access={15}",
+                BrinoTra.Types.Properties.Settings.Default.CSICalculatorUrl, Uri.EscapeDataString(location.Code),
+                reportData.UtilityType, reportData.CustomerType, reportData.IncentiveType, reportData.MountingMethod,
+                location.Latitude, location.Longitude, Uri.EscapeDataString(module.Manufacturer ?? string.Empty),
+                Uri.EscapeDataString(module.Model ?? string.Empty), moduleCount, roofDesign.ArraySTCSizeInWatts,
+                roofDesign.CombinedInverterEfficiency, roofDesign.AnalysisSettings.Tilt, roofDesign.AnalysisSettings.Azimuth, access);
+
+            WebResults results;
+            try
+            {
+                using (WebResponse response = WebRequest.Create(new Uri(query)).GetResponse())
+                using (Stream stream = response.GetResponseStream())
+                {
+                    results = (WebResults)new XmlSerializer(typeof(WebResults)).Deserialize(stream);
+                }
+            }
+            catch (WebException exception)
+            {
+                throw new CSIException(ToErrorCode(exception), exception);
+            }
+            catch (InvalidOperationException exception)
+            {
+                throw new CSIException(CSIErrorCode.Unknown, exception);
+            }
+
+            var csiDesignData = new CSIDesignData
+            {
+                Manufacturer = module.Manufacturer,
+                Model = module.Model,
+                CECRating = results.CECRating,
+                CSIRating = results.CSIRating,
+                DesignFactor = results.DesignFactor,
+                IncentiveRate = results.IncentiveRate,
+                Incentive = results.Incentive,
+                OptimalTilt = results.OptimalTilt,
+                OptimalAzimuth = results.OptimalAzimuth,
+                WebStatus = WebStatus.Current
+            };
+            roofDesign.CSIDesignData = csiDesignData;
+            return csiDesignData;
+        }
+
+        /// <summary>
+        /// The error code of a failed request; the calculator refuses a ZIP code it does not serve
+        /// with an error whose text holds CSIException.InvalidZipCode.
+        /// </summary>
+        private static CSIErrorCode ToErrorCode(WebException exception)
+        {
+            switch (exception.Status)
+            {
+                case WebExceptionStatus.ConnectFailure:
+                case WebExceptionStatus.NameResolutionFailure:
+                case WebExceptionStatus.Timeout:
+                    return CSIErrorCode.ConnectFailure;
+                case WebExceptionStatus.ProxyNameResolutionFailure:
+                case WebExceptionStatus.RequestProhibitedByProxy:
+                    return CSIErrorCode.ProxyFailure;
+                case WebExceptionStatus.ProtocolError:
+                    if (exception.Response != null)
+                    {
+                        using (var reader = new StreamReader(exception.Response.GetResponseStream()))
+                        {
+                            if (reader.ReadToEnd().Contains(CSIException.InvalidZipCode))
+                                return CSIErrorCode.InvalidZipCode;
+                        }
+                    }
+                    return CSIErrorCode.Unknown;
+                default:
+                    return CSIErrorCode.Unknown;
+            }
         }
     }
 }

@@ -11,9 +11,10 @@ namespace BrinoTra.Types.NasaWeather {
     /// </summary>
     public static class NasaWeather {
         /// <summary>
-        /// Climatology service. GetData adds the parameters, the point and format=CSV to the query.
+        /// Climatology service (setting NasaWeatherUrl). GetData adds the parameters, the point and
+        /// format=CSV to the query.
         /// </summary>
-        private const string BaseAddress = "https://power.larc.nasa.gov/api/temporal/climatology/point";
+        private static string BaseAddress => Properties.Settings.Default.NasaWeatherUrl;
 
         /// <summary>
         /// Service parameter names, in NasaDataType order. Insolation comes in kWh/m²/day,

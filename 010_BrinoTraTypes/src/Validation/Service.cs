@@ -20,7 +20,7 @@ namespace BrinoTra.Types.Validation {
         
         /// <remarks/>
         public SPFAWebServiceLogic() {
-            this.Url = "http://license-service.example/Service.asmx";
+            this.Url = global::BrinoTra.Types.Properties.Settings.Default.LicenseServiceUrl;
         }
         
         /// <remarks/>

@@ -28,7 +28,7 @@ namespace RM.NonPresenterForms.Validation {
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
         }
 
-        static string BaseURL => "https://www.vendor-site.example";
+        static string BaseURL => BrinoTra.Types.Properties.Settings.Default.RegistrationBaseUrl;
 
         /// <summary>
         /// The web service client is created lazily on first use and shared by all calls. The
@@ -387,7 +387,8 @@ namespace RM.NonPresenterForms.Validation {
                 }
                 registerUserVersionType.MacAddress = System.Text.Encoding.ASCII.GetString(macAddress);
                 registerUserVersionType.SerialNumber = serialNumber;
-                var version = System.Reflection.Assembly.GetEntryAssembly().GetName().Version.ToString();
+                // In a domain with no entry assembly (a test runner's) this part's version stands in.
+                var version = (System.Reflection.Assembly.GetEntryAssembly() ?? System.Reflection.Assembly.GetExecutingAssembly()).GetName().Version.ToString();
                 registerUserVersionType.Version = version;
                 Logger.LogMessage(string.Format(CultureInfo.InvariantCulture, "[WSValidation::RegisterUser]  Attempting registration: Serial: '{0}', Mac: '{1}', Ver: '{2}'", registerUserVersionType.SerialNumber, registerUserVersionType.MacAddress, registerUserVersionType.Version));
                 Application.DoEvents();
