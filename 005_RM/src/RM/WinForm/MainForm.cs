@@ -570,8 +570,22 @@ namespace RM.WinForm
 
         #region IDesignView: designs and chart (ChartManager)
 
+        /// <summary>
+        /// The chart never shows more designs than the report has: when it already shows them
+        /// all (the presenter starts a new report twice when a command-line report is missing),
+        /// the current design is renamed instead of added again.
+        /// </summary>
         public int AddDesign(string designName)
         {
+            RoofReport roofReport = _presenter?.RoofReport;
+            if (roofReport != null && _designCount > 0 &&
+                _designCount >= roofReport.RoofDesigns.Count(design => design != null))
+            {
+                int current = _presenter.CurrentDesignIndex;
+                SetDesignName(current, designName);
+                return current;
+            }
+
             int index = _designCount;
             if (_chart.AddDesign(index, designName))
             {
@@ -861,9 +875,9 @@ namespace RM.WinForm
         }
 
         /// <summary>
-        /// No CSI web client exists yet (a later issue adds it). 004's CSITool can only say
-        /// whether the site is in a CSI area, so the design's CSI data is marked unavailable and
-        /// the user is told once per upload or report.
+        /// Sends the design to the CSI calculator (004 CSITool.Upload, setting CSICalculatorUrl) and
+        /// keeps the figures in the design; if the site is in no CSI area or the calculator cannot
+        /// answer, the design's CSI data is marked unavailable and the user is told once.
         /// </summary>
         public void CSIUpload(RoofDesign roofDesign)
         {
@@ -881,7 +895,23 @@ namespace RM.WinForm
             {
                 Logger.LogException("[MainForm::CSIUpload] no location", exception);
             }
-            bool csiLocation = new BradaVik.CSITool.CSITool().IsCSILocation(location);
+            var csiTool = new BradaVik.CSITool.CSITool();
+            string message;
+            try
+            {
+                if (csiTool.IsCSILocation(location))
+                {
+                    csiTool.Upload(roofDesign);
+                    return;
+                }
+                message = "The site is not in a California Solar Initiative (CSI) service area, so there is nothing to upload.";
+            }
+            catch (BradaVik.CSITool.CSIException exception)
+            {
+                Logger.LogException("[MainForm::CSIUpload]", exception);
+                message = "The California Solar Initiative (CSI) calculator could not give the CSI results of the design: " +
+                          exception.Message + ".";
+            }
 
             BradaVik.CSITool.CSIDesignData csiDesignData = roofDesign.CSIDesignData;
             csiDesignData.WebStatus = BradaVik.CSITool.WebStatus.Unavailable;
@@ -892,10 +922,6 @@ namespace RM.WinForm
                 return;
             }
             _csiMessageShown = true;
-            string message = csiLocation
-                ? "The California Solar Initiative (CSI) web calculator cannot be reached from this version. " +
-                  "The CSI results of the designs are not updated."
-                : "The site is not in a California Solar Initiative (CSI) service area, so there is nothing to upload.";
             MessageBoxShow(message, "CSI Upload", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 

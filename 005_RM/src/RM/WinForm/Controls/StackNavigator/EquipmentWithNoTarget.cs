@@ -272,7 +272,9 @@ namespace RM.WinForm.Controls.StackNavigator
                 // template that the module dialog starts from.
                 _panelCharacteristics = _designPresenter.CurrentDesign.PanelCharacteristics; 
                 UpdatePanelView();
+                _ignoreEvent = true;
                 seModuleCount.Value = _designPresenter.CurrentDesign.EquipmentCollNoTarget.ModuleCount;
+                _ignoreEvent = false;
 
                 var inverters = ((BaseEquipment) _designPresenter.CurrentDesign.EquipmentCollNoTarget).AllInverters;
                 if (inverters.Count == 0)
@@ -289,7 +291,9 @@ namespace RM.WinForm.Controls.StackNavigator
                 UpdateInverterView();
                 // The stored inverter count is applied after UpdateInverterView. For a
                 // multi-design inverter this replaces the 1 that the view just set.
+                _ignoreEvent = true;
                 seInverterCount.Value = _designPresenter.CurrentDesign.EquipmentCollNoTarget.InverterCount;
+                _ignoreEvent = false;
                 ModuleType = _designPresenter.ModuleType;
             }
         }
