@@ -261,84 +261,13 @@ namespace SiteSurvey.Tests
         private string SavedReport()
         {
             var task = new DesignTask();
-            task.InitializeReport();
-            RoofReport report = task.RoofReport;
-            report.Title = "Harbor View Residence";
-            report.Location = new CityStateLocation("San Francisco", "CA", "USA", 37.77, -122.42);
-            report.WeatherDataSource = WeatherDataSource.EnergyPlusWeatherStation;
-            report.WeatherStation = WbanManager.DetermineClosestStation(report.Location);
-            report.MilesFromSite = report.Location.MilesFrom(report.WeatherStation);
-            report.DeclinationData = Geomag70.GetDeclination(DateTime.Now, 37.77, -122.42);
-            report.ExtremeTemperatures = report.ExtractExtremeTemperatures(report);
-            AddDesign(report, "South Roof", 16, 5000);
-            TraceOpenSky(report);
-            report.SwitchOrCreateNewDesign(report.GetNextAvailableDesignIndex);
-            AddDesign(report, "Garage", 8, 3000);
+            RoofReport report = Sites.TwoDesignReport(task, "Open sky", Sites.TraceOpenSky);
             foreach (RoofDesign design in report.RoofDesigns.Where(d => d != null))
-                design.SystemPictureLayout.LayoutDataPoints.Add("Open sky", new OffsetFactor(new PointF(275, 275), new PointF(300, 250), 550));
+                design.SystemLosses = SystemLosses.DefaultCategoriesClass;
 
             string file = Path.Combine(_folder, "Harbor View.sprd");
             Assert.True(task.SaveReport(file, new Version(2, 1, 0), out string error), error);
             return file;
-        }
-
-        private static void AddDesign(RoofReport report, string name, int modules, double inverterWatts)
-        {
-            RoofDesign design = report.CurrentRoofDesign;
-            design.ConvertDesignToDisableModuleLayout();
-            design.DesignName = name;
-            design.AnalysisSettings = new AnalysisSettings(TiltMode.Fixed, 20, WellKnownTiltUse.Normal, 180);
-            design.SystemLosses = SystemLosses.DefaultCategoriesClass;
-            EquipmentCollNoTarget equipment = design.EquipmentCollNoTarget;
-            equipment.PanelTemplate = new PanelCharacteristics
-            {
-                Manufacturer = "Halvorsen Solar", Model = "HS-315M60", STCRating = 315,
-                Voc = 40.1, Isc = 10.1, MPPVoltage = 33.2, MPPCurrent = 9.5,
-            };
-            equipment.InverterTemplate = new InverterCharacteristics
-            {
-                Manufacturer = "Meridian Inverter Co.", Model = "MIC-" + inverterWatts, Rating = inverterWatts, DeRate = 0.96,
-            };
-            equipment.ModuleCount = modules;
-            equipment.InverterCount = 1;
-            using (var picture = new Bitmap(550, 550))
-                design.BaseSaveData = new SystemPictureLayout { CompositeLayoutImage = new ImageInfo(picture) };
-        }
-
-        // As the trace wizard (see ShellTests): a horizon traced 2 degrees high all round.
-        private static void TraceOpenSky(RoofReport report)
-        {
-            AnalysisSettings settings = report.CurrentRoofDesign.AnalysisSettings;
-            TemplateReference Sunpath(ImageType type) => SunPathGenerator.GetTemplateReference(type, report.Location,
-                report.WeatherData(report), settings.TiltMode, settings.WellKnownTiltUse, settings.Tilt, settings.Azimuth).SunpathTemplate;
-            TemplateReference fisheye = Sunpath(ImageType.Fisheye);
-            PointF level = FisheyeTemplate.GetCenterPointF();
-            List<ShadeDataPoint> trace = Enumerable.Range(-12, 25)
-                .Select(i => new ShadeDataPoint(new OffsetFactor(level, FisheyeTemplate.InterpolateAzimuthPointF(10 * i, 2), fisheye.ReferenceDistance)))
-                .ToList();
-            using (var tracer = new DiagramTracer { ImageType = ImageType.Fisheye, ShadeDataPoints = trace })
-            {
-                tracer.SetImage(fisheye.ImageInfo.GetImage(), 1f, true);
-                tracer.SetReferenceDistance(fisheye.ReferenceDistance);
-                tracer.LevelOffset = fisheye.LevelOffset;
-                tracer.ConvertFisheyeToRectilinear(report.Location.Latitude);
-                TemplateReference sunpath = Sunpath(tracer.ImageType);
-                using (ReferenceImageData data = tracer.GetReferenceImageData(sunpath, report.AngleEstimationScheme, report.TemplateInfo.Hemisphere, Color.Yellow))
-                {
-                    var survey = new RoofImage
-                    {
-                        Report = report,
-                        Key = "Open sky",
-                        ShadeDistanceInfo = new ShadeDistanceInfo { ShadeDataPoints = trace },
-                        ClippingRectangle = new RectangleType(tracer.ClippingRectangle),
-                        TracedImage = new ImageInfo(data.CompositeImage),
-                        CompositeImage = new ImageInfo(data.CompositeImage),
-                    };
-                    survey.AnalyzeData(report.CurrentRoofDesign, data, sunpath);
-                    report.SurveyManagerAdd(survey);
-                }
-                tracer.RectilinearData?.Dispose();
-            }
         }
 
         /// <summary>

@@ -22,9 +22,6 @@ namespace SiteSurvey.Tests
 {
     public class ReportTests : IDisposable
     {
-        private static readonly CityStateLocation SanFrancisco =
-            new CityStateLocation("San Francisco", "CA", "USA", 37.77, -122.42);
-
         private static readonly Month[] Winter = { Month.November, Month.December, Month.January };
 
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "ReportTests-" + Guid.NewGuid().ToString("N"));
@@ -224,97 +221,13 @@ namespace SiteSurvey.Tests
             }
         }
 
-        // A report on the San Francisco station with two designs without module layout, both
-        // placing the survey "South wall": "South Roof", 16 modules of 315 W on one 5000 W
-        // inverter, and "Garage", 8 modules on one 3000 W inverter.
+        // The shared two-design report (Sites.TwoDesignReport) placing the survey "South wall": a
+        // wall due south, 35 degrees high from azimuth -30 to 30, that hides the low winter sun at
+        // midday and none of the summer sun.
         private static RoofReport BuildReport(DesignTask task)
         {
-            task.InitializeReport();
-            RoofReport report = task.RoofReport;
-            report.Title = "Harbor View Residence";
-            report.Location = SanFrancisco;
-            report.WeatherDataSource = WeatherDataSource.EnergyPlusWeatherStation;
-            report.WeatherStation = WbanManager.DetermineClosestStation(SanFrancisco);
-            report.MilesFromSite = SanFrancisco.MilesFrom(report.WeatherStation);
-            report.DeclinationData = Geomag70.GetDeclination(DateTime.Now, SanFrancisco.Latitude, SanFrancisco.Longitude);
-            report.ExtremeTemperatures = report.ExtractExtremeTemperatures(report);
-
-            AddDesign(report, "South Roof", 16, 5000);
-            TraceSurvey(report, "South wall");
-            report.SwitchOrCreateNewDesign(report.GetNextAvailableDesignIndex);
-            AddDesign(report, "Garage", 8, 3000);
-            foreach (RoofDesign design in report.RoofDesigns)
-                design.SystemPictureLayout.LayoutDataPoints.Add("South wall", new OffsetFactor(new PointF(275, 275), new PointF(300, 250), 550));
-            return report;
-        }
-
-        private static void AddDesign(RoofReport report, string name, int modules, double inverterWatts)
-        {
-            RoofDesign design = report.CurrentRoofDesign;
-            design.ConvertDesignToDisableModuleLayout();
-            design.DesignName = name;
-            design.AnalysisSettings = new AnalysisSettings(TiltMode.Fixed, 20, WellKnownTiltUse.Normal, 180);
-            EquipmentCollNoTarget equipment = design.EquipmentCollNoTarget;
-            equipment.PanelTemplate = new PanelCharacteristics
-            {
-                Manufacturer = "Halvorsen Solar", Model = "HS-315M60", STCRating = 315,
-                Voc = 40.1, Isc = 10.1, MPPVoltage = 33.2, MPPCurrent = 9.5,
-            };
-            equipment.InverterTemplate = new InverterCharacteristics
-            {
-                Manufacturer = "Meridian Inverter Co.", Model = "MIC-" + inverterWatts, Rating = inverterWatts, DeRate = 0.96,
-            };
-            equipment.ModuleCount = modules;
-            equipment.InverterCount = 1;
-            using (var picture = new Bitmap(550, 550))
-            {
-                design.BaseSaveData = new SystemPictureLayout { CompositeLayoutImage = new ImageInfo(picture) };
-            }
-        }
-
-        // As the trace wizard: points traced on the fisheye, turned rectilinear when the user chose
-        // to trace rectilinear (UserConfiguration.UseRectilinear), the site's sun-path template of
-        // the traced kind, the tracer's reference data, and the survey analysed against them. The
-        // trace is a wall due south, 35 degrees high from azimuth -30 to 30: it hides the low
-        // winter sun at midday and none of the summer sun.
-        private static void TraceSurvey(RoofReport report, string key)
-        {
-            TemplateReference fisheye = Sunpath(report, ImageType.Fisheye);
-            PointF level = FisheyeTemplate.GetCenterPointF();
-            List<ShadeDataPoint> trace = Enumerable.Range(-6, 13)
-                .Select(i => new ShadeDataPoint(new OffsetFactor(level, FisheyeTemplate.InterpolateAzimuthPointF(5 * i, 35), fisheye.ReferenceDistance)))
-                .ToList();
-
-            using (var tracer = new DiagramTracer { ImageType = ImageType.Fisheye, ShadeDataPoints = trace })
-            {
-                tracer.SetImage(fisheye.ImageInfo.GetImage(), 1f, true);
-                tracer.SetReferenceDistance(fisheye.ReferenceDistance);
-                tracer.LevelOffset = fisheye.LevelOffset;
-                tracer.ConvertFisheyeToRectilinear(report.Location.Latitude);
-                TemplateReference sunpath = Sunpath(report, tracer.ImageType);
-                using (ReferenceImageData data = tracer.GetReferenceImageData(sunpath, report.AngleEstimationScheme, report.TemplateInfo.Hemisphere, Color.Yellow))
-                {
-                    var survey = new RoofImage
-                    {
-                        Report = report,
-                        Key = key,
-                        ShadeDistanceInfo = new ShadeDistanceInfo { ShadeDataPoints = trace },
-                        ClippingRectangle = new RectangleType(tracer.ClippingRectangle),
-                        TracedImage = new ImageInfo(data.CompositeImage),
-                        CompositeImage = new ImageInfo(data.CompositeImage),
-                    };
-                    survey.AnalyzeData(report.CurrentRoofDesign, data, sunpath);
-                    report.SurveyManagerAdd(survey);
-                }
-                tracer.RectilinearData?.Dispose();
-            }
-        }
-
-        private static TemplateReference Sunpath(RoofReport report, ImageType type)
-        {
-            AnalysisSettings settings = report.CurrentRoofDesign.AnalysisSettings;
-            return SunPathGenerator.GetTemplateReference(type, report.Location, report.WeatherData(report),
-                settings.TiltMode, settings.WellKnownTiltUse, settings.Tilt, settings.Azimuth).SunpathTemplate;
+            return Sites.TwoDesignReport(task, "South wall",
+                report => Sites.TraceSurvey(report, "South wall", Enumerable.Range(-6, 13).Select(i => 5 * i), 35));
         }
     }
 }

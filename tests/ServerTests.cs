@@ -252,19 +252,7 @@ namespace SiteSurvey.Tests
                 MountingMethod = CSIMountingMethod.OverSixInchAverageStandoff,
             };
             RoofDesign design = report.CurrentRoofDesign;
-            design.ConvertDesignToDisableModuleLayout();
-            design.AnalysisSettings = new AnalysisSettings(TiltMode.Fixed, 20, WellKnownTiltUse.Normal, azimuth);
-            design.EquipmentCollNoTarget.PanelTemplate = new PanelCharacteristics
-            {
-                Manufacturer = "Halvorsen Solar", Model = "HS-315M60", STCRating = 315,
-                Voc = 40.1, Isc = 10.1, MPPVoltage = 33.2, MPPCurrent = 9.5,
-            };
-            design.EquipmentCollNoTarget.InverterTemplate = new InverterCharacteristics
-            {
-                Manufacturer = "Meridian Inverter Co.", Model = "MIC-5000", Rating = 5000, DeRate = 0.96,
-            };
-            design.EquipmentCollNoTarget.ModuleCount = 16;
-            design.EquipmentCollNoTarget.InverterCount = 1;
+            Sites.Equip(design, 16, 5000, azimuth);
             return design;
         }
 

@@ -201,60 +201,12 @@ namespace SiteSurvey.Tests
             var task = new DesignTask();
             task.InitializeReport();
             RoofReport report = task.RoofReport;
-            report.Location = new CityStateLocation("San Francisco", "CA", "USA", 37.77, -122.42);
+            report.Location = Sites.SanFrancisco;
             report.WeatherDataSource = WeatherDataSource.EnergyPlusWeatherStation;
             report.WeatherStation = WbanManager.DetermineClosestStation(report.Location);
-            RoofDesign design = report.CurrentRoofDesign;
-            design.ConvertDesignToDisableModuleLayout();
-            design.AnalysisSettings = new AnalysisSettings(TiltMode.Fixed, 20, WellKnownTiltUse.Normal, 180);
-            design.EquipmentCollNoTarget.PanelTemplate = new PanelCharacteristics
-            {
-                Manufacturer = "Halvorsen Solar", Model = "HS-315M60", STCRating = 315,
-                Voc = 40.1, Isc = 10.1, MPPVoltage = 33.2, MPPCurrent = 9.5,
-            };
-            design.EquipmentCollNoTarget.InverterTemplate = new InverterCharacteristics
-            {
-                Manufacturer = "Meridian Inverter Co.", Model = "MIC-5000", Rating = 5000, DeRate = 0.96,
-            };
-            design.EquipmentCollNoTarget.ModuleCount = 16;
-            design.EquipmentCollNoTarget.InverterCount = 1;
-
-            TemplateReference fisheye = Sunpath(report, ImageType.Fisheye);
-            PointF level = FisheyeTemplate.GetCenterPointF();
-            List<ShadeDataPoint> trace = Enumerable.Range(-12, 25)
-                .Select(i => new ShadeDataPoint(new OffsetFactor(level, FisheyeTemplate.InterpolateAzimuthPointF(10 * i, 2), fisheye.ReferenceDistance)))
-                .ToList();
-            using (var tracer = new DiagramTracer { ImageType = ImageType.Fisheye, ShadeDataPoints = trace })
-            {
-                tracer.SetImage(fisheye.ImageInfo.GetImage(), 1f, true);
-                tracer.SetReferenceDistance(fisheye.ReferenceDistance);
-                tracer.LevelOffset = fisheye.LevelOffset;
-                tracer.ConvertFisheyeToRectilinear(report.Location.Latitude);
-                TemplateReference sunpath = Sunpath(report, tracer.ImageType);
-                using (ReferenceImageData data = tracer.GetReferenceImageData(sunpath, report.AngleEstimationScheme, report.TemplateInfo.Hemisphere, Color.Yellow))
-                {
-                    var survey = new RoofImage
-                    {
-                        Report = report,
-                        Key = "Open sky",
-                        ShadeDistanceInfo = new ShadeDistanceInfo { ShadeDataPoints = trace },
-                        ClippingRectangle = new RectangleType(tracer.ClippingRectangle),
-                        TracedImage = new ImageInfo(data.CompositeImage),
-                        CompositeImage = new ImageInfo(data.CompositeImage),
-                    };
-                    survey.AnalyzeData(design, data, sunpath);
-                    report.SurveyManagerAdd(survey);
-                }
-                tracer.RectilinearData?.Dispose();
-            }
+            Sites.Equip(report.CurrentRoofDesign, 16, 5000, 180);
+            Sites.TraceOpenSky(report);
             return report;
-        }
-
-        private static TemplateReference Sunpath(RoofReport report, ImageType type)
-        {
-            AnalysisSettings settings = report.CurrentRoofDesign.AnalysisSettings;
-            return SunPathGenerator.GetTemplateReference(type, report.Location, report.WeatherData(report),
-                settings.TiltMode, settings.WellKnownTiltUse, settings.Tilt, settings.Azimuth).SunpathTemplate;
         }
 
         // A view for a presenter: it keeps what the presenter sets or calls (by member name, the
