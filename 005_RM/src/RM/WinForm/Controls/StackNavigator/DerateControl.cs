@@ -5,6 +5,7 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using BrinoTra.Plugin.Types;
 using RM.Presentation;
+using Factor = RM.WinForm.Controls.StackNavigator.SettingEditor<BrinoTra.Plugin.Types.DerateSettings>;
 
 namespace RM.WinForm.Controls.StackNavigator
 {
@@ -19,22 +20,6 @@ namespace RM.WinForm.Controls.StackNavigator
     {
         private const int Margin0 = 6;
         private const int EditorWidth = 70;
-
-        /// <summary>One component factor: caption, read and write on DerateSettings.</summary>
-        private sealed class Factor
-        {
-            public Factor(string caption, Func<DerateSettings, double> get, Action<DerateSettings, double> set)
-            {
-                Caption = caption;
-                Get = get;
-                Set = set;
-            }
-
-            public string Caption { get; }
-            public Func<DerateSettings, double> Get { get; }
-            public Action<DerateSettings, double> Set { get; }
-            public SpinEdit Editor { get; set; }
-        }
 
         private readonly List<Factor> _components = new List<Factor>
         {

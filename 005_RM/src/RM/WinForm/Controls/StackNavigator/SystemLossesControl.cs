@@ -4,6 +4,7 @@ using System.Drawing;
 using DevExpress.XtraEditors;
 using BrinoTra.Plugin.Types;
 using RM.Presentation;
+using Category = RM.WinForm.Controls.StackNavigator.SettingEditor<BrinoTra.Plugin.Types.SystemLosses>;
 
 namespace RM.WinForm.Controls.StackNavigator
 {
@@ -16,22 +17,6 @@ namespace RM.WinForm.Controls.StackNavigator
     {
         private const int Margin0 = 6;
         private const int EditorWidth = 70;
-
-        /// <summary>One editable category: caption, read and write on a SystemLosses.</summary>
-        private sealed class Category
-        {
-            public Category(string caption, Func<SystemLosses, double> get, Action<SystemLosses, double> set)
-            {
-                Caption = caption;
-                Get = get;
-                Set = set;
-            }
-
-            public string Caption { get; }
-            public Func<SystemLosses, double> Get { get; }
-            public Action<SystemLosses, double> Set { get; }
-            public SpinEdit Editor { get; set; }
-        }
 
         private readonly List<Category> _categories = new List<Category>
         {
