@@ -46,12 +46,13 @@ namespace BrinoTra.Types.ImageProcessing
             _height = heightPx;
             _bands = new byte[widthPx * heightPx];
             bool[] used = new bool[BandColors.Length];
+            List<InterpolationPoint> surveys = points.ConvertAll(point => new InterpolationPoint(point.Location, point.UnshadedPercent));
 
             for (int y = 0; y < heightPx; y++)
             {
                 for (int x = 0; x < widthPx; x++)
                 {
-                    double value = Interpolate(x, y, points);
+                    double value = Interpolation.DoDistanceWeightedInterpolation(x, y, surveys);
                     // 1.0 (no shade) falls in the top band, 0.95 in 90-100 and 0.1 in 10-20.
                     int band = (int)(value * 100 / BandWidthPercent);
                     if (band < 0)
@@ -117,26 +118,6 @@ namespace BrinoTra.Types.ImageProcessing
             }
             bitmap.UnlockBits(bitmapData);
             return bitmap;
-        }
-
-        private static double Interpolate(float x, float y, List<SolarSurveyPosition> points)
-        {
-            double weightSum = 0;
-            double valueSum = 0;
-            foreach (SolarSurveyPosition point in points)
-            {
-                double dx = x - point.Location.X;
-                double dy = y - point.Location.Y;
-                double distanceSquared = dx * dx + dy * dy;
-                if (distanceSquared == 0)
-                {
-                    return point.UnshadedPercent;
-                }
-                double weight = 1 / distanceSquared;
-                weightSum += weight;
-                valueSum += weight * point.UnshadedPercent;
-            }
-            return valueSum / weightSum;
         }
     }
 }

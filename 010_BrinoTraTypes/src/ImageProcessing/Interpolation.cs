@@ -20,7 +20,8 @@ namespace BrinoTra.Types.ImageProcessing
     }
 
     /// <summary>
-    /// Interpolation of survey values at a module centre in layout mode.
+    /// Interpolation of survey values between surveys: at a module centre in layout mode and at
+    /// each pixel of the heat map.
     /// </summary>
     public static class Interpolation
     {
