@@ -32,7 +32,7 @@ namespace SiteSurvey.Tests
     /// <summary>
     /// The main window as the program starts it, used through its controls.
     /// </summary>
-    public class MainWindowTests : IDisposable
+    public partial class MainWindowTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "MainWindowTests-" + Guid.NewGuid().ToString("N"));
 
