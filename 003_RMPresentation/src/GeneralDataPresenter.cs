@@ -315,7 +315,7 @@ namespace RM.Presentation {
                 if (_selectedWeatherStation == null || !_selectedWeatherStation.Override) {
                     ResetToClosestWeatherStation();
                 }
-                UpdateLocationView();
+                UpdateLocationView(true);
             }
         }
 
@@ -332,7 +332,8 @@ namespace RM.Presentation {
         /// <summary>
         /// Update the view.
         /// </summary>
-        private void UpdateLocationView() {
+        /// <param name="typing">true while the user types the latitude/longitude, whose boxes then keep what is typed.</param>
+        private void UpdateLocationView(bool typing = false) {
             //Update declination
             if (_declination == null) {
                 _view.MsgDeclination = string.Empty;
@@ -357,8 +358,10 @@ namespace RM.Presentation {
                 string longitude = _location.Longitude.ToString("0.####", CultureInfo.CurrentCulture);
                 _view.MsgLatitude = latitude;
                 _view.MsgLongitude = longitude;
-                _view.Latitude = latitude;
-                _view.Longitude = longitude;
+                if (!typing) {
+                    _view.Latitude = latitude;
+                    _view.Longitude = longitude;
+                }
             }
 
             RoofReport reportData = (RoofReport)_reportData;

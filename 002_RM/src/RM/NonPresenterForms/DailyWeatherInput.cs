@@ -7,6 +7,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
+using BrinoTra.Plugin.Types;
 using BrinoTra.Types;
 using BrinoTra.Types.NasaWeather;
 using BrinoTra.Types.Serialization;
@@ -181,7 +182,7 @@ namespace RM.NonPresenterForms
             // entry. Data is fetched only when the user switches to NasaSse.
             SetCustomUpdateState(!rbNasaSse.Checked);
             if (!_ignoreInterrupt && rbNasaSse.Checked)
-                InitializeWithNasa(Latitude, Longitude);
+                InitializeWithNasa(SiteLocation.Latitude, SiteLocation.Longitude);
         }
 
         /// <summary>
@@ -227,6 +228,11 @@ namespace RM.NonPresenterForms
 
         private double Latitude { get; set; }
         private double Longitude { get; set; }
+
+        /// <summary>
+        /// The report's site, for which NASA data is fetched when the user switches back to NasaSse.
+        /// </summary>
+        public ExactLocation SiteLocation { get; set; }
 
         private void btnUse_Click(object sender, EventArgs e)
         {

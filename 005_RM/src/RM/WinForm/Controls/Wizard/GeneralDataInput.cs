@@ -1057,7 +1057,7 @@ namespace RM.WinForm.Controls.Wizard
                     lblWeatherDataInformation.Text = string.Empty;
 
                     // Clear out any alternate weather data
-                    WeatherDataSource = WeatherDataSource.NASASSE;
+                    WeatherDataSource = WeatherDataSource.EnergyPlusWeatherStation;
                     _presenter.WeatherDataSourceChanged();
                 }
             }
@@ -1077,6 +1077,7 @@ namespace RM.WinForm.Controls.Wizard
             {
                 using (var dailyWeatherInput = new DailyWeatherInput())
                 {
+                    dailyWeatherInput.SiteLocation = (ExactLocation)_presenter.CodedLocation;
                     if (WeatherDataSource == WeatherDataSource.UserProvided)
                     {
                         // Initialize the form with the data we already have
