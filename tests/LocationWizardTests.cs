@@ -19,6 +19,7 @@ namespace SiteSurvey.Tests
         [Fact]
         public void WeatherStationChosenByHandIsTheReportsWeatherSource()
         {
+            using (new StandInFixture())
             using (Window window = Window.Open(wizard: w =>
             {
                 TypeZipCode(w, "94102");
@@ -42,9 +43,10 @@ namespace SiteSurvey.Tests
             {
                 Find<ComboBoxEdit>(w, "cmbLocationFinder").SelectedIndex = 0;
                 TextEdit latitude = Find<TextEdit>(w, "txtSiteLat"), longitude = Find<TextEdit>(w, "txtSiteLong");
-                latitude.Text = longitude.Text = string.Empty;
+                latitude.Text = string.Empty;
                 foreach (char key in "39.75")
                     latitude.Text += key;
+                longitude.Text = string.Empty;
                 foreach (char key in "-105.0")
                     longitude.Text += key;
                 Assert.Equal("39.75 -105.0", latitude.Text + " " + longitude.Text);
