@@ -3,6 +3,8 @@ using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 using BrinoTra.Types;
+using BrinoTra.Types.Resources;
+using BrinoTra.Types.Serialization;
 using DevExpress.XtraEditors;
 using RM.Presentation;
 
@@ -10,8 +12,9 @@ namespace RM.WinForm.Controls.StackNavigator
 {
     /// <summary>
     /// Navigator panel for the orientation of the current design: the azimuth the solar target
-    /// faces and its tilt. Entered values go straight to the presenter (Azimuth, TiltAngle),
-    /// which turns the target and recalculates the production.
+    /// faces, its tilt, the tilt use and the array type. Entered values go straight to the
+    /// presenter (Azimuth, TiltAngle, WellKnownTiltUse, TiltMode), which turns the target and
+    /// recalculates the production.
     ///
     /// With "Compass (magnetic) azimuth" on (the presenter's CompassAzimuth preference) the
     /// azimuth is shown and entered as a compass reading: true azimuth = compass reading + the
@@ -21,6 +24,8 @@ namespace RM.WinForm.Controls.StackNavigator
     {
         private readonly SpinEdit _spinAzimuth = new SpinEdit { Name = "spinAzimuth" };
         private readonly SpinEdit _spinTilt = new SpinEdit { Name = "spinTilt" };
+        private readonly ComboBoxEdit _cboTiltUse = new ComboBoxEdit { Name = "cboTiltUse" };
+        private readonly ComboBoxEdit _cboArrayType = new ComboBoxEdit { Name = "cboArrayType" };
         private readonly CheckEdit _chkCompass = new CheckEdit { Name = "chkCompassAzimuth", Text = "Compass (magnetic) azimuth" };
         private readonly LabelControl _lblAzimuth = new LabelControl { Text = "Azimuth (\u00b0):" };
         private readonly LabelControl _lblDeclination = new LabelControl();
@@ -48,7 +53,7 @@ namespace RM.WinForm.Controls.StackNavigator
         }
 
         /// <summary>
-        /// Shows the current design's azimuth and tilt and the compass setting.
+        /// Shows the current design's azimuth, tilt, tilt use and array type and the compass setting.
         /// </summary>
         public void RefreshFromPresenter()
         {
@@ -64,6 +69,8 @@ namespace RM.WinForm.Controls.StackNavigator
                 _chkCompass.Checked = _presenter.CompassAzimuth;
                 ShowAzimuth();
                 _spinTilt.EditValue = (decimal)Math.Round(_presenter.TiltAngle, 1);
+                _cboTiltUse.SelectedIndex = (int)_presenter.WellKnownTiltUse;
+                _cboArrayType.SelectedIndex = (int)_presenter.TiltMode;
             }
             finally
             {
@@ -97,6 +104,13 @@ namespace RM.WinForm.Controls.StackNavigator
             y += 24;
             AddRow(group, _lblAzimuth, _spinAzimuth, ref y);
             AddRow(group, new LabelControl { Text = "Tilt (\u00b0):" }, _spinTilt, ref y);
+            // Index = WellKnownTiltUse value.
+            SetUpCombo(_cboTiltUse, "Normal", "Latitude", "Ecological");
+            AddRow(group, new LabelControl { Text = "Tilt use:" }, _cboTiltUse, ref y);
+            // Index = TiltMode value.
+            SetUpCombo(_cboArrayType, EnumToString.Convert(TiltMode.Fixed), EnumToString.Convert(TiltMode.OneAxis),
+                EnumToString.Convert(TiltMode.TwoAxis));
+            AddRow(group, new LabelControl { Text = TextMessages.ArrayType + ":" }, _cboArrayType, ref y);
             _lblDeclination.AutoSize = false;
             _lblDeclination.Location = new Point(8, y);
             _lblDeclination.Size = new Size(192, 18);
@@ -118,6 +132,8 @@ namespace RM.WinForm.Controls.StackNavigator
 
             _spinAzimuth.EditValueChanged += AzimuthChanged;
             _spinTilt.EditValueChanged += TiltChanged;
+            _cboTiltUse.SelectedIndexChanged += TiltUseChanged;
+            _cboArrayType.SelectedIndexChanged += ArrayTypeChanged;
             _chkCompass.CheckedChanged += CompassChanged;
             UpdateDeclinationLabel();
             ResumeLayout(false);
@@ -130,6 +146,13 @@ namespace RM.WinForm.Controls.StackNavigator
             spin.Properties.Increment = increment;
             spin.Properties.IsFloatValue = true;
             spin.Properties.Mask.EditMask = "n1";
+        }
+
+        private static void SetUpCombo(ComboBoxEdit combo, params object[] items)
+        {
+            combo.Properties.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
+            combo.Properties.Items.AddRange(items);
+            combo.SelectedIndex = 0;
         }
 
         private static void AddRow(Control parent, LabelControl label, Control editor, ref int y)
@@ -250,6 +273,34 @@ namespace RM.WinForm.Controls.StackNavigator
                 _updating = false;
             }
             RefreshFromPresenter();
+        }
+
+        private void TiltUseChanged(object sender, EventArgs e)
+        {
+            if (_updating || _presenter == null || _cboTiltUse.SelectedIndex < 0)
+            {
+                return;
+            }
+            // Switching to latitude makes the presenter store the latitude as the tilt.
+            _updating = true;
+            try
+            {
+                _presenter.WellKnownTiltUse = (WellKnownTiltUse)_cboTiltUse.SelectedIndex;
+            }
+            finally
+            {
+                _updating = false;
+            }
+            RefreshFromPresenter();
+        }
+
+        private void ArrayTypeChanged(object sender, EventArgs e)
+        {
+            if (_updating || _presenter == null || _cboArrayType.SelectedIndex < 0)
+            {
+                return;
+            }
+            _presenter.TiltMode = (TiltMode)_cboArrayType.SelectedIndex;
         }
 
         private void CompassChanged(object sender, EventArgs e)
