@@ -42,9 +42,16 @@ namespace SiteSurvey.Tests
                 window.Navigate<OrientationInputVertControl>("btnPlaneOrientation");
                 window.Find<ComboBoxEdit>("cboTiltUse").SelectedItem = "Latitude";
                 window.Settle();
+                RoofDesign design = window.Presenter.CurrentDesign;
+                double[] atLatitude = design.MonthlyEnergy.ToArray();
 
-                Assert.Equal(37.77, window.Presenter.CurrentDesign.AnalysisSettings.Tilt);
+                // A tilt typed in latitude mode is not taken, for the design nor its energy.
+                window.Find<SpinEdit>("spinTilt").Value = 60;
+                window.Settle();
+
+                Assert.Equal(37.77, design.AnalysisSettings.Tilt);
                 Assert.Equal(37.8m, window.Find<SpinEdit>("spinTilt").Value);
+                Assert.Equal(atLatitude, design.MonthlyEnergy);
             }
         }
 

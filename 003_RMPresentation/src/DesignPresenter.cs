@@ -1246,7 +1246,7 @@ namespace RM.Presentation
                 // In latitude mode a typed value is ignored whenever it differs from |latitude|,
                 // and the latitude-derived value is stored instead.
                 if (EnforceUseLatitude(CurrentDesign.AnalysisSettings.WellKnownTiltUse,
-                    CurrentDesign.AnalysisSettings.Tilt, roofReport.Location.Latitude,
+                    value, roofReport.Location.Latitude,
                     out newTilt))
                 {
                     config.TiltAngle = newTilt;
