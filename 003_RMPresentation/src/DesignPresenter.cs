@@ -21,6 +21,7 @@ using BradaVik.Interfaces;
 using BradaVik.Report;
 using BradaVik.SolarTarget;
 using BrinoTra.Controls;
+using BrinoTra.EquipmentLists;
 using BrinoTra.Forms;
 using BrinoTra.Forms.Resources;
 using BrinoTra.Plugin.Interfaces;
@@ -98,9 +99,11 @@ namespace RM.Presentation
             _heatmapWorker.DoWork += HeatmapThread;
             _heatmapWorker.RunWorkerCompleted += HeatmapThreadCompleted;
             InitBaseSaveDataOnlyIfNull();
-            // The update check and the news fetch run on their own threads. InitializeReport later
-            // waits for _getNews.
+            // The update check, the equipment catalogue checks and the news fetch run on their own
+            // threads. InitializeReport later waits for _getNews.
             ThreadFactory.CreateThread(GetUpdatesThread).Start();
+            ThreadFactory.CreateThread(EquipmentLists.CheckSPFWebsiteForUpdate).Start();
+            ThreadFactory.CreateThread(EquipmentV2.CheckSPFWebsiteForUpdate).Start();
             _getNews = ThreadFactory.CreateThread(GetNewsThread);
             _getNews.Start();
             UpdateFormTitle();
