@@ -12,27 +12,14 @@ namespace SiteSurvey.Tests
         [Fact]
         public void ANewUsersDataFolderGetsBothCataloguesFromTheServiceAtStart()
         {
-            string listsPath = EquipmentLists.EquipmentPath;
-            string v2Path = EquipmentV2.EquipmentPath;
-            EquipmentLists.EquipmentPath = _folder;
-            EquipmentV2.EquipmentPath = _folder;
-            try
+            using (var standIn = new StandInFixture())
+            using (Window.Open())
             {
-                using (new StandInFixture())
-                using (Window.Open())
-                {
-                    Assert.True(SpinWait.SpinUntil(() => EquipmentLists.InverterManufacturers.Contains("Stand-in Inverters")
-                        && EquipmentV2.ModuleManufacturers.Contains("Stand-in Solar"), TimeSpan.FromMinutes(1)));
-                    Assert.True(File.Exists(Path.Combine(_folder, "EquipmentLists.xml")));
-                    Assert.True(File.Exists(Path.Combine(_folder, "EquipmentV2.dat")));
-                }
-            }
-            finally
-            {
-                EquipmentLists.EquipmentPath = listsPath;
-                EquipmentLists.Initialize();
-                EquipmentV2.EquipmentPath = v2Path;
-                EquipmentV2.InitializeAll();
+                Assert.True(SpinWait.SpinUntil(() => EquipmentLists.GetPanelModel("Stand-in Solar", "SI-320M60")?.STCRating == 320
+                    && EquipmentV2.ModuleManufacturers.Contains("Stand-in Solar")
+                    && EquipmentV2.InverterManufacturers.Contains("Stand-in Inverters"), TimeSpan.FromMinutes(1)));
+                Assert.True(File.Exists(Path.Combine(standIn.EquipmentFolder, "EquipmentLists.xml")));
+                Assert.True(File.Exists(EquipmentV2.EquipmentFullPath));
             }
         }
     }

@@ -25,11 +25,13 @@ namespace SiteSurvey.Tests
 {
     /// <summary>
     /// The service stand-in on a free loopback port, with the program's settings pointed at it for
-    /// the tests of this class and put back afterwards.
+    /// the tests of this class and put back afterwards. Meanwhile the equipment catalogues are kept
+    /// in a folder of their own, so that those the stand-in serves don't replace the user's.
     /// </summary>
     public sealed class StandInFixture : IDisposable
     {
         private readonly Dictionary<string, object> _saved = new Dictionary<string, object>();
+        private readonly string _listsPath = EquipmentLists.EquipmentPath, _v2Path = EquipmentV2.EquipmentPath;
 
         public StandInFixture()
         {
@@ -46,7 +48,12 @@ namespace SiteSurvey.Tests
                 _saved[setting.Key] = Settings.Default[setting.Key];
                 Settings.Default[setting.Key] = setting.Value;
             }
+            Directory.CreateDirectory(EquipmentFolder);
+            EquipmentLists.EquipmentPath = EquipmentFolder;
+            EquipmentV2.EquipmentPath = EquipmentFolder;
         }
+
+        public string EquipmentFolder { get; } = Path.Combine(Path.GetTempPath(), "StandInEquipment-" + Guid.NewGuid().ToString("N"));
 
         public StandInServer Server { get; }
 
@@ -58,6 +65,11 @@ namespace SiteSurvey.Tests
                 Settings.Default[setting.Key] = setting.Value;
             Server.Dispose();
             File.Delete(LogFile);
+            EquipmentLists.EquipmentPath = _listsPath;
+            EquipmentLists.Initialize();
+            EquipmentV2.EquipmentPath = _v2Path;
+            EquipmentV2.InitializeAll();
+            Directory.Delete(EquipmentFolder, true);
         }
     }
 
@@ -191,37 +203,6 @@ namespace SiteSurvey.Tests
             RoofDesign north = CsiDesign(azimuth: 0);
             new CSITool().Upload(north);
             Assert.True(north.CSIDesignData.CSIRating < stored.CSIRating * 0.9);
-        }
-
-        [Fact]
-        public void TheEquipmentListUpdatesAreDownloaded()
-        {
-            string listsPath = EquipmentLists.EquipmentPath;
-            string v2Path = EquipmentV2.EquipmentPath;
-            string folder = Path.Combine(Path.GetTempPath(), "StandInEquipment-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            try
-            {
-                EquipmentLists.EquipmentPath = folder;
-                EquipmentV2.EquipmentPath = folder;
-
-                EquipmentLists.CheckSPFWebsiteForUpdate();
-                EquipmentV2.CheckSPFWebsiteForUpdate();
-
-                Assert.True(File.Exists(Path.Combine(folder, "EquipmentLists.xml")));
-                Assert.Equal(320, EquipmentLists.GetPanelModel("Stand-in Solar", "SI-320M60").STCRating);
-                Assert.True(File.Exists(EquipmentV2.EquipmentFullPath));
-                Assert.Contains("Stand-in Solar", EquipmentV2.ModuleManufacturers);
-                Assert.Contains("Stand-in Inverters", EquipmentV2.InverterManufacturers);
-            }
-            finally
-            {
-                EquipmentLists.EquipmentPath = listsPath;
-                EquipmentLists.Initialize();
-                EquipmentV2.EquipmentPath = v2Path;
-                EquipmentV2.InitializeAll();
-                Directory.Delete(folder, true);
-            }
         }
 
         [Fact]
