@@ -1669,6 +1669,15 @@ namespace BradaVik
                 {
                     if (!CurrentRoofDesign.Equals(design))
                     {
+                        // A design without module layout has its survey places on its system
+                        // picture, not on a solar target.
+                        if (design.DisableModuleLayout)
+                        {
+                            var points = design.SystemPictureLayout?.LayoutDataPoints;
+                            if (points != null && points.TryGetValue(oldKey, out var point) && points.Remove(oldKey))
+                                points.Add(newKey, point);
+                            continue;
+                        }
                         bool found = false;
                         var unusedKeys = design.SolarTargetSaveData.SurveyLocations;
 
@@ -1715,6 +1724,10 @@ namespace BradaVik
         {
             foreach (var design in RoofDesigns)
             {
+                // A design without module layout has no solar target; its ActiveSurveys drops
+                // the name of a deleted survey.
+                if (design.DisableModuleLayout)
+                    continue;
                 bool found = false;
                 var unusedKeys = design.SolarTargetSaveData.SurveyLocations;
 

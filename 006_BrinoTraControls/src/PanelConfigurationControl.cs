@@ -554,6 +554,13 @@ namespace BrinoTra.Controls
                     _systemPictureLayout = new SystemPictureLayout();
                 }
 
+                // A design that takes its layout from the control (a new design, or one switched
+                // to no module layout) gets the generic panel picture when the control has none.
+                if (Image == null)
+                {
+                    SetGenericImage();
+                }
+
                 if (Image != null)
                 {
                     // Reading the layout rebuilds UserLayoutImage and the composite from the

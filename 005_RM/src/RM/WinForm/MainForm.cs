@@ -42,6 +42,7 @@ namespace RM.WinForm
         private readonly MenuStrip _menu;
         private ToolStripMenuItem _menuCsiUpload;
         private ToolStripMenuItem _menuCombine;
+        private ToolStripMenuItem _menuDisableModuleLayout;
 
         private readonly DesignPresenter _presenter;
 
@@ -183,7 +184,7 @@ namespace RM.WinForm
             file.DropDownItems.Add(Item("&Open Report...", Keys.Control | Keys.O, () => _presenter.OpenReportFromMenu()));
             file.DropDownItems.Add(Item("&Save Report", Keys.Control | Keys.S, () => _presenter.SaveReport()));
             file.DropDownItems.Add(Item("Save Report &As...", Keys.None, () => _presenter.SaveAsReport()));
-            file.DropDownItems.Add(Item("&Close Report", Keys.None, () => _presenter.OnFormClosing()));
+            file.DropDownItems.Add(Item("Change &Location...", Keys.None, () => _presenter.ChangeLocationEvent()));
             file.DropDownItems.Add(new ToolStripSeparator());
             file.DropDownItems.Add(Item("O&ptions...", Keys.None, () => _presenter.ShowOptions()));
             file.DropDownItems.Add(new ToolStripSeparator());
@@ -208,8 +209,30 @@ namespace RM.WinForm
             designs.DropDownItems.Add(Item("&Rename Design...", Keys.None, RenameCurrentDesign));
             _menuCombine = Item("C&ombine Design Output", Keys.None, () => _presenter.CombineDesignOutput = !_presenter.CombineDesignOutput);
             designs.DropDownItems.Add(_menuCombine);
+            _menuDisableModuleLayout = Item("Disable &Module Layout", Keys.None, () => _presenter.DisableModuleLayout(!_menuDisableModuleLayout.Checked));
+            designs.DropDownItems.Add(_menuDisableModuleLayout);
             designs.DropDownItems.Add(new ToolStripSeparator());
             designs.DropDownItems.Add(Item("&Optimal Orientation...", Keys.None, () => _presenter.OptimalOrientationTool()));
+            designs.DropDownItems.Add(new ToolStripSeparator());
+            // The report's designs by name, the current one checked; refilled on each opening.
+            int listStart = designs.DropDownItems.Count;
+            designs.DropDownOpening += (sender, e) =>
+            {
+                while (designs.DropDownItems.Count > listStart)
+                {
+                    designs.DropDownItems.RemoveAt(listStart);
+                }
+                for (int i = 0; i < _presenter.RoofReport.RoofDesigns.Length; i++)
+                {
+                    int index = i;
+                    if (_presenter.RoofReport.RoofDesigns[i] != null)
+                    {
+                        ToolStripMenuItem item = Item(_presenter.DesignName(i), Keys.None, () => _presenter.CurrentDesignIndex = index);
+                        item.Checked = i == _presenter.CurrentDesignIndex;
+                        designs.DropDownItems.Add(item);
+                    }
+                }
+            };
 
             var help = new ToolStripMenuItem("&Help");
             help.DropDownItems.Add(Item("&Help Contents", Keys.F1, () => FormHelpers.OpenHelpFilePage(string.Empty)));
@@ -564,7 +587,11 @@ namespace RM.WinForm
             }
         }
 
-        public bool DisableModuleLayout { get; set; }
+        public bool DisableModuleLayout
+        {
+            get => _menuDisableModuleLayout.Checked;
+            set => _menuDisableModuleLayout.Checked = value;
+        }
 
         #endregion IDesignView: editor
 
