@@ -289,6 +289,7 @@ namespace RM.Presentation
                         _view.MessageBoxShow(
                                 "Error opening file: " + errorMessage, "File Read Error", MessageBoxButtons.
                                     OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+                        InitNewReport();
                         return false;
                     }
                     else
@@ -366,6 +367,7 @@ namespace RM.Presentation
                 if (goodDesign >= 0)
                 {
                     roofReport.CurrentDesignIndex = goodDesign;
+                    _view.InitEditorView(roofReport.CurrentRoofDesign.BaseSaveData);
                 }
                 else
                 {
@@ -2493,6 +2495,7 @@ namespace RM.Presentation
                     {
                         RoofReport.FullPDFPath = string.Empty;
                         RoofReport.FullCSVPath = string.Empty;
+                        ReportIsDirty = false;
                     }
                 }
 

@@ -251,9 +251,9 @@ namespace BrinoTra.Types
         {
             get
             {
-                var mc = new System.Management.ManagementClass("Win32_ComputerSystem");
                 try
                 {
+                    var mc = new System.Management.ManagementClass("Win32_ComputerSystem");
                     foreach (var obj in mc.GetInstances())
                     {
                         string physicalMemory = obj.Properties["TotalPhysicalMemory"].Value.ToString();

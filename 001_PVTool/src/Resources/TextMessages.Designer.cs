@@ -114,7 +114,7 @@ namespace PVTool.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to No Shade.
+        ///   Looks up a localized string similar to Actual without Shade.
         /// </summary>
         internal static string ActualUnshaded {
             get {
@@ -285,7 +285,7 @@ namespace PVTool.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to No Shade.
+        ///   Looks up a localized string similar to Ideal without Shade.
         /// </summary>
         internal static string IdealUnshaded {
             get {

@@ -529,13 +529,15 @@ namespace BradaVik.SolarTarget
             SelectedNoModuleZoneTextBox.LostFocus += (sender, args) =>
             {
                 // Saves the typed label when focus leaves the box any way other than Escape,
-                // including through Return. This handler is the only place the box is disposed.
+                // including through Return. The field is cleared first, since detaching and
+                // disposing the box raise LostFocus again.
                 if (SelectedNoModuleZoneTextBox != null && disposeTextBox && !escaped)
                 {
-                    noModuleZone.Text = SelectedNoModuleZoneTextBox.Text;
-                    SelectedNoModuleZoneTextBox.Parent = null;
-                    SelectedNoModuleZoneTextBox.Dispose();
+                    var textBox = SelectedNoModuleZoneTextBox;
                     SelectedNoModuleZoneTextBox = null;
+                    noModuleZone.Text = textBox.Text;
+                    textBox.Parent = null;
+                    textBox.Dispose();
                 }
             };
 

@@ -96,8 +96,12 @@ namespace RM.WinForm.Controls
             }
         }
 
-        private static void HandleKeyDelete()
+        private void HandleKeyDelete()
         {
+            if (null != SolarTarget)
+            {
+                SolarTarget.HandleKeyDelete();
+            }
         }
 
         private void HandleKeyMove(int xChange, int yChange)

@@ -155,7 +155,7 @@ namespace RM.WinForm.Controls
                         chartControl1.Series.Add(series);
                     }
 
-                    if (_viewType == DevExpress.XtraCharts.ViewType.Bar)
+                    if (_viewType == DevExpress.XtraCharts.ViewType.Bar && ComparisonCount > 0)
                         AddComparisonSeries();
                     RefreshColors();
                     chartControl1.RefreshData();
