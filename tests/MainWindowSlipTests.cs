@@ -107,17 +107,23 @@ namespace SiteSurvey.Tests
         {
             using (Window window = Window.Open())
             {
-                Button(window.Navigate<RoofSizeControl>("btnRoofProperties"), "Add Rectangular Zone").PerformClick();
+                RoofSizeControl panel = window.Navigate<RoofSizeControl>("btnRoofProperties");
+                Button(panel, "Add Rectangular Zone").PerformClick();
                 window.Drag(new PointF(5, 5), new PointF(5, 5));
                 var editor = window.Find<SolarTargetControl>("solarTargetControl1");
                 TextBox label = Descendants(editor).OfType<TextBox>().Single();
+                // As Mono does when the user clicks elsewhere, the box raises LostFocus again as its
+                // window goes (here at most 10 times, where Mono runs out of stack).
+                int raised = 0;
+                label.HandleDestroyed += (sender, e) => { if (raised++ < 10) Invoke(label, "OnLostFocus", System.EventArgs.Empty); };
                 label.Text = "Chimney";
                 Press(label, Keys.Return);
-                editor.Focus();
+                Descendants(Spin(panel, "Top:")).OfType<TextBox>().Single().Focus();
                 window.Settle();
 
+                Assert.Equal(1, raised);
+                Assert.True(label.IsDisposed);
                 Assert.Equal("Chimney", Assert.Single(window.Form.SolarTarget.SaveData.NoModuleZones).Text);
-                Assert.Empty(Descendants(editor).OfType<TextBox>());
             }
         }
 
