@@ -292,6 +292,7 @@ namespace RM.Presentation
                         _view.MessageBoxShow(
                                 "Error opening file: " + errorMessage, "File Read Error", MessageBoxButtons.
                                     OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+                        InitNewReport();
                         return false;
                     }
                     else
@@ -369,6 +370,7 @@ namespace RM.Presentation
                 if (goodDesign >= 0)
                 {
                     roofReport.CurrentDesignIndex = goodDesign;
+                    _view.InitEditorView(roofReport.CurrentRoofDesign.BaseSaveData);
                 }
                 else
                 {
@@ -2496,6 +2498,7 @@ namespace RM.Presentation
                     {
                         RoofReport.FullPDFPath = string.Empty;
                         RoofReport.FullCSVPath = string.Empty;
+                        ReportIsDirty = false;
                     }
                 }
 
