@@ -172,12 +172,6 @@ namespace SiteSurvey.Tests
             Descendants(dialog).OfType<System.Windows.Forms.Button>().Single(b => b.Text == "Open" || b.Text == "Save").PerformClick();
         }
 
-        private static ToolStripMenuItem MenuItem(Window window, string menu, string item)
-        {
-            var top = window.Form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == menu);
-            return top.DropDownItems.OfType<ToolStripMenuItem>().Single(m => m.Text == item);
-        }
-
         /// <summary>A key pressed in the control, as its KeyDown sees it.</summary>
         private static void Press(Control control, Keys key)
         {
