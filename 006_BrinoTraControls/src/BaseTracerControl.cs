@@ -151,14 +151,13 @@ namespace BrinoTra.Controls
         }
 
         /// <summary>
-        /// Turns the fisheye image and every fisheye point rectilinear, when the user chose to
-        /// trace rectilinear (UserConfiguration.UseRectilinear); otherwise, or if the image is not
-        /// a fisheye, nothing changes. The fisheye image, clip, rotation and markers are kept in
+        /// Turns the fisheye image and every fisheye point rectilinear; if the image is not a
+        /// fisheye, nothing changes. The fisheye image, clip, rotation and markers are kept in
         /// a new RectilinearData with the rectilinear image.
         /// </summary>
         public void ConvertFisheyeToRectilinear(double latitude)
         {
-            if (!UserConfiguration.GetSingleton().UseRectilinear || ImageType != ImageType.Fisheye)
+            if (ImageType != ImageType.Fisheye)
             {
                 return;
             }

@@ -1,0 +1,137 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BradaVik;
+using BrinoTra.Controls;
+using BrinoTra.Types.ImageProcessing;
+using DevExpress.XtraEditors;
+using RM.NonPresenterForms.TraceWizard;
+using RM.WinForm.Controls.StackNavigator;
+using Xunit;
+
+namespace SiteSurvey.Tests
+{
+    public partial class MainWindowTests
+    {
+        [Fact]
+        public void SkylineTracedAt45DegreesGivesHorizonAnglesNear45()
+        {
+            using (Window window = Window.Open())
+            {
+                RoofImage survey = TraceSkyline(window, wizard => { });
+                Assert.All(survey.AzimuthDataCollection.Where(a => Math.Abs(a.AzimuthAngle) <= 110), a => Assert.InRange(a.AltitudeAngle, 44, 46));
+            }
+        }
+
+        [Fact]
+        public void DistanceSetOnTheDistancePageMovesTheSurvey()
+        {
+            using (Window window = Window.Open())
+            {
+                RoofImage survey = TraceSkyline(window, wizard =>
+                {
+                    Find<SpinEdit>(wizard, "udForwardBackward").Value = 5;
+                    Find<SimpleButton>(wizard, "btnAdjustShade").PerformClick();
+                });
+                Assert.True(survey.ShadeDistanceInfo.MovedDataPoints);
+                // 5 ft south toward a skyline 20 ft away and 20 ft high: atan(20 / 15).
+                Assert.InRange(survey.AzimuthDataCollection.Single(a => a.AzimuthAngle == 0).AltitudeAngle, 51, 55);
+            }
+        }
+
+        [Fact]
+        public void AutoAdjustMakesAdjustedSurveysOfAPlacedSurvey()
+        {
+            using (Window window = Window.Open())
+            {
+                TraceSkyline(window, wizard => { });
+                SurveyManager manager = window.Navigate<SurveyManager>("btnShading");
+                Find<ListBoxControl>(manager, "lstSurveys").SelectedIndex = 0;
+                PointF[] corners = window.Presenter.CurrentDesign.SolarTargetSaveData.CornerPoints.Select(c => c.Point).ToArray();
+                var place = new PointF(corners[0].X + (corners[2].X - corners[0].X) / 4, corners[0].Y + (corners[2].Y - corners[0].Y) / 4);
+                window.Drag(place, place);
+                Find<CheckEdit>(manager, "chkAutoAdjust").Checked = true;
+                window.Settle();
+                Assert.NotEmpty(window.Presenter.CurrentDesign.AutoAdjustedSurveys);
+                Assert.All(window.Presenter.CurrentDesign.AutoAdjustedSurveys, s => Assert.NotNull(s.RoofImage));
+            }
+        }
+
+        /// <summary>
+        /// As the user with a fisheye photo of a skyline 45 degrees high all round: the survey
+        /// manager's Add, the photo chosen in the open dialog, then through the trace wizard with
+        /// the crop and calibration as found (yes to both warnings), the skyline clicked every 20
+        /// degrees of azimuth on the tracer page, and on the distance page the trace dragged along
+        /// and given a distance of 20 ft, then `move` before the survey is made.
+        /// </summary>
+        private RoofImage TraceSkyline(Window window, Action<CreateTraceForm> move)
+        {
+            string photo = Path.Combine(_folder, "Skyline.png");
+            using (var image = new Bitmap(800, 600))
+            {
+                using (Graphics g = Graphics.FromImage(image))
+                {
+                    // The crop ring, the horizon, and the sky above 45 degrees.
+                    g.Clear(Color.Black);
+                    foreach (var (radius, color) in new[] { (260, Color.FromArgb(0, 128, 255)), (244, Color.White), (217, Color.DarkOliveGreen), (117, Color.SkyBlue) })
+                        using (var brush = new SolidBrush(color))
+                            g.FillEllipse(brush, 400 - radius, 300 - radius, 2 * radius, 2 * radius);
+                }
+                image.Save(photo);
+            }
+
+            SurveyManager manager = window.Navigate<SurveyManager>("btnShading");
+            Action<Form> yes = dialog => dialog.DialogResult = DialogResult.Yes;
+            window.Answering(() => Find<SimpleButton>(manager, "btnAddSurvey").PerformClick(),
+                dialog =>
+                {
+                    Label label = Descendants(dialog).OfType<Label>().Single(l => l.Text == "File name:");
+                    Descendants(dialog).OfType<ComboBox>().Single(c => c.Top == label.Top).Text = photo;
+                    dialog.BeginInvoke((Action)Descendants(dialog).OfType<Button>().Single(b => b.Text == "Open").PerformClick);
+                },
+                // Driven from the wizard's own message loop, so its warnings get the answers after;
+                // a failure closes it.
+                dialog => dialog.BeginInvoke((Action)(() =>
+                {
+                    try { Trace((CreateTraceForm)dialog, move); }
+                    catch { dialog.DialogResult = DialogResult.Cancel; throw; }
+                })),
+                yes, yes);
+            window.Settle();
+            return window.Presenter.RoofReport.Surveys[photo];
+        }
+
+        private static void Trace(CreateTraceForm wizard, Action<CreateTraceForm> move)
+        {
+            SimpleButton next = Find<SimpleButton>(wizard, "btnNext");
+            next.PerformClick();
+            next.PerformClick();
+            DiagramTracer tracer = Descendants(wizard).OfType<DiagramTracer>().Single();
+            for (int azimuth = -120; azimuth <= 120; azimuth += 20)
+                Click(tracer, "Down", Rectilinear.Point(azimuth, 45), "Up");
+            next.PerformClick();
+            next.PerformClick();
+
+            var adjustor = Descendants(wizard).OfType<DiagramTracerAdjustor>().Single();
+            Click(adjustor, "Down", adjustor.GetDataPointUnscaled(0), "Move");
+            Click(adjustor, "Move", adjustor.GetDataPointUnscaled(adjustor.ShadeDistanceInfo.ShadeDataPoints.Count - 1), "Up");
+            TextBox distance = adjustor.Controls.OfType<TextBox>().Single();
+            distance.Text = "20";
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(distance, new object[] { new KeyEventArgs(Keys.Return) });
+            move(wizard);
+            next.PerformClick();
+        }
+
+        // Mouse events at a point of the control's image, as Windows Forms raises them.
+        private static void Click(BasePathfinderControl control, string first, PointF imagePoint, string second)
+        {
+            float scale = control.GetScaleFactor(control.Bounds);
+            var e = new MouseEventArgs(MouseButtons.Left, 1, (int)Math.Round(imagePoint.X / scale), (int)Math.Round(imagePoint.Y / scale), 0);
+            foreach (string action in new[] { first, second })
+                typeof(Control).GetMethod("OnMouse" + action, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
+        }
+    }
+}
