@@ -94,44 +94,34 @@ namespace SiteSurvey.Tests
         [Fact]
         public void SurveyMovedTowardAMarkedObstructionSeesItHigher()
         {
-            UserConfiguration config = UserConfiguration.GetSingleton();
-            bool useRectilinear = config.UseRectilinear;
-            config.UseRectilinear = true;
-            try
+            using (DiagramTracer tracer = TracedFisheye())
+            using (var adjustor = new DiagramTracerAdjustor { DistanceUnits = "Feet", DrawCurve = true, DrawRegion = false })
             {
-                using (DiagramTracer tracer = TracedFisheye())
-                using (var adjustor = new DiagramTracerAdjustor { DistanceUnits = "Feet", DrawCurve = true, DrawRegion = false })
-                {
-                    var top = tracer.ShadeDataPoints[1];
-                    tracer.ConvertFisheyeToRectilinear(37.77);
-                    adjustor.ReferencePointOptions = ReferencePointOptions.Disabled;
-                    adjustor.Size = tracer.Image.Size;
-                    adjustor.Initializer(tracer);
+                var top = tracer.ShadeDataPoints[1];
+                tracer.ConvertFisheyeToRectilinear(37.77);
+                adjustor.ReferencePointOptions = ReferencePointOptions.Disabled;
+                adjustor.Size = tracer.Image.Size;
+                adjustor.Initializer(tracer);
 
-                    // Drag along the trace from its first point to its last, then type the distance.
-                    PointF from = adjustor.GetDataPointUnscaled(tracer.ShadeDataPoints.First());
-                    PointF to = adjustor.GetDataPointUnscaled(tracer.ShadeDataPoints.Last());
-                    Mouse(adjustor, "Down", from);
-                    Mouse(adjustor, "Move", to);
-                    Mouse(adjustor, "Up", to);
-                    TextBox distance = adjustor.Controls.OfType<TextBox>().Single();
-                    distance.Text = "20";
-                    Invoke(distance, "OnKeyDown", new KeyEventArgs(Keys.Return));
-                    Assert.Contains(adjustor.ShadeDistanceInfo.DistanceObstructionRegions, r => r.Distance == 20);
+                // Drag along the trace from its first point to its last, then type the distance.
+                PointF from = adjustor.GetDataPointUnscaled(tracer.ShadeDataPoints.First());
+                PointF to = adjustor.GetDataPointUnscaled(tracer.ShadeDataPoints.Last());
+                Mouse(adjustor, "Down", from);
+                Mouse(adjustor, "Move", to);
+                Mouse(adjustor, "Up", to);
+                TextBox distance = adjustor.Controls.OfType<TextBox>().Single();
+                distance.Text = "20";
+                Invoke(distance, "OnKeyDown", new KeyEventArgs(Keys.Return));
+                Assert.Contains(adjustor.ShadeDistanceInfo.DistanceObstructionRegions, r => r.Distance == 20);
 
-                    double elevation = top.Elevation;
-                    Assert.InRange(elevation, 40, 50);
-                    double height = 20 * Math.Tan(elevation * Math.PI / 180);
-                    Assert.Equal(MoveSurveyStatus.OK, adjustor.MoveSurvey(0, 5, 0));
-                    Assert.Equal(Math.Atan2(height, 15) * 180 / Math.PI, top.Elevation, 3);
+                double elevation = top.Elevation;
+                Assert.InRange(elevation, 40, 50);
+                double height = 20 * Math.Tan(elevation * Math.PI / 180);
+                Assert.Equal(MoveSurveyStatus.OK, adjustor.MoveSurvey(0, 5, 0));
+                Assert.Equal(Math.Atan2(height, 15) * 180 / Math.PI, top.Elevation, 3);
 
-                    adjustor.ResetSurvey();
-                    Assert.Equal(elevation, top.Elevation, 6);
-                }
-            }
-            finally
-            {
-                config.UseRectilinear = useRectilinear;
+                adjustor.ResetSurvey();
+                Assert.Equal(elevation, top.Elevation, 6);
             }
         }
 

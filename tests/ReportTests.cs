@@ -145,20 +145,8 @@ namespace SiteSurvey.Tests
         [Fact]
         public void ObstructionXmlHoldsTheTracedWall()
         {
-            // The obstruction angles are read off the rectilinear trace, so the wall is traced
-            // rectilinear, as when the user chose so.
-            UserConfiguration config = UserConfiguration.GetSingleton();
-            bool useRectilinear = config.UseRectilinear;
-            config.UseRectilinear = true;
             string file = Path.Combine(_folder, "obstructions.xml");
-            try
-            {
-                new SolarObstructionReport(BuildReport(new DesignTask())).Save(file);
-            }
-            finally
-            {
-                config.UseRectilinear = useRectilinear;
-            }
+            new SolarObstructionReport(BuildReport(new DesignTask())).Save(file);
 
             XNamespace ns = "http://www.clean-power.com/schemas/SolarObstructions.xsd";
             Dictionary<double, double> elevations = XDocument.Load(file).Root.Elements(ns + "SolarObstruction")

@@ -75,8 +75,7 @@ namespace SiteSurvey.Tests
         }
 
         // As the trace wizard: points traced on the fisheye along `elevation` at the given
-        // azimuths, turned rectilinear when the user chose to trace rectilinear
-        // (UserConfiguration.UseRectilinear), the site's sun-path template of the traced kind, the
+        // azimuths, turned rectilinear, the site's sun-path template of the traced kind, the
         // tracer's reference data, and the survey analysed against them for the current design.
         public static void TraceSurvey(RoofReport report, string key, IEnumerable<int> azimuths, double elevation)
         {
