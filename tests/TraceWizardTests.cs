@@ -63,22 +63,22 @@ namespace SiteSurvey.Tests
         /// <summary>
         /// As the user with a fisheye photo of a skyline 45 degrees high all round: the survey
         /// manager's Add, the photo chosen in the open dialog, then through the trace wizard with
-        /// the crop and calibration as found (yes to both warnings), the skyline clicked every 20
-        /// degrees of azimuth on the tracer page, and on the distance page the trace dragged along
-        /// and given a distance of 20 ft, then `move` before the survey is made.
+        /// the crop and calibration as found (yes to both warnings), the skyline as the tracer page
+        /// shows it clicked every 20 degrees of azimuth, and on the distance page the trace dragged
+        /// along and given a distance of 20 ft, then `move` before the survey is made.
         /// </summary>
         private RoofImage TraceSkyline(Window window, Action<CreateTraceForm> move)
         {
             string photo = Path.Combine(_folder, "Skyline.png");
-            using (var image = new Bitmap(800, 600))
+            using (var image = new Bitmap(600, 600))
             {
                 using (Graphics g = Graphics.FromImage(image))
                 {
-                    // The crop ring, the horizon, and the sky above 45 degrees.
+                    // The sky circle fills the photo as cropped: ground to the horizon, sky above
+                    // 45 degrees (0.4175 * (1 - 0.459) of the crop height from the level).
                     g.Clear(Color.Black);
-                    foreach (var (radius, color) in new[] { (260, Color.FromArgb(0, 128, 255)), (244, Color.White), (217, Color.DarkOliveGreen), (117, Color.SkyBlue) })
-                        using (var brush = new SolidBrush(color))
-                            g.FillEllipse(brush, 400 - radius, 300 - radius, 2 * radius, 2 * radius);
+                    g.FillEllipse(Brushes.DarkOliveGreen, 50, 50, 500, 500);
+                    g.FillEllipse(Brushes.SkyBlue, 164, 164, 272, 272);
                 }
                 image.Save(photo);
             }
@@ -110,6 +110,9 @@ namespace SiteSurvey.Tests
             next.PerformClick();
             next.PerformClick();
             DiagramTracer tracer = Descendants(wizard).OfType<DiagramTracer>().Single();
+            // The photo's skyline as shown: sky just above 45 degrees, ground just below.
+            Assert.Equal(new[] { Color.SkyBlue.ToArgb(), Color.DarkOliveGreen.ToArgb() },
+                new[] { 46, 44 }.Select(e => Rectilinear.Point(0, e)).Select(p => ((Bitmap)tracer.Image).GetPixel((int)p.X, (int)p.Y).ToArgb()));
             for (int azimuth = -120; azimuth <= 120; azimuth += 20)
                 Click(tracer, "Down", Rectilinear.Point(azimuth, 45), "Up");
             next.PerformClick();
