@@ -90,13 +90,6 @@ namespace SiteSurvey.Tests
             }
         }
 
-        private static void Finish(GeneralDataInput wizard)
-        {
-            SimpleButton next = Find<SimpleButton>(wizard, "btnNext");
-            next.PerformClick();
-            next.PerformClick();
-        }
-
         private static void Click(LinkLabel link)
         {
             typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance)

@@ -276,6 +276,11 @@ namespace SiteSurvey.Tests
         private static void FillWizard(GeneralDataInput wizard, string zipCode)
         {
             TypeZipCode(wizard, zipCode);
+            Finish(wizard);
+        }
+
+        private static void Finish(GeneralDataInput wizard)
+        {
             SimpleButton next = Find<SimpleButton>(wizard, "btnNext");
             next.PerformClick();
             next.PerformClick();

@@ -86,12 +86,7 @@ namespace SiteSurvey.Tests
             SurveyManager manager = window.Navigate<SurveyManager>("btnShading");
             Action<Form> yes = dialog => dialog.DialogResult = DialogResult.Yes;
             window.Answering(() => Find<SimpleButton>(manager, "btnAddSurvey").PerformClick(),
-                dialog =>
-                {
-                    Label label = Descendants(dialog).OfType<Label>().Single(l => l.Text == "File name:");
-                    Descendants(dialog).OfType<ComboBox>().Single(c => c.Top == label.Top).Text = photo;
-                    dialog.BeginInvoke((Action)Descendants(dialog).OfType<Button>().Single(b => b.Text == "Open").PerformClick);
-                },
+                dialog => dialog.BeginInvoke((Action)(() => ChooseFile(dialog, photo))),
                 // Driven from the wizard's own message loop, so its warnings get the answers after;
                 // a failure closes it.
                 dialog => dialog.BeginInvoke((Action)(() =>
