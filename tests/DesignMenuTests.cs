@@ -1,10 +1,12 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using BradaVik;
 using BrinoTra.Controls;
 using DevExpress.XtraEditors;
+using RM.WinForm.Controls;
 using RM.WinForm.Controls.StackNavigator;
 using RM.WinForm.Controls.Wizard;
 using Xunit;
@@ -29,6 +31,10 @@ namespace SiteSurvey.Tests
                 MenuItem(window, "&Designs", "&Add Design").PerformClick();
                 window.Settle();
                 Assert.Empty(window.Form.SolarTarget.SaveData.PanelLocations);
+                roofSize = window.Navigate<RoofSizeControl>("btnRoofProperties");
+                Spin(roofSize, "Width (ft):").Value = 20;
+                Button(roofSize, "Apply Size").PerformClick();
+                LayOutModules(window);
 
                 Assert.Equal(new[] { false, true }, DesignItems(window).Select(i => i.Checked));
                 DesignItems(window)[0].PerformClick();
@@ -37,6 +43,10 @@ namespace SiteSurvey.Tests
                 Assert.Equal(new[] { true, false }, DesignItems(window).Select(i => i.Checked));
                 Assert.Equal(30, window.Form.SolarTarget.SaveData.WorkspaceBoundsInCmUnits.Width);
                 Assert.Equal(modules, window.Form.SolarTarget.SaveData.PanelLocations.Count);
+                Assert.StartsWith($"Total Number of Modules: {modules} ", window.Find<LabelControl>("lblSystemSize").Text);
+                var editor = window.Find<SolarTargetControl>("solarTargetControl1");
+                float right = editor.CmToPixels(new PointF(30, 0)).X + editor.WorkspacePixelOffset.X;
+                Assert.True(right <= editor.ClientSize.Width, $"the roof ends at {right} in {editor.ClientSize.Width} pixels");
             }
         }
 

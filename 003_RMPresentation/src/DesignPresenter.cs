@@ -2358,8 +2358,8 @@ namespace RM.Presentation
         {
             if (CloseReport())
             {
-                _task.InitializeReport();
                 _view.Clear();
+                _task.InitializeReport();
                 UpdateInverterView(_task.RoofReport);
                 return true;
             }

@@ -512,8 +512,9 @@ namespace BradaVik.SolarTarget
                     {
                         DeleteSelectedObjects();
                     }
-                    // Removing the box from its parent takes the focus away and raises LostFocus.
-                    // Setting escaped first makes that handler skip saving the text.
+                    // Moving the focus to the editor raises LostFocus. Setting escaped first makes
+                    // that handler skip saving the text.
+                    Control.Focus();
                     SelectedNoModuleZoneTextBox.Parent = null;
                     return;
                 }
@@ -522,7 +523,9 @@ namespace BradaVik.SolarTarget
                 {
                     disposeTextBox = true;
                     noModuleZone.Text = SelectedNoModuleZoneTextBox.Text;
-                    SelectedNoModuleZoneTextBox.Parent = null;
+                    // Moving the focus to the editor raises LostFocus, whose handler detaches and
+                    // disposes the box.
+                    Control.Focus();
                 }
             };
 

@@ -114,7 +114,7 @@ namespace BradaVik.SolarTarget
         /// <summary>
         /// Setting keeps the given object (the design's own save data); null starts an empty one
         /// with the same workspace, units and module size. Either way selections, pending adds and
-        /// the undo history are dropped, and no change event is raised.
+        /// the undo history are dropped, and a loaded design raises a Loaded panel change.
         /// </summary>
         public SolarTargetSaveData SolarTargetSaveData
         {
@@ -150,6 +150,10 @@ namespace BradaVik.SolarTarget
                 ClearHistory();
                 FireUndoStateEvent();
                 Invalidate();
+                if (value != null)
+                {
+                    DoEventPanelChanged(TargetChangeType.Loaded, _saveData.ClonedPanelLocations);
+                }
             }
         }
 

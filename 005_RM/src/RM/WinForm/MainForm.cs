@@ -508,6 +508,7 @@ namespace RM.WinForm
         public void InitEditorView(BaseSaveData saveData)
         {
             _navAndEditor.BaseSaveData = saveData;
+            _navAndEditor.ResetEditorZoom();
             _navAndEditor.RefreshFromPresenter();
         }
 

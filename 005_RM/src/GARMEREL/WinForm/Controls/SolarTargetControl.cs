@@ -171,8 +171,8 @@ namespace RM.WinForm.Controls
 
         protected override void OnMouseDoubleClick(MouseEventArgs e)
         {
-            // Select gives the control focus so later arrow and Delete keys reach it.
-            Select();
+            // Focus gives the control focus so later arrow and Delete keys reach it.
+            Focus();
 
             MouseDownOnMe = true;
             PointF imagePoint = AdjustPointForScrollbars(e.Location);
@@ -184,7 +184,7 @@ namespace RM.WinForm.Controls
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
-            Select();
+            Focus();
             MouseDownOnMe = true;
             PointF imagePoint = AdjustPointForScrollbars(e.Location);
             HandleMouseDown(imagePoint, e);

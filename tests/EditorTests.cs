@@ -1,0 +1,67 @@
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using BradaVik.SolarTarget;
+using DevExpress.XtraEditors;
+using RM.WinForm.Controls;
+using RM.WinForm.Controls.StackNavigator;
+using RM.WinForm.Controls.Wizard;
+using Xunit;
+
+namespace SiteSurvey.Tests
+{
+    /// <summary>
+    /// The roof editor: a new report over selected modules, and the keys after a zone's label.
+    /// </summary>
+    public partial class MainWindowTests
+    {
+        [Fact]
+        public void NewReportWithModulesSelectedOpensTheWizard()
+        {
+            using (Window window = Window.Open())
+            {
+                LayOutModules(window);
+                RectangleF roof = window.Presenter.WorkspaceBoundsInCm;
+                window.Drag(new PointF(1, 1), new PointF(roof.Width - 1, roof.Height - 1));
+                window.Answering(() => MenuItem(window, "&File", "&New Report").PerformClick(),
+                    dialog => dialog.DialogResult = DialogResult.No,
+                    dialog => FillWizard((GeneralDataInput)dialog, "85004"));
+                window.Settle();
+
+                Assert.StartsWith("Phoenix", window.Find<LabelControl>("lblSiteName").Text);
+                Assert.Empty(window.Form.SolarTarget.SaveData.PanelLocations);
+            }
+        }
+
+        [Fact]
+        public void ZoneLabelConfirmedWithReturnIsKeptAndTheEditorTakesTheDeleteKey()
+        {
+            using (Window window = Window.Open())
+            {
+                LayOutModules(window);
+                RoofSizeControl panel = window.Navigate<RoofSizeControl>("btnRoofProperties");
+                Button(panel, "Add Rectangular Zone").PerformClick();
+                window.Drag(new PointF(5, 5), new PointF(5, 5));
+                TextBox label = Descendants(window.Find<SolarTargetControl>("solarTargetControl1")).OfType<TextBox>().Single();
+                label.Text = "Chimney";
+                Press(label, Keys.Return);
+                window.Settle();
+
+                Assert.True(label.IsDisposed);
+                Assert.Equal("Chimney", Assert.Single(window.Form.SolarTarget.SaveData.NoModuleZones).Text);
+                SolarTargetSaveData target = window.Form.SolarTarget.SaveData;
+                int all = target.PanelLocations.Count;
+                window.Navigate<NavPanelControl>("btnModules");
+                RectangleF roof = window.Presenter.WorkspaceBoundsInCm;
+                window.Drag(new PointF(roof.Width / 2, 1), new PointF(roof.Width - 1, roof.Height - 1));
+                int selected = target.PanelLocations.Count(p => p.Selected);
+                Assert.True(selected >= 2, $"{selected} modules selected");
+
+                Press(Descendants(window.Form).Single(c => c.Focused), Keys.Delete);
+                window.Settle();
+
+                Assert.Equal(all - selected, target.PanelLocations.Count);
+            }
+        }
+    }
+}
