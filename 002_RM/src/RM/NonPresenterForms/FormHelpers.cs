@@ -7,14 +7,14 @@ using BrinoTra.Types;
 namespace RM.NonPresenterForms
 {
     /// <summary>
-    /// Opens the help file and the PDF manual with the shell's handler; a missing file or a
-    /// failed start is logged and otherwise ignored.
+    /// Opens the help file and the PDF manual with the shell's handler (xdg-open on Linux); a
+    /// missing file or a failed start is logged and otherwise ignored.
     /// </summary>
     public static class FormHelpers
     {
         /// <summary>
         /// Opens the help file at the topic named pageName (the topic's page without ".htm"); an
-        /// empty name opens the help file at its start page.
+        /// empty name opens the help file at its start page, and so does any name on Linux.
         /// </summary>
         public static void OpenHelpFilePage(string pageName)
         {
@@ -47,7 +47,11 @@ namespace RM.NonPresenterForms
             }
             try
             {
-                Process.Start(new ProcessStartInfo(fileName, arguments) { UseShellExecute = true });
+                // Mono on Linux hands no document to the shell and has no hh.exe; xdg-open takes the
+                // file alone.
+                Process.Start(Environment.OSVersion.Platform == PlatformID.Unix
+                    ? new ProcessStartInfo("xdg-open", "\"" + file + "\"") { UseShellExecute = false }
+                    : new ProcessStartInfo(fileName, arguments) { UseShellExecute = true });
             }
             catch (Exception ex)
             {
