@@ -58,6 +58,22 @@ namespace SiteSurvey.Tests
         }
 
         [Fact]
+        public void F1InOptionsReachesItsHelpHandler()
+        {
+            using (var options = new Options(new DesignTask().RoofReport, "General"))
+            {
+                options.Show();
+                Control box = Find<CheckEdit>(options, "cbIncludeImageColumns");
+                // F1 as Mono hands it to the focused box. The help handler then fails on the help
+                // file's folder, as the test host has no entry assembly.
+                var f1 = Message.Create(box.Handle, 0x100 /* WM_KEYDOWN */, (IntPtr)Keys.F1, IntPtr.Zero);
+                var thrown = Assert.Throws<TargetInvocationException>(() => typeof(Control)
+                    .GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { f1 }));
+                Assert.Contains("Options.Options_HelpRequested", thrown.InnerException.StackTrace);
+            }
+        }
+
+        [Fact]
         public void DailyWeatherInputTurnsTheUsersMonthlyTableIntoAWeatherFile()
         {
             DailyWeatherData entered;

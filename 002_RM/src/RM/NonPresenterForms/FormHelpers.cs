@@ -2,13 +2,15 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Windows.Forms;
 using BrinoTra.Types;
 
 namespace RM.NonPresenterForms
 {
     /// <summary>
     /// Opens the help file and the PDF manual with the shell's handler (xdg-open on Linux); a
-    /// missing file or a failed start is logged and otherwise ignored.
+    /// missing file or a failed start is logged and otherwise ignored. Passes F1 to a form under
+    /// Mono.
     /// </summary>
     public static class FormHelpers
     {
@@ -56,6 +58,20 @@ namespace RM.NonPresenterForms
             catch (Exception ex)
             {
                 Logger.LogException("[FormHelpers::Open] Could not open {0}", ex, file);
+            }
+        }
+
+        /// <summary>
+        /// Windows Forms passes F1's HelpRequested from the focused control up to the form; Mono
+        /// raises it on the focused control alone, so under Mono the form's F1 key raises it
+        /// through raiseHelp (the form's OnHelpRequested).
+        /// </summary>
+        public static void PassF1ToForm(Form form, Action<HelpEventArgs> raiseHelp)
+        {
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                form.KeyPreview = true;
+                form.KeyDown += (sender, e) => { if (e.KeyCode == Keys.F1) raiseHelp(new HelpEventArgs(Control.MousePosition)); };
             }
         }
     }

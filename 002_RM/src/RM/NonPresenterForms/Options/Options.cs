@@ -44,6 +44,7 @@ namespace RM.NonPresenterForms.Options
         {
             InitializeComponent();
             Icon = Icon.ExtractAssociatedIcon(Application.ExecutablePath);
+            FormHelpers.PassF1ToForm(this, OnHelpRequested);
             _startPageName = startPageName;
             foreach (DevExpress.XtraTab.XtraTabPage optionPage in xtraTabControl1.TabPages)
             {

@@ -71,6 +71,7 @@ namespace RM.NonPresenterForms.TraceWizard
         {
             InitializeComponent();
             Icon = Icon.ExtractAssociatedIcon(Application.ExecutablePath);
+            FormHelpers.PassF1ToForm(this, OnHelpRequested);
 
             // Raised before InitializeCustomControls, and lowered in the finally block, so control
             // setup and the name assignment never trigger validation.
@@ -163,6 +164,7 @@ namespace RM.NonPresenterForms.TraceWizard
         {
             InitializeComponent();
             Icon = Icon.ExtractAssociatedIcon(Application.ExecutablePath);
+            FormHelpers.PassF1ToForm(this, OnHelpRequested);
             _report = (RoofReport)existingReportImage.Report;
 
             _newReport = false;

@@ -58,6 +58,7 @@ namespace RM.WinForm.Controls.Wizard
         {
             InitializeComponent();
             Icon = Icon.ExtractAssociatedIcon(Application.ExecutablePath);
+            FormHelpers.PassF1ToForm(this, OnHelpRequested);
             FillCSIIncentiveType();
             FillCSIMountingMethod();
 
