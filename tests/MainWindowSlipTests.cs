@@ -150,14 +150,32 @@ namespace SiteSurvey.Tests
         [Fact]
         public void SecondLogEntryReachesTheLogFile()
         {
-            // As when the program starts: no header written yet, and logging on.
-            foreach (var (field, value) in new[] { ("_wroteHeader", false), ("_enabled", true) })
-                typeof(Logger).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
-            string entry = "[MainWindowTests] " + System.Guid.NewGuid();
+            string entry = LoggerAsAtStart();
             Logger.LogMessage(entry + " first");
             Logger.LogMessage(entry + " second");
 
             Assert.Contains(entry + " second", File.ReadAllText(Logger.LogFileFullPath));
+        }
+
+        [Fact]
+        public void EntriesLoggedByThreadsAtOnceAllReachTheLogFile()
+        {
+            // As the start threads (update, news, the two catalogue checks) log together.
+            string entry = LoggerAsAtStart();
+            System.Threading.Tasks.Parallel.For(0, 200, i => Logger.LogMessage(entry));
+
+            Assert.Equal(200, File.ReadLines(Logger.LogFileFullPath).Count(line => line.EndsWith(entry)));
+        }
+
+        /// <summary>
+        /// As when the program starts: no header written yet, and logging on. Returns an entry
+        /// text of the test's own.
+        /// </summary>
+        private static string LoggerAsAtStart()
+        {
+            foreach (var (field, value) in new[] { ("_wroteHeader", false), ("_enabled", true) })
+                typeof(Logger).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+            return "[MainWindowTests] " + System.Guid.NewGuid();
         }
 
         /// <summary>

@@ -25,6 +25,12 @@ namespace BrinoTra.Types
         private static string _alternateLogFilePath;
         private static bool _wroteHeader;
 
+        /// <summary>
+        /// One write to the file at a time: Mono's File.AppendAllText throws a sharing violation
+        /// when two threads append at once, which would turn logging off.
+        /// </summary>
+        private static readonly object _writeLock = new object();
+
         public static string LogFileFullPath
         {
             get
@@ -107,7 +113,6 @@ namespace BrinoTra.Types
 
             try
             {
-                WriteHeaderIfNecessary();
                 var finalMessage = Environment.NewLine +
                                    String.Format(CultureInfo.CurrentCulture, "{0}, {1}",
                                                  DateTime.Now.ToString(DateTimeFormat, CultureInfo.InvariantCulture),
@@ -115,7 +120,11 @@ namespace BrinoTra.Types
                 // Placeholders in message are filled from args. Without args, any braces in
                 // message are still read as placeholders.
                 finalMessage += String.Format(CultureInfo.InvariantCulture, message, args);
-                File.AppendAllText(LogFileFullPath, finalMessage, Encoding.ASCII);
+                lock (_writeLock)
+                {
+                    WriteHeaderIfNecessary();
+                    File.AppendAllText(LogFileFullPath, finalMessage, Encoding.ASCII);
+                }
             }
             catch
             {
@@ -160,8 +169,6 @@ namespace BrinoTra.Types
 
             try
             {
-                WriteHeaderIfNecessary();
-
                 string finalMessage = Environment.NewLine +
                                       String.Format(CultureInfo.CurrentCulture, "{0}, {1}",
                                                     DateTime.Now.ToString(DateTimeFormat, CultureInfo.InvariantCulture),
@@ -172,7 +179,11 @@ namespace BrinoTra.Types
                 // en-US at this point.
                 finalMessage += String.Format(CultureInfo.CurrentCulture, message, args) + exceptionString;
 
-                File.AppendAllText(LogFileFullPath, finalMessage, Encoding.ASCII);
+                lock (_writeLock)
+                {
+                    WriteHeaderIfNecessary();
+                    File.AppendAllText(LogFileFullPath, finalMessage, Encoding.ASCII);
+                }
             }
             catch
             {
