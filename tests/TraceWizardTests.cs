@@ -27,6 +27,17 @@ namespace SiteSurvey.Tests
         }
 
         [Fact]
+        public void SkylineSteppedFrom40To10DegreesGivesBothElevationsBesideTheStep()
+        {
+            using (Window window = Window.Open())
+            {
+                RoofImage survey = TraceSkyline(window, wizard => { }, azimuth => azimuth <= 0 ? 40 : 10);
+                Assert.InRange(survey.AzimuthDataCollection.Single(a => a.AzimuthAngle == 0).AltitudeAngle, 39, 41);
+                Assert.InRange(survey.AzimuthDataCollection.Single(a => a.AzimuthAngle == 20).AltitudeAngle, 9, 11);
+            }
+        }
+
+        [Fact]
         public void DistanceSetOnTheDistancePageMovesTheSurvey()
         {
             using (Window window = Window.Open())
@@ -64,10 +75,11 @@ namespace SiteSurvey.Tests
         /// As the user with a fisheye photo of a skyline 45 degrees high all round: the survey
         /// manager's Add, the photo chosen in the open dialog, then through the trace wizard with
         /// the crop and calibration as found (yes to both warnings), the skyline as the tracer page
-        /// shows it clicked every 20 degrees of azimuth, and on the distance page the trace dragged
-        /// along and given a distance of 20 ft, then `move` before the survey is made.
+        /// shows it clicked every 20 degrees of azimuth (or at the given elevations), and on the
+        /// distance page the trace dragged along and given a distance of 20 ft, then `move` before
+        /// the survey is made.
         /// </summary>
-        private RoofImage TraceSkyline(Window window, Action<CreateTraceForm> move)
+        private RoofImage TraceSkyline(Window window, Action<CreateTraceForm> move, Func<int, int> skyline = null)
         {
             string photo = Path.Combine(_folder, "Skyline.png");
             using (var image = new Bitmap(600, 600))
@@ -91,7 +103,7 @@ namespace SiteSurvey.Tests
                 // a failure closes it.
                 dialog => dialog.BeginInvoke((Action)(() =>
                 {
-                    try { Trace((CreateTraceForm)dialog, move); }
+                    try { Trace((CreateTraceForm)dialog, move, skyline ?? (azimuth => 45)); }
                     catch { dialog.DialogResult = DialogResult.Cancel; throw; }
                 })),
                 yes, yes);
@@ -99,7 +111,7 @@ namespace SiteSurvey.Tests
             return window.Presenter.RoofReport.Surveys[photo];
         }
 
-        private static void Trace(CreateTraceForm wizard, Action<CreateTraceForm> move)
+        private static void Trace(CreateTraceForm wizard, Action<CreateTraceForm> move, Func<int, int> skyline)
         {
             SimpleButton next = Find<SimpleButton>(wizard, "btnNext");
             next.PerformClick();
@@ -109,7 +121,7 @@ namespace SiteSurvey.Tests
             Assert.Equal(new[] { Color.SkyBlue.ToArgb(), Color.DarkOliveGreen.ToArgb() },
                 new[] { 46, 44 }.Select(e => Rectilinear.Point(0, e)).Select(p => ((Bitmap)tracer.Image).GetPixel((int)p.X, (int)p.Y).ToArgb()));
             for (int azimuth = -120; azimuth <= 120; azimuth += 20)
-                Click(tracer, "Down", Rectilinear.Point(azimuth, 45), "Up");
+                Click(tracer, "Down", Rectilinear.Point(azimuth, skyline(azimuth)), "Up");
             next.PerformClick();
             next.PerformClick();
 

@@ -631,9 +631,9 @@ namespace BradaVik
 			var monthData = new List<MonthData>();
 			using (var hourPath = new GraphicsPath())
 			{
-				// A tension of 0 joins the traced region points with straight segments. The region
+				// A polygon joins the traced region points with straight segments. The region
 				// is built once and shared by all months and azimuths.
-				hourPath.AddCurve(referenceImageData.RegionPoints, 0f);
+				hourPath.AddPolygon(referenceImageData.RegionPoints);
 				var region = hourPath;
 				{
 					// Initialize all solar values for each pixel, for each hour (24 hours).  Each hour
