@@ -59,29 +59,66 @@ namespace SiteSurvey.Tests
             using (Window window = Window.Open())
             {
                 TraceSkyline(window, wizard => { });
-                SurveyManager manager = window.Navigate<SurveyManager>("btnShading");
-                Find<ListBoxControl>(manager, "lstSurveys").SelectedIndex = 0;
-                PointF[] corners = window.Presenter.CurrentDesign.SolarTargetSaveData.CornerPoints.Select(c => c.Point).ToArray();
-                var place = new PointF(corners[0].X + (corners[2].X - corners[0].X) / 4, corners[0].Y + (corners[2].Y - corners[0].Y) / 4);
-                window.Drag(place, place);
-                Find<CheckEdit>(manager, "chkAutoAdjust").Checked = true;
-                window.Settle();
+                AutoAdjust(window);
                 Assert.NotEmpty(window.Presenter.CurrentDesign.AutoAdjustedSurveys);
                 Assert.All(window.Presenter.CurrentDesign.AutoAdjustedSurveys, s => Assert.NotNull(s.RoofImage));
             }
         }
 
-        /// <summary>
-        /// As the user with a fisheye photo of a skyline 45 degrees high all round: the survey
-        /// manager's Add, the photo chosen in the open dialog, then through the trace wizard with
-        /// the crop and calibration as found (yes to both warnings), the skyline as the tracer page
-        /// shows it clicked every 20 degrees of azimuth (or at the given elevations), and on the
-        /// distance page the trace dragged along and given a distance of 20 ft, then `move` before
-        /// the survey is made.
-        /// </summary>
-        private RoofImage TraceSkyline(Window window, Action<CreateTraceForm> move, Func<int, int> skyline = null)
+        [Fact]
+        public void SurveyTracedWithoutDeciduousAreasLeavesAnotherSurveysDeciduousSeason()
         {
-            string photo = Path.Combine(_folder, "Skyline.png");
+            using (Window window = Window.Open())
+            {
+                // A tree drawn as three points above the skyline, closed on its first point.
+                RoofImage tree = TraceSkyline(window, wizard => { }, deciduous: tracer =>
+                {
+                    foreach (var (azimuth, elevation) in new[] { (-40, 50), (-20, 50), (-30, 70), (-40, 50) })
+                        Click(tracer, "Down", Rectilinear.Point(azimuth, elevation), "Up");
+                });
+                TraceSkyline(window, wizard => { });
+                AutoAdjust(window);
+                Assert.NotEmpty(window.Presenter.CurrentDesign.AutoAdjustedSurveys);
+
+                // Edited from a new design and finished unchanged, OK to the other designs' warning.
+                MenuItem(window, "&Designs", "&Add Design").PerformClick();
+                window.Settle();
+                window.Find<ListBoxControl>("lstSurveys").SelectedItem = tree.Key;
+                window.Answering(() => window.Find<SimpleButton>("btnEditSurvey").PerformClick(),
+                    dialog => dialog.DialogResult = DialogResult.OK,
+                    dialog => dialog.BeginInvoke((Action)(() => { for (int page = 0; page < 5; page++) Find<SimpleButton>(dialog, "btnNext").PerformClick(); })));
+                window.Settle();
+                Assert.NotEmpty(window.Presenter.RoofReport.Surveys[tree.Key].DeciduousShadeArea.Areas);
+            }
+        }
+
+        /// <summary>
+        /// As the user on the survey manager: the first survey of the list placed a quarter of the
+        /// way into the roof, then auto-adjust ticked.
+        /// </summary>
+        private static void AutoAdjust(Window window)
+        {
+            SurveyManager manager = window.Navigate<SurveyManager>("btnShading");
+            Find<ListBoxControl>(manager, "lstSurveys").SelectedIndex = 0;
+            PointF[] corners = window.Presenter.CurrentDesign.SolarTargetSaveData.CornerPoints.Select(c => c.Point).ToArray();
+            var place = new PointF(corners[0].X + (corners[2].X - corners[0].X) / 4, corners[0].Y + (corners[2].Y - corners[0].Y) / 4);
+            window.Drag(place, place);
+            Find<CheckEdit>(manager, "chkAutoAdjust").Checked = true;
+            window.Settle();
+        }
+
+        /// <summary>
+        /// As the user with a fisheye photo of a skyline 45 degrees high all round, named after the
+        /// number of surveys so far: the survey manager's Add, the photo chosen in the open dialog,
+        /// then through the trace wizard with the crop and calibration as found (yes to both
+        /// warnings), the skyline as the tracer page shows it clicked every 20 degrees of azimuth
+        /// (or at the given elevations), on the deciduous page `deciduous` done on the tracer, and
+        /// on the distance page the trace dragged along and given a distance of 20 ft, then `move`
+        /// before the survey is made.
+        /// </summary>
+        private RoofImage TraceSkyline(Window window, Action<CreateTraceForm> move, Func<int, int> skyline = null, Action<DiagramTracer> deciduous = null)
+        {
+            string photo = Path.Combine(_folder, "Skyline" + window.Presenter.RoofReport.Surveys.Count + ".png");
             using (var image = new Bitmap(600, 600))
             {
                 using (Graphics g = Graphics.FromImage(image))
@@ -103,7 +140,7 @@ namespace SiteSurvey.Tests
                 // a failure closes it.
                 dialog => dialog.BeginInvoke((Action)(() =>
                 {
-                    try { Trace((CreateTraceForm)dialog, move, skyline ?? (azimuth => 45)); }
+                    try { Trace((CreateTraceForm)dialog, move, skyline ?? (azimuth => 45), deciduous); }
                     catch { dialog.DialogResult = DialogResult.Cancel; throw; }
                 })),
                 yes, yes);
@@ -111,7 +148,7 @@ namespace SiteSurvey.Tests
             return window.Presenter.RoofReport.Surveys[photo];
         }
 
-        private static void Trace(CreateTraceForm wizard, Action<CreateTraceForm> move, Func<int, int> skyline)
+        private static void Trace(CreateTraceForm wizard, Action<CreateTraceForm> move, Func<int, int> skyline, Action<DiagramTracer> deciduous)
         {
             SimpleButton next = Find<SimpleButton>(wizard, "btnNext");
             next.PerformClick();
@@ -123,6 +160,7 @@ namespace SiteSurvey.Tests
             for (int azimuth = -120; azimuth <= 120; azimuth += 20)
                 Click(tracer, "Down", Rectilinear.Point(azimuth, skyline(azimuth)), "Up");
             next.PerformClick();
+            deciduous?.Invoke(tracer);
             next.PerformClick();
 
             var adjustor = Descendants(wizard).OfType<DiagramTracerAdjustor>().Single();

@@ -957,8 +957,9 @@ namespace RM.NonPresenterForms.TraceWizard
 
             if (MayUseDeciduous())
             {
-                // With no areas drawn, the deciduous data is removed from both the image and the
-                // report. With areas, the season and transparency are also saved as user defaults.
+                // With no areas drawn, the deciduous areas are removed from the image, and the
+                // report's season too unless another survey of the report still has areas. With
+                // areas, the season and transparency are also saved as user defaults.
                 if (_diagramTracer.DeciduousAreas.Areas.Count > 0)
                 {
                     RoofImage.DeciduousShadeArea = _diagramTracer.DeciduousAreas;
@@ -976,7 +977,10 @@ namespace RM.NonPresenterForms.TraceWizard
                 else
                 {
                     RoofImage.DeciduousShadeArea = null;
-                    _report.DeciduousShadeAreaInfo = null;
+                    if (!_report.Surveys.Values.Any(survey => !survey.EditingInProgress && survey.DeciduousShadeArea != null))
+                    {
+                        _report.DeciduousShadeAreaInfo = null;
+                    }
                 }
             }
 
