@@ -4,6 +4,8 @@ using System.Reflection;
 using System.Windows.Forms;
 using BradaVik;
 using BrinoTra.Controls;
+using BrinoTra.Plugin.Types;
+using BrinoTra.Types.Serialization;
 using DevExpress.XtraEditors;
 using RM.WinForm.Controls.StackNavigator;
 using RM.WinForm.Controls.Wizard;
@@ -73,26 +75,37 @@ namespace SiteSurvey.Tests
                 // The survey picked in the list is placed with a click on the system picture; a
                 // right click takes it off again, and it is deleted from the report.
                 window.Navigate<SurveyManager>("btnShading");
-                var picture = Descendants(window.Form).OfType<PanelConfigurationControl>().Single();
-                void Click(MouseButtons button)
-                {
-                    var click = new MouseEventArgs(button, 1, picture.Width / 2, picture.Height / 2, 0);
-                    foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
-                        typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(picture, new object[] { click });
-                    window.Settle();
-                }
                 window.Find<ListBoxControl>("lstSurveys").SelectedItem = "Open sky";
-                Click(MouseButtons.Left);
+                ClickPicture(window, MouseButtons.Left);
                 Assert.Equal(new[] { "Open sky" }, design.ActiveSurveys.Keys);
                 Assert.All(design.MonthlyEnergy, kwh => Assert.True(kwh > 0));
 
-                Click(MouseButtons.Right);
+                ClickPicture(window, MouseButtons.Right);
                 window.Find<ListBoxControl>("lstSurveys").SelectedItem = "Open sky";
                 window.Answering(() => window.Find<SimpleButton>("btnDeleteSurvey").PerformClick(),
                     dialog => dialog.DialogResult = DialogResult.Yes, dialog => dialog.DialogResult = DialogResult.OK);
                 window.Settle();
                 Assert.Empty(window.Presenter.RoofReport.Surveys.Keys);
                 Assert.Empty(design.ActiveSurveys);
+            }
+        }
+
+        [Fact]
+        public void DesignWithoutModuleLayoutGetsEnergyBetweenItsTwoSurveysOwn()
+        {
+            using (Window window = Window.Open(SavedReport()))
+            {
+                RoofImage skyline = TraceSkyline(window, wizard => { });
+                window.Find<ListBoxControl>("lstSurveys").SelectedItem = skyline.Key;
+                ClickPicture(window, MouseButtons.Left);
+
+                RoofDesign design = window.Presenter.CurrentDesign;
+                Assert.Equal(new[] { "Open sky", skyline.Key }, design.ActiveSurveys.Keys);
+                double[] own = design.ImageAndDesignColumnData.Values
+                    .Select(columns => columns.Single(c => c.ColumnId == ColumnIds.ActualACEnergyColumnId).Data.Cast<ColumnSingleMonthDataDouble>().Sum(m => m.Value))
+                    .ToArray();
+                Assert.True(own.Max() > 1.2 * own.Min(), string.Join(", ", own));
+                Assert.InRange(design.AnnualKWH, own.Min(), own.Max());
             }
         }
 
@@ -112,6 +125,18 @@ namespace SiteSurvey.Tests
                 Assert.Equal(modules, window.Form.SolarTarget.SaveData.PanelLocations.Count);
                 Assert.Equal(modules, window.Presenter.CurrentDesign.EquipmentCollection.GetModuleCount());
             }
+        }
+
+        /// <summary>
+        /// A click in the middle of the system picture of a design without module layout.
+        /// </summary>
+        private static void ClickPicture(Window window, MouseButtons button)
+        {
+            var picture = Descendants(window.Form).OfType<PanelConfigurationControl>().Single();
+            var click = new MouseEventArgs(button, 1, picture.Width / 2, picture.Height / 2, 0);
+            foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(picture, new object[] { click });
+            window.Settle();
         }
 
         /// <summary>

@@ -91,9 +91,10 @@ namespace BradaVik {
 				}
 
 				// The first image's column at each index picks the calculation used to combine
-				// that column across all surveys.
+				// that column across all surveys. Each survey sees the whole array, so summed
+				// columns are averaged.
 				ColumnData newColumnData = CalculationManager.GetCalculationById(images[0].ImageAndDesignColumnData[i].ColumnId)
-					.CombineColumnData(roofDesign.WindowedAccess, columnDatas.ToArray(), ColumnCombineType.Default);
+					.CombineColumnData(roofDesign.WindowedAccess, columnDatas.ToArray(), ColumnCombineType.OverrideSumWithAverage);
 
 				colDatasNew.Add(newColumnData);
 			}
