@@ -43,10 +43,15 @@ namespace SiteSurvey.Tests
                 Button(panel, "Add Rectangular Zone").PerformClick();
                 window.Drag(new PointF(5, 5), new PointF(5, 5));
                 TextBox label = Descendants(window.Find<SolarTargetControl>("solarTargetControl1")).OfType<TextBox>().Single();
+                // As Mono does, the box raises LostFocus again as its window goes (here at most 10
+                // times, where Mono runs out of stack).
+                int raised = 0;
+                label.HandleDestroyed += (sender, e) => { if (raised++ < 10) Invoke(label, "OnLostFocus", System.EventArgs.Empty); };
                 label.Text = "Chimney";
                 Press(label, Keys.Return);
                 window.Settle();
 
+                Assert.Equal(1, raised);
                 Assert.True(label.IsDisposed);
                 Assert.Equal("Chimney", Assert.Single(window.Form.SolarTarget.SaveData.NoModuleZones).Text);
                 SolarTargetSaveData target = window.Form.SolarTarget.SaveData;

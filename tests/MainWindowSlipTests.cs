@@ -102,31 +102,6 @@ namespace SiteSurvey.Tests
         }
 
         [Fact]
-        public void ZoneLabelTypedAndConfirmedIsKept()
-        {
-            using (Window window = Window.Open())
-            {
-                RoofSizeControl panel = window.Navigate<RoofSizeControl>("btnRoofProperties");
-                Button(panel, "Add Rectangular Zone").PerformClick();
-                window.Drag(new PointF(5, 5), new PointF(5, 5));
-                var editor = window.Find<SolarTargetControl>("solarTargetControl1");
-                TextBox label = Descendants(editor).OfType<TextBox>().Single();
-                // As Mono does when the user clicks elsewhere, the box raises LostFocus again as its
-                // window goes (here at most 10 times, where Mono runs out of stack).
-                int raised = 0;
-                label.HandleDestroyed += (sender, e) => { if (raised++ < 10) Invoke(label, "OnLostFocus", System.EventArgs.Empty); };
-                label.Text = "Chimney";
-                Press(label, Keys.Return);
-                Descendants(Spin(panel, "Top:")).OfType<TextBox>().Single().Focus();
-                window.Settle();
-
-                Assert.Equal(1, raised);
-                Assert.True(label.IsDisposed);
-                Assert.Equal("Chimney", Assert.Single(window.Form.SolarTarget.SaveData.NoModuleZones).Text);
-            }
-        }
-
-        [Fact]
         public void DeleteKeyRemovesTheSelectedModules()
         {
             using (Window window = Window.Open())
