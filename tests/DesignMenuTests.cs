@@ -33,6 +33,7 @@ namespace SiteSurvey.Tests
                 MenuItem(window, "&Designs", "&Add Design").PerformClick();
                 window.Settle();
                 Assert.Empty(window.Form.SolarTarget.SaveData.PanelLocations);
+                Assert.Equal(string.Empty, window.Find<LabelControl>("lblSystemSize").Text);
                 roofSize = window.Navigate<RoofSizeControl>("btnRoofProperties");
                 Spin(roofSize, "Width (ft):").Value = 20;
                 Button(roofSize, "Apply Size").PerformClick();

@@ -30,6 +30,37 @@ namespace SiteSurvey.Tests
 
                 Assert.StartsWith("Phoenix", window.Find<LabelControl>("lblSiteName").Text);
                 Assert.Empty(window.Form.SolarTarget.SaveData.PanelLocations);
+                Assert.Equal(string.Empty, window.Find<LabelControl>("lblSystemSize").Text);
+            }
+        }
+
+        [Fact]
+        public void RoofWithItsHeatMapDrawsZoomedTo450Percent()
+        {
+            using (Window window = Window.Open())
+            {
+                LayOutModules(window);
+                TraceSkyline(window, wizard => { });
+                AutoAdjust(window);
+                Image heatmap = window.Form.SolarTarget.SaveData.HeatmapImage;
+                Assert.NotNull(heatmap);
+
+                // On a screen where the zoomed roof's clip mask would outgrow libgdiplus's limit.
+                window.Form.Size = new Size(1600, 1000);
+                var editor = window.Find<SolarTargetControl>("solarTargetControl1");
+                window.Find<ZoomTrackBarControl>("zoomTrackBarControl1").Value = 450;
+                window.Settle();
+
+                // A point of the roof inside the setback, where no module covers the heat map.
+                PointF point = editor.CmToPixels(new PointF(1, 1));
+                using (var bitmap = new Bitmap(editor.ClientSize.Width, editor.ClientSize.Height))
+                {
+                    editor.DrawToBitmap(bitmap, new Rectangle(Point.Empty, bitmap.Size));
+                    Color drawn = bitmap.GetPixel((int)point.X + editor.WorkspacePixelOffset.X, (int)point.Y + editor.WorkspacePixelOffset.Y);
+                    RectangleF roof = window.Presenter.WorkspaceBoundsInCm;
+                    Color expected = ((Bitmap)heatmap).GetPixel((int)(heatmap.Width / roof.Width), (int)(heatmap.Height / roof.Height));
+                    Assert.Equal(expected.ToArgb(), drawn.ToArgb());
+                }
             }
         }
 

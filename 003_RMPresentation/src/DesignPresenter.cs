@@ -946,8 +946,7 @@ namespace RM.Presentation
             //regardless of whether there are changed panels, update the system size in the bottom left
             BaseEquipment equipment = CurrentDesign.BaseEquipment;
             int moduleCount = equipment.GetModuleCount();
-            if (moduleCount > 0)
-                _view.UpdateSystemSizeLabel(moduleCount, equipment.PanelTemplate.STCRating);
+            _view.UpdateSystemSizeLabel(moduleCount, equipment.PanelTemplate.STCRating);
             Application.DoEvents();
             _view.SetDefaultCursor();
         }

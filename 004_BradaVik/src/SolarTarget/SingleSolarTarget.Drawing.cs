@@ -143,18 +143,18 @@ namespace BradaVik.SolarTarget
                 graphics.FillPolygon(fill, roof);
             }
 
+            // The heat map, placed on the workspace bounds, fills the roof polygon as a texture:
+            // a path clip makes libgdiplus build a mask of the whole zoomed roof, which it can't.
             Image heatmap = _saveData.HeatmapImage;
             if (heatmap != null)
             {
-                GraphicsState state = graphics.Save();
-                using (var path = new GraphicsPath())
+                RectangleF bounds = ToDraw(_saveData.WorkspaceBoundsInCmUnits);
+                using (var texture = new TextureBrush(heatmap, WrapMode.Clamp))
                 {
-                    path.AddPolygon(roof);
-                    graphics.SetClip(path, CombineMode.Intersect);
-                    graphics.DrawImage(heatmap, ToDraw(_saveData.WorkspaceBoundsInCmUnits));
+                    texture.TranslateTransform(bounds.X, bounds.Y);
+                    texture.ScaleTransform(bounds.Width / heatmap.Width, bounds.Height / heatmap.Height);
+                    graphics.FillPolygon(texture, roof);
                 }
-
-                graphics.Restore(state);
             }
 
             using (var pen = new Pen(Color.Black, 2F))

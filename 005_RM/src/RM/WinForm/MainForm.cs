@@ -507,6 +507,9 @@ namespace RM.WinForm
 
         public void InitEditorView(BaseSaveData saveData)
         {
+            // Reset before, so the Loaded change doesn't paint the new design at the old zoom, and
+            // after, so the scale fits the new design.
+            _navAndEditor.ResetEditorZoom();
             _navAndEditor.BaseSaveData = saveData;
             _navAndEditor.ResetEditorZoom();
             _navAndEditor.RefreshFromPresenter();

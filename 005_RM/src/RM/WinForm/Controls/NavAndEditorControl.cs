@@ -297,6 +297,8 @@ namespace RM.WinForm.Controls
             ClearEquipmentDetailView();
             _editorNavigatorControl.ClearAllSurveys();
             _solarTarget.ResetControl();
+            // Blank for the new, empty report, as at the control's start.
+            UpdateSystemSizeLabel(0, 0);
         }
 
         public void ClearAllSurveys()
