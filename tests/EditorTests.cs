@@ -11,7 +11,8 @@ using Xunit;
 namespace SiteSurvey.Tests
 {
     /// <summary>
-    /// The roof editor: a new report over selected modules, and the keys after a zone's label.
+    /// The roof editor: a new report over selected modules, the keys after a zone's label, and a
+    /// roof zoomed with its heat map.
     /// </summary>
     public partial class MainWindowTests
     {
