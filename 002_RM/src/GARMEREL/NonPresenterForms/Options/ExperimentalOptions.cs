@@ -119,7 +119,7 @@ namespace RM.NonPresenterForms.Options
 		{
 			if (!_ignoreEvent)
 			{
-				UserLookAndFeel.Default.SkinName = comboBoxEdit1.SelectedText;
+				UserLookAndFeel.Default.SkinName = Convert.ToString(comboBoxEdit1.SelectedItem);
 				UserConfigDb.SkinName = UserLookAndFeel.Default.SkinName;
 			}
 		}
