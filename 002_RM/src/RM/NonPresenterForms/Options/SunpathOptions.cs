@@ -124,7 +124,10 @@ namespace RM.NonPresenterForms.Options
                 int monthDay = (int)udJan.Value;
                 for (int i = 1; i < 12; i++)
                 {
-                    udArray[i].Value = monthDay;
+                    if (monthDay <= udArray[i].Properties.MaxValue)
+                    {
+                        udArray[i].Value = monthDay;
+                    }
                     udArray[i].Enabled = false;
                 }
             }
