@@ -2080,7 +2080,8 @@ namespace RM.Presentation
                                     {
                                         var roofImage = AdjustedSurveyHelper
                                             .CreateAdjustedSurvey(RoofReport, cornerPoints[i].Point, ctdt);
-                                        roofDesign.AutoAdjustedSurveyAdd(baseName, cornerPoints[i].Point, roofImage);
+                                        if (roofImage != null)
+                                            roofDesign.AutoAdjustedSurveyAdd(baseName, cornerPoints[i].Point, roofImage);
                                     }
                                 }
                             }

@@ -36,7 +36,7 @@ namespace BradaVik
             // MemberwiseClone shares every field, so the image is replaced with its own clone.
             // That way disposing the copy goes through a different RoofImage instance.
             var newData = (AdjustedSurveyData)this.MemberwiseClone();
-            newData.RoofImage = (RoofImage)this.RoofImage.Clone();
+            newData.RoofImage = (RoofImage)this.RoofImage?.Clone();
             return newData;
         }
 
