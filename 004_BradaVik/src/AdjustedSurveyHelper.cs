@@ -72,6 +72,12 @@ namespace BradaVik {
 			double azimuth = roofReport.CurrentRoofDesign.AnalysisSettings.Azimuth;
 			double tilt = roofReport.CurrentRoofDesign.AnalysisSettings.Tilt;
 
+			// Only a rectilinear trace can be moved, so a survey without rectilinear data gets no
+			// adjusted copy.
+			if (actualSurvey.RectilinearData == null) {
+				return null;
+			}
+
 			// clone the source survey into a new survey (so we don't modify the original survey)
 			RoofImage newSurvey = (RoofImage) actualSurvey.Clone();
 
