@@ -123,6 +123,7 @@ namespace BradaVik
                 {
                     Logger.LogException("[DesignTask::OpenReport] ", ex);
                     errorMessage = ex.Message;
+                    _roofReport = null;
                     return false;
                 }
                 finally
