@@ -86,7 +86,7 @@ namespace BradaVik {
 						inverter.InverterDisplayData = new InverterDisplayData();
 					}
 					inverter.InverterDisplayData.MultiDesignInverter = false;
-					_multiDesignInverters.Remove(inverter.Guid);
+					_multiDesignInverters.RemoveAt(0);
 					InverterTemplate = inverter;
 				}
 				else {
@@ -98,16 +98,16 @@ namespace BradaVik {
 		}
 
 		public override void ReclassifyInverterAsMultiDesign(Guid inverterGuid) {
-			// InverterTemplate returns a new clone on each read, so the Guid set on a fresh read
-			// below is never stored, while this local copy is the one registered with the report.
+			// InverterTemplate returns a new clone on each read, so the Guid is set on this local
+			// copy, the one registered with the report; the stored template keeps its empty Guid.
 			InverterCharacteristics inverter = InverterTemplate;
-			if (InverterTemplate.Guid == Guid.Empty) {
+			if (inverter.Guid == Guid.Empty) {
 				if (inverterGuid == Guid.Empty) {
 					inverterGuid = Guid.NewGuid();
 				}
-				InverterTemplate.Guid = inverterGuid;
+				inverter.Guid = inverterGuid;
 			} else {
-				inverterGuid = InverterTemplate.Guid;
+				inverterGuid = inverter.Guid;
 			}
 
 			if (inverter != null && !_multiDesignInverters.Contains(inverterGuid)) {
@@ -166,8 +166,8 @@ namespace BradaVik {
 
 		[XmlIgnore] public override bool UseMicroinverter {
 			get {
-				// Reads the field directly, so this throws if no template was ever set or read.
-				if (_inverterTemplate.IsMicroinverter) {
+				// Reads the field directly; no template set or read yet means false.
+				if (_inverterTemplate != null && _inverterTemplate.IsMicroinverter) {
 					return true;
 				}
 				return false;
