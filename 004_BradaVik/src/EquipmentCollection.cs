@@ -691,8 +691,8 @@ namespace BradaVik
             // re-placed in PanelCollection order.
             foreach (var panelCharacteristics in PanelCollection)
             {
-                var seachState = FindOrCreateNextInverterString(panelCharacteristics, stringsPerInverter, modulesPerString);
-                if (panelCharacteristics.InverterStringGuid == Guid.Empty)
+                var seachState = FindOrCreateNextInverterString(panelCharacteristics, _stringsPerInverter, _modulesPerString);
+                if (seachState != null && panelCharacteristics.InverterStringGuid == Guid.Empty)
                 {
                     panelCharacteristics.InverterStringGuid = seachState.Guid;
                     seachState.ModulesInString.Add(panelCharacteristics.Guid);
