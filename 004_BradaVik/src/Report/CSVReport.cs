@@ -55,7 +55,7 @@ namespace BradaVik.Report
         {
             // Dispose and the finalizer share this guard, so Close runs at most once through them.
             if (_alreadyDisposed) return;
-            Close();
+            if (isDisposing) Close();
             _alreadyDisposed = true;
         }
         /// <summary>
