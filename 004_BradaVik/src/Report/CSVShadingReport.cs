@@ -44,11 +44,11 @@ namespace BradaVik.Report
         StringBuilder headerReportLine = new StringBuilder();
         headerReportLine.AppendLine(Forms.Resources.TextMessages.SunExposureData);
         headerReportLine.AppendLine(Forms.Resources.TextMessages.ReportTitle + "," + report.Title);
-        // Values are formatted in the current culture while commas separate the fields, so a
-        // culture with a comma decimal separator splits one value across two columns.
+        // Commas separate the fields, so decimal values are formatted in the invariant culture;
+        // a comma decimal separator would split one value across two columns.
         headerReportLine.AppendLine(Forms.Resources.TextMessages.ReportDate + "," + report.ReportDate.ToString(CultureInfo.CurrentCulture));
-        headerReportLine.AppendLine(Forms.Resources.TextMessages.Latitude + "," + report.Location.Latitude.ToString(CultureInfo.CurrentCulture));
-        headerReportLine.AppendLine(Forms.Resources.TextMessages.Longitude + "," + report.Location.Longitude.ToString(CultureInfo.CurrentCulture));
+        headerReportLine.AppendLine(Forms.Resources.TextMessages.Latitude + "," + report.Location.Latitude.ToString(CultureInfo.InvariantCulture));
+        headerReportLine.AppendLine(Forms.Resources.TextMessages.Longitude + "," + report.Location.Longitude.ToString(CultureInfo.InvariantCulture));
         headerReportLine.AppendLine(Forms.Resources.TextMessages.MagneticDeclination + "," + report.InvariantDeclination);
         headerReportLine.AppendLine(Forms.Resources.TextMessages.NumberOfImages + "," + report.Images.Count.ToString(CultureInfo.CurrentCulture));
         headerReportLine.AppendLine(); //adds a return between this and the next line of text
@@ -104,9 +104,9 @@ namespace BradaVik.Report
               // maximum of 4 gives 75.
               double hourValue = htr.UnobstructedPercentAtHour.MaxSolarValue <= 0 ? 0 : (htr.UnobstructedPercentAtHour.SolarValue / htr.UnobstructedPercentAtHour.MaxSolarValue) * 100;
               double halfPastValue = htr.UnobstructedPercentAtHalfPast.MaxSolarValue <= 0 ? 0 : (htr.UnobstructedPercentAtHalfPast.SolarValue / htr.UnobstructedPercentAtHalfPast.MaxSolarValue) * 100;
-              // No culture is passed here, so the doubles use the thread's current culture and
-              // carry full precision, such as 33.3333333333333.
-              monthLine.AppendFormat(",{0},{1}", hourValue, halfPastValue);
+              // The doubles use the invariant culture and carry full precision, such as
+              // 33.3333333333333.
+              monthLine.AppendFormat(CultureInfo.InvariantCulture, ",{0},{1}", hourValue, halfPastValue);
             }
 
             _reportData.AppendLine(monthLine.ToString());
