@@ -1183,8 +1183,11 @@ namespace BradaVik.Report
                 return;
 
             // _alreadyDisposed stops Close from running again after the first Dispose or
-            // finalization.
-            Close();
+            // finalization. Close runs only from Dispose, never from the finalizer.
+            if (isDisposing)
+            {
+                Close();
+            }
             _alreadyDisposed = true;
         }
 
