@@ -665,7 +665,7 @@ namespace BradaVik
                 message = "California Solar Initiative (CSI) Report";
                 AddHealthEntryInformation(message);
 
-                if (SolarTargetSaveData != null && SolarTargetSaveData.SurveyLocations.Count < 4)
+                if (SystemPictureLayout != null && SystemPictureLayout.LayoutDataPoints.Count < 4)
                 {
                     message = "A CSI Report requires at least 4 surveys.";
                     AddHealthEntryError(message);
@@ -945,7 +945,7 @@ namespace BradaVik
             {
                 foreach (var design in roofReport.RoofDesigns)
                 {
-                    if (!design.Equals(this))
+                    if (!design.Equals(this) && !design.DisableModuleLayout)
                     {
                         module = design.EquipmentCollection.GetModule(guid);
                         if (module != null)
