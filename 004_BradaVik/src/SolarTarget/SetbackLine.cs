@@ -305,10 +305,10 @@ namespace BradaVik.SolarTarget
                         switch (quadrantPoint2)
                         {
                             case Quadrant.I:
-                                // This pair only sets EdgeType, and that value is overwritten by
-                                // CalculateEdgeType. All values stay 0, so MaxQuadrant returns
-                                // Quadrant.I.
+                                // The EdgeType set here is overwritten by CalculateEdgeType.
                                 EdgeType = EdgeType.Right;
+                                quadrant4 = (float)GeneralHelpers.DistanceBetweenPoints(middlePoint1, middleXAxis);
+                                quadrant1 = (float)GeneralHelpers.DistanceBetweenPoints(middleXAxis, middlePoint2);
                                 break;
                             case Quadrant.II:
                                 if (IsNearZero(middleXAxis.X) && IsNearZero(middleYAxis.Y))
