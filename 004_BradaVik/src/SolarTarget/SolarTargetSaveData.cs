@@ -133,10 +133,14 @@ namespace BradaVik.SolarTarget
         
         public List<object> SerializeableSurveyLocations
         {
-            // Each read rebuilds the flat list from the dictionary as key, point, key, point, and
-            // so on. Two entries give four items.
+            // Once the dictionary is in use, each read rebuilds the flat list from it as key, point,
+            // key, point, and so on. Two entries give four items.
             get
             {
+                if (!_isDeserialized)
+                {
+                    return _serializeableSurveyLocations;
+                }
                 _serializeableSurveyLocations.Clear();
                 foreach (KeyValuePair<string, PointF> pair in _surveyLocations)
                 {
