@@ -205,7 +205,7 @@ namespace BrinoTra.Controls
         {
             float scaleFactor = GetScaleFactor(destinationBounds, currentClippingRectangle);
             // make sure won't be infinitely large
-            if ((Math.Abs(scaleFactor - 1) < 0.00001) || (Math.Abs(scaleFactor) < 0.00001))
+            if (Math.Abs(scaleFactor) < 0.00001)
             {
                 return destinationBounds;
             }
@@ -315,14 +315,14 @@ namespace BrinoTra.Controls
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            RectangleF destBounds = GetScaledClippingRectangle(Bounds);
+            RectangleF destBounds = GetScaledClippingRectangle(ClientRectangle);
             e.Graphics.TextRenderingHint = TextRenderingHint.AntiAlias;
             e.Graphics.CompositingQuality = CompositingQuality.HighQuality;
             e.Graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
             e.Graphics.SmoothingMode = SmoothingMode.HighQuality;
 
-            e.Graphics.FillRectangle(Brushes.White, Bounds);
-            e.Graphics.DrawRectangle(Pens.White, Bounds);
+            e.Graphics.FillRectangle(Brushes.White, ClientRectangle);
+            e.Graphics.DrawRectangle(Pens.White, ClientRectangle);
             PaintToGraphics(e.Graphics, destBounds);
             base.OnPaint(e);
         }
