@@ -755,7 +755,7 @@ namespace BrinoTra.Controls
                 if (nextIndex >= currentRegion.Count) {
                    nextIndex = 0;
                 }
-                if (nextIndex < 0) {
+                if (nextIndex < 0 || currentRegion.Count == 0) {
                    nextIndex = currentRegion.Count - 1;
                 }
                 SelectedDataPointIndex = nextIndex;
