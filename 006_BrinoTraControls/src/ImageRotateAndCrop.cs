@@ -64,6 +64,10 @@ namespace BrinoTra.Controls
         /// an already padded and rotated image.
         /// </summary>
         private Image _originalImage;
+        /// <summary>
+        /// True while the angle setter is swapping images, so SetImage keeps the saved original.
+        /// </summary>
+        private bool _applyingAngle;
         #endregion
 
         #region Crop Changed Event
@@ -195,35 +199,45 @@ namespace BrinoTra.Controls
             {
                 var oldAngle = _imageAngleInRadians;
                 _imageAngleInRadians = NormalizeRadians(value);
-                if (IsZero(_imageAngleInRadians)) //if we're actually removing the angle then we need to revert to the original image
+                _applyingAngle = true;
+                try
                 {
-                    if (_originalImage != null)
-                    {
-                        SetImage(_originalImage, 0.0f, true);
-                        _originalImage.Dispose();
-                        _originalImage = null;
-                    }
-                }
-                else
-                {
-                    if (IsZero(oldAngle)) //grab the image as-is so we can set it up with the new angle
+                    if (IsZero(_imageAngleInRadians)) //if we're actually removing the angle then we need to revert to the original image
                     {
                         if (_originalImage != null)
                         {
+                            SetImage(_originalImage, 0.0f, true);
                             _originalImage.Dispose();
+                            _originalImage = null;
                         }
-                        // The clone is needed because SetImage disposes _image.
-                        _originalImage = (Image)_image.Clone();
                     }
-                    else   //fix up the bounds of the current image to allow handling the full-sized original
+                    else
                     {
-                        SetImage(_originalImage, 0.0f, true);
+                        if (IsZero(oldAngle)) //grab the image as-is so we can set it up with the new angle
+                        {
+                            if (_originalImage != null)
+                            {
+                                _originalImage.Dispose();
+                            }
+                            // The clone is needed because SetImage disposes _image.
+                            _originalImage = (Image)_image.Clone();
+                        }
+                        else   //fix up the bounds of the current image to allow handling the full-sized original
+                        {
+                            SetImage(_originalImage, 0.0f, true);
+                        }
+                        // The clipping rectangle is reset to the full unpadded image before padding,
+                        // so the crop marks cover the whole picture.
+                        _clippingRectangle = new RectangleF(GeneralHelpers.OriginF, _image.Size);
+                        using (var newImage = _originalImage.PadImageForRotation(_imageAngleInRadians))
+                        {
+                            SetImage(newImage, 1.0f, true);
+                        }
                     }
-                    // The clipping rectangle is reset to the full unpadded image before padding,
-                    // so the crop marks cover the whole picture.
-                    _clippingRectangle = new RectangleF(GeneralHelpers.OriginF, _image.Size);
-                    var newImage = _originalImage.PadImageForRotation(_imageAngleInRadians);
-                    SetImage(newImage, 1.0f, true);
+                }
+                finally
+                {
+                    _applyingAngle = false;
                 }
             }
         }
@@ -259,7 +273,7 @@ namespace BrinoTra.Controls
 
         /// <summary>
         /// The result keeps the destination's top-left corner, with the reference size shrunk to
-        /// fit. A factor of 1 or 0 returns the destination unchanged.
+        /// fit. A factor of 0 returns the destination unchanged.
         /// </summary>
         private static RectangleF GetScaledRectangle(RectangleF destinationBounds, RectangleF currentClippingRectangle)
         {
@@ -267,7 +281,7 @@ namespace BrinoTra.Controls
 
             const float epsilon = 0.00001f;
 
-            if (Math.Abs(factor-1) < epsilon || Math.Abs(factor) < epsilon)
+            if (Math.Abs(factor) < epsilon)
                 return destinationBounds;
 
             var newBounds = new RectangleF(
@@ -799,6 +813,12 @@ namespace BrinoTra.Controls
         /// </summary>
         public void SetImage(Image imageToSet, float skewFactor, bool skipImageManipulation)
         {
+            if (!_applyingAngle)
+            {
+                _originalImage?.Dispose();
+                _originalImage = null;
+                _imageAngleInRadians = 0;
+            }
            
             if (_image != null)
             {
@@ -869,6 +889,14 @@ namespace BrinoTra.Controls
                 _cropMarks.Add(_bottomCropMark);
                 _cropMarks.Add(_leftCropMark); 
                 Invalidate();
+            }
+            else
+            {
+                _leftCropMark = null;
+                _topCropMark = null;
+                _rightCropMark = null;
+                _bottomCropMark = null;
+                _cropMarks.Clear();
             }
         }
 
@@ -1014,15 +1042,15 @@ namespace BrinoTra.Controls
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            var boundsScaled = GetScaledClippingRectangle(Bounds);
+            var boundsScaled = GetScaledClippingRectangle(ClientRectangle);
             e.Graphics.TextRenderingHint = TextRenderingHint.AntiAlias;
             e.Graphics.CompositingQuality = CompositingQuality.HighQuality;
             e.Graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
             e.Graphics.SmoothingMode = SmoothingMode.HighQuality;
 
             // Clears to white so areas outside the scaled image show no stale pixels.
-            e.Graphics.FillRectangle(Brushes.White, Bounds);
-            e.Graphics.DrawRectangle(Pens.White, Bounds);
+            e.Graphics.FillRectangle(Brushes.White, ClientRectangle);
+            e.Graphics.DrawRectangle(Pens.White, ClientRectangle);
             PaintToGraphics(e.Graphics, boundsScaled);
             base.OnPaint(e);
         }
