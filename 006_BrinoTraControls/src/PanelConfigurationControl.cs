@@ -381,6 +381,12 @@ namespace BrinoTra.Controls
             if (key != null && _systemPictureLayout.LayoutDataPoints.ContainsKey(key))
             {
                 _systemPictureLayout.LayoutDataPoints.Remove(key);
+                if (key == _movingSurveyKey)
+                {
+                    _movingSurveyKey = null;
+                    Capture = false;
+                }
+
                 SelectedDataPointKey = null;
                 DoEventSurveyChanged(TargetChangeType.Delete, key);
                 Invalidate();
