@@ -164,6 +164,14 @@ namespace BrinoTra.Controls
                 return MoveSurveyStatus.AllDistancesAreZero;
             try
             {
+                // The collision checks run before anything is changed, so a refused move leaves the
+                // running totals and regions as they were.
+                if (forwardBackward > 0 && ObstructionCollision(0, forwardBackward))
+                    throw new ForwardBackwardCollision();
+                if (rightLeft > 0 && ObstructionCollision(90, rightLeft))
+                    throw new RightLeftCollision();
+                if (rightLeft < 0 && ObstructionCollision(-90, -rightLeft))
+                    throw new RightLeftCollision();
                 // Default regions, those with a negative distance, are dropped before the move and
                 // rebuilt by NotifyOfRegionUpdate afterwards.
                 RemoveDefaultDistanceObstructionRegions();
@@ -179,15 +187,6 @@ namespace BrinoTra.Controls
                 _shadeDistanceInfo.UpDown += upDown;
                 _shadeDistanceInfo.ForwardBackward += forwardBackward;
                 _shadeDistanceInfo.RightLeft += rightLeft;
-
-                // The offsets are added before the collision checks, so a refused move leaves the
-                // running totals changed while the points stay where they were.
-                if (forwardBackward > 0 && ObstructionCollision(0, forwardBackward))
-                    throw new ForwardBackwardCollision();
-                if (rightLeft > 0 && ObstructionCollision(90, rightLeft))
-                    throw new RightLeftCollision();
-                if (rightLeft < 0 && ObstructionCollision(-90, -rightLeft))
-                    throw new RightLeftCollision();
 
                 foreach (var p in _shadeDistanceInfo.ShadeDataPoints)
                 {
@@ -253,6 +252,8 @@ namespace BrinoTra.Controls
                 }
             }
             _shadeDistanceInfo.BlockedShadeDataPoints.Clear();
+            foreach (var region in _shadeDistanceInfo.DistanceObstructionRegions)
+                region.RegionBlockingList.Clear();
             // Reset puts every point back where it was before the survey was moved, then takes
             // distances for start-marker regions from the reset points.
             foreach (ShadeDataPoint p in _shadeDistanceInfo.ShadeDataPoints)
@@ -268,9 +269,6 @@ namespace BrinoTra.Controls
                             region.Distance = p.Distance;
                             break;
                         }
-                        // This clears blocking lists only for regions checked before the matching
-                        // one is reached.
-                        region.RegionBlockingList.Clear();
                     }
                 }
             }
@@ -525,17 +523,21 @@ namespace BrinoTra.Controls
                     if (curPoint.DistanceObstructionRegion != null && range != curPoint.DistanceObstructionRegion)
                     {
                         curPoint.DistanceObstructionRegion.ShadeDataPoints.Remove(curPoint);
+                        bool inserted = false;
                         for (int i = 0; i < range.ShadeDataPoints.Count; i++)
                         {
                             ShadeDataPoint cur = range.ShadeDataPoints[i];
-                            // If no later OriginalIndex is found, the point is not put back into
-                            // the new region's list, though it still points at that region.
+                            // If no later OriginalIndex is found, the point is added at the end
+                            // of the new region's list.
                             if (curPoint.OriginalIndex <= cur.OriginalIndex)
                             {
+                                inserted = true;
                                 range.ShadeDataPoints.Insert(i, curPoint);
                                 break;
                             }
                         }
+                        if (inserted == false)
+                            range.ShadeDataPoints.Add(curPoint);
                         curPoint.DistanceObstructionRegion = range;
                         curPoint.RegionId = range.RegionId;
                         curPoint.Distance = range.Distance;
@@ -937,6 +939,8 @@ namespace BrinoTra.Controls
                     ShadeDataPoint pullIn = obstructionCurve[i];
                     // Remove it from its memberships...
                     obstructionCurve.RemoveAt(i);
+                    if (i < regionIndex)
+                        regionIndex--;
                     DistanceObstructionRegion pullInRegion = pullIn.DistanceObstructionRegion;
                     if (pullInRegion != null)
                         pullInRegion.ShadeDataPoints.Remove(pullIn);
