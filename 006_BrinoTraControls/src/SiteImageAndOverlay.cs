@@ -269,9 +269,9 @@ namespace BrinoTra.Controls
         {
             var resizeFactor = GetScaleFactor(destinationBounds, currentClippingRectangle);
 
-            // A factor of 1 or near zero leaves the destination as it is. The zero case comes from
-            // a reference rectangle with no size, and dividing by it would give infinities.
-            if (Math.Abs(resizeFactor - 1.0) < 0.00001 || Math.Abs(resizeFactor) < 0.00001)
+            // A factor near zero leaves the destination as it is. It comes from a reference
+            // rectangle with no size, and dividing by it would give infinities.
+            if (Math.Abs(resizeFactor) < 0.00001)
             {
                 return destinationBounds;
             }
@@ -909,14 +909,14 @@ namespace BrinoTra.Controls
             var cropSize = SiteImageSaveData.SiteImageRectangle;
             if (cropSize != RectangleF.Empty)
             {
-                var scaledSize = GetScaledRectangle(Bounds, cropSize);
+                var scaledSize = GetScaledRectangle(ClientRectangle, cropSize);
                 e.Graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
                 e.Graphics.CompositingQuality = CompositingQuality.HighQuality;
                 e.Graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
                 e.Graphics.SmoothingMode = SmoothingMode.HighQuality;
             
-                e.Graphics.FillRectangle(Brushes.White, Bounds);
-                e.Graphics.DrawRectangle(Pens.White, Bounds);
+                e.Graphics.FillRectangle(Brushes.White, ClientRectangle);
+                e.Graphics.DrawRectangle(Pens.White, ClientRectangle);
 
                 PaintToGraphics(e.Graphics, scaledSize);
             }
