@@ -236,8 +236,8 @@ namespace BrinoTra.EquipmentLists
         /// <summary>
         /// Picks the closest entry in listToMatch to name by letting up to four similarity measures
         /// each vote for their top five candidates. The entry with the most votes wins, and it
-        /// needs at least two votes. The list is enumerated once per measure, so it must be
-        /// re-enumerable. Returns null for an empty name or when nothing gets two votes.
+        /// needs at least two votes. The list is enumerated once, and repeated entries count
+        /// once. Returns null for an empty name or when nothing gets two votes.
         /// </summary>
         public static string FindFuzzyMatchInList(IEnumerable<string> listToMatch, string name, MatchFlag flag = MatchFlag.EnableMetaphone)
         {
@@ -245,6 +245,8 @@ namespace BrinoTra.EquipmentLists
             {
                 return null;
             }
+
+            listToMatch = listToMatch.Distinct().ToList();
 
             // Each measure keeps at most this many candidates. An entry can therefore collect one
             // vote per measure, so at most four in total.
@@ -266,8 +268,8 @@ namespace BrinoTra.EquipmentLists
 
                 if (diceBestCoefficients.Count < BEST_MATCH_COUNT)
                 {
-                    // The dictionary keys are the list entries, so a duplicate entry in
-                    // listToMatch would make Add throw here.
+                    // The dictionary keys are the list entries, which were made distinct above,
+                    // so Add never meets the same key twice.
                     diceBestCoefficients.Add(listItem, coefficient);
                 }
                 else
