@@ -234,15 +234,15 @@ namespace BrinoTra.Plugin.Types
             "{0}|{1}|{2}|{3}|{4}|{5}|{6}|{7}|{8}|{9}|{10}|{11}",
             Model,
             ModelId.ToString(CultureInfo.InvariantCulture),
-            DeRate.ToString("#.####", CultureInfo.InvariantCulture),
-            Rating.ToString("#.####", CultureInfo.InvariantCulture),
+            DeRate.ToString("0.####", CultureInfo.InvariantCulture),
+            Rating.ToString("0.####", CultureInfo.InvariantCulture),
             DCInputCount.ToString(CultureInfo.InvariantCulture),
-            MinOperatingVoltage.ToString("#.####", CultureInfo.InvariantCulture),
-            MaxOperatingVoltage.ToString("#.####", CultureInfo.InvariantCulture),
-            MaxDCVoltage.ToString("#.####", CultureInfo.InvariantCulture),
-            MaxDCCurrent.ToString("#.####", CultureInfo.InvariantCulture),
-            MinACOperatingRange.ToString("#.####", CultureInfo.InvariantCulture),
-            MaxACOperatingRange.ToString("#.####", CultureInfo.InvariantCulture),
+            MinOperatingVoltage.ToString("0.####", CultureInfo.InvariantCulture),
+            MaxOperatingVoltage.ToString("0.####", CultureInfo.InvariantCulture),
+            MaxDCVoltage.ToString("0.####", CultureInfo.InvariantCulture),
+            MaxDCCurrent.ToString("0.####", CultureInfo.InvariantCulture),
+            MinACOperatingRange.ToString("0.####", CultureInfo.InvariantCulture),
+            MaxACOperatingRange.ToString("0.####", CultureInfo.InvariantCulture),
             ((int)GridFrequencyMask).ToString(CultureInfo.InvariantCulture));
 
         /// <summary>
