@@ -379,9 +379,9 @@ namespace BrinoTra.Plugin.Types
             {
                 _areaSquareMeters = value;
                 // The fields are replaced by a square-root estimate whenever height is unknown or
-                // width is already set. For example, an area of 1.5 m² gives a width of about
+                // width is unknown. For example, an area of 1.5 m² gives a width of about
                 // 1.2247 × 0.7701 ≈ 0.943 m and a height of about 1.59 m.
-                if (_heightMeters <= 0.01 || _widthMeters >= 0.01)
+                if (_heightMeters <= 0.01 || _widthMeters <= 0.01)
                 {
                     _widthMeters = Math.Sqrt(_areaSquareMeters) * WidthToSqrtOfAreaRatio;
                     _heightMeters = _areaSquareMeters / _widthMeters;
