@@ -454,6 +454,7 @@ namespace BrinoTra.Types.ColumnCalculations {
                         UserConfiguration.GetSingleton().DefaultMonthReportColumns = enabledColumns;
                     }
                 }
+                return true;
             }
             return false;
         }
@@ -738,7 +739,7 @@ namespace BrinoTra.Types.ColumnCalculations {
 
             // The pattern takes the number that follows the effective-percent label and comes
             // before '%'. The percent figure is then divided by 100, so "85.0 %" counts as 0.85.
-            string pattern = TextMessages.EffectWC + "[ ]*(\\d*[.]{0,1}\\d*)[ ]*%";
+            string pattern = TextMessages.EffectWC + "[ ]*(\\d*[.,]{0,1}\\d*)\\s*%";
             foreach (ColumnData columnData in columns) {
                 string current = columnData.SummaryLine2.Value;
                 string val;
@@ -752,10 +753,10 @@ namespace BrinoTra.Types.ColumnCalculations {
                 }
 
                 if (!string.IsNullOrWhiteSpace(val)) {
-                    // The text is parsed with the current culture, although the regex only accepts
-                    // '.' as the decimal point. Columns whose value does not match or parse add 0
+                    // The text is parsed with the current culture, and the regex accepts '.' or ','
+                    // as the decimal point. Columns whose value does not match or parse add 0
                     // but are still counted in the divisor below.
-                    if (double.TryParse(val, out double result)) {
+                    if (double.TryParse(val, NumberStyles.Number, CultureInfo.CurrentCulture, out double result)) {
                         sum += result / 100;
                     }
                 }
