@@ -216,6 +216,7 @@ namespace BrinoTra.Types.ColumnCalculations
             if (columnCombineType == ColumnCombineType.Average)
             {
                 columnDataToReturn = CombineColumnDataPercent(windowedAccess, columnData, out fractionNumerator);
+                valueValue = fractionNumerator;
             }
             else
             {
@@ -250,8 +251,8 @@ namespace BrinoTra.Types.ColumnCalculations
             }
 
             // The averaged summary types show the fraction output, and every other type shows the
-            // summed value. The percentage branch never sets valueValue, so a percentage column
-            // whose summary type is neither averaged type shows 0.
+            // summed value. The percentage branch sets valueValue to the fraction output, so a
+            // percentage column whose summary type is neither averaged type shows that value.
             columnDataToReturn.SummaryLine1 = new ColumnSingleMonthDataSummaryLineDouble
             {
                 DataType = _columnValueDataType,
