@@ -106,7 +106,7 @@ namespace BrinoTra.Controls
                 return;
 
             // Bitmap(Image, Size) scales the original into the padded size; the white fill then
-            // covers it and the unscaled draw puts the original back at its original size.
+            // covers it and the draw at pixel size puts the original back at its original size.
             int newWidth = Image.Width + pixelBoundary * 2;
             int newHeight = Image.Height + pixelBoundary * 2;
             Bitmap modifiedImage = new Bitmap( Image, new Size( newWidth, newHeight ) );
@@ -117,7 +117,7 @@ namespace BrinoTra.Controls
             using ( Graphics graphics = Graphics.FromImage( modifiedImage ) )
             {
                 graphics.FillRectangle( Brushes.White, new Rectangle( 0, 0, newWidth, newHeight ) );
-                graphics.DrawImageUnscaled( Image, new Point( topImageX, topImageY ) );
+                graphics.DrawImage( Image, new Rectangle( topImageX, topImageY, Image.Width, Image.Height ) );
             }
 
             // Skew 1.0 with manipulation skipped; SetImage also resets the crop marks and may

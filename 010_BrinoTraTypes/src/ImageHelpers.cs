@@ -121,9 +121,8 @@ namespace BrinoTra.Types
             using (Graphics g = Graphics.FromImage(resized))
             {
                 g.FillRectangle(Brushes.White, new Rectangle(0, 0, width, height));
-                // Draws at the image's own resolution-based size, so a non-matching DPI can make
-                // the drawn copy larger or smaller than its pixel size.
-                g.DrawImageUnscaled(imageToPad, new Point(drawStartX, drawStartY));
+                // Draws at the image's pixel size, whatever resolution the image reports.
+                g.DrawImage(imageToPad, new Rectangle(drawStartX, drawStartY, imageToPad.Width, imageToPad.Height));
             }
 
             return resized;
