@@ -102,13 +102,17 @@ namespace BrinoTra.Types.ImageProcessing
                         // is always applied before pitch.
                         if (Math.Abs(Roll) > .001)
                         {
-                            var rotated = Lanlevio.Roll((Bitmap)Image, Roll);
+                            var source = (Bitmap)Image;
+                            var rotated = Lanlevio.Roll(source, Roll);
+                            source.Dispose();
                             Image = rotated;
                         }
 
                         if (Math.Abs(Pitch) > .001)
                         {
-                            var rotated = Lanlevio.Pitch((Bitmap)Image, Pitch);
+                            var source = (Bitmap)Image;
+                            var rotated = Lanlevio.Pitch(source, Pitch);
+                            source.Dispose();
                             Image = rotated;
                         }
                         return true;
