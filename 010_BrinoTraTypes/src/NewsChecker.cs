@@ -67,6 +67,10 @@ namespace BrinoTra.Types
                     }
                 }
             }
+            catch (XmlException ex)
+            {
+                Logger.LogException("[NewsChecker::GetNewsList] Exception parsing the news Xml.", ex);
+            }
             finally
             {
                 if (cultureSet)
