@@ -30,7 +30,7 @@ namespace RM.Presentation
             {
                 // The match is exact and case-sensitive; a plugin reporting "pv" would not set
                 // HavePVPlugin.
-                if (baseTool.GetPluginName.Equals("PV"))
+                if (baseTool.GetPluginName == "PV")
                 {
                     HavePVPlugin = true;
                 }

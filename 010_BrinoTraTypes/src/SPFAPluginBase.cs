@@ -36,11 +36,11 @@ namespace BrinoTra.Types
             }
             catch (Exception e)
             {
-                // The name and version come from the raw add-in, so a throwing name or version
-                // getter escapes this handler.
+                // The name and version come from the raw add-in; a missing add-in or a throwing
+                // name or version getter yields null here.
                 DoDebugAndLogging(
                     string.Format(CultureInfo.InvariantCulture, "[SPFAPluginBase::{0}] Exception encountered for plugin: '{1}', version: '{2}'",
-                        methodName, _mTool.GetPluginName, _mTool.GetPluginVersion),
+                        methodName, SafeToolInfo(t => t.GetPluginName), SafeToolInfo(t => t.GetPluginVersion)),
                     e);
             }
         }
@@ -59,7 +59,7 @@ namespace BrinoTra.Types
                 // filters need both.
                 DoDebugAndLogging(
                     string.Format(CultureInfo.InvariantCulture, "[SPFAPlugin::{0}] Exception encountered for plugin: {1}, version: {2}",
-                        methodName, _mTool.GetPluginName, _mTool.GetPluginVersion),
+                        methodName, SafeToolInfo(t => t.GetPluginName), SafeToolInfo(t => t.GetPluginVersion)),
                     e);
                 // Callers get null, zero or false on failure and cannot tell it from a real
                 // result.
@@ -99,6 +99,18 @@ namespace BrinoTra.Types
         public static void DoDebugAndLogging(string msg, Exception e)
         {
             Logger.LogException(msg, e);
+        }
+
+        private string SafeToolInfo(Func<IPluginBase, string> getter)
+        {
+            try
+            {
+                return _mTool == null ? null : getter(_mTool);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
         }
     }
 }
