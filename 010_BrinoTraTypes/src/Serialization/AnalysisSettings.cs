@@ -65,7 +65,8 @@ namespace BrinoTra.Types.Serialization
                 };
 
             int idx = (int)Math.Floor((azimuth + 22.5 / 2) / 22.5);
-            // Indices outside 0 to 15 fall back to "N". Example: 350 gives index 16, so "N".
+            // Indices wrap around the sixteen sectors. Example: 350 gives index 16, so "N".
+            idx = ((idx % 16) + 16) % 16;
             if (idx < 0 || idx > 15)
             {
                 idx = 0;
