@@ -75,7 +75,7 @@ namespace BrinoTra.Types.Serialization
                                      newPoint.Y*newPoint.Y);
                 // Asin returns an angle in -pi/2 to pi/2. A point at the origin gives distance 0
                 // and a NaN angle.
-                AngleInRadians = Math.Asin(newPoint.Y/Distance);
+                AngleInRadians = newPoint.X < 0 ? Math.PI - Math.Asin(newPoint.Y/Distance) : Math.Asin(newPoint.Y/Distance);
             }
         }
 
@@ -98,7 +98,7 @@ namespace BrinoTra.Types.Serialization
                 PointF newPoint = value;
                 Distance = Math.Sqrt(newPoint.X * newPoint.X +
                                      newPoint.Y * newPoint.Y);
-                double newAngleInRadians = Math.Asin(newPoint.Y / Distance);
+                double newAngleInRadians = Math.Asin(-newPoint.Y / Distance);
                 // For a negative X the angle becomes pi minus the Asin result, which puts it on
                 // the left half.
                 AngleInRadians = newPoint.X < 0 ? Math.PI - newAngleInRadians: newAngleInRadians;
