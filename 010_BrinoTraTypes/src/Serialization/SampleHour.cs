@@ -129,7 +129,7 @@ namespace BrinoTra.Types.Serialization
 
         public object Clone()
         {
-            return new SampleHour(hourField, halfHourField);
+            return new SampleHour(hourField, halfHourField) {undefined = this.undefined};
         }
 
     }
