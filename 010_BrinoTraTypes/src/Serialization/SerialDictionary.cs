@@ -35,12 +35,18 @@ namespace BrinoTra.Types.Serialization
         /// <value>The serializable dictionary data.</value>
         public List<object> SerializeableDictionaryData
         {
-            // Each read rebuilds the one shared list from _data, with keys at even indexes and
-            // values at odd ones. For example {a:1, b:2} gives [a, 1, b, 2]. The same list
+            // Each read refills the one shared list from _data, with keys at even indexes and
+            // values at odd ones, unless a rebuild is still pending, in which case the pending
+            // list is returned as it is. For example {a:1, b:2} gives [a, 1, b, 2]. The same list
             // instance is returned every time, so a reference kept by a caller is refilled by the
             // next read.
             get
             {
+                if (!_isDeserialized)
+                {
+                    return _serializeableData;
+                }
+
                 _serializeableData.Clear();
                 foreach (var kvp in _data)
                 {
