@@ -118,14 +118,17 @@ namespace BrinoTra.Types
                     LanlevioImage seImage = new LanlevioImage();
                     _lineThickness = 1f;
                     _fontSize = 24;
-                    // The Lanlevio case switches the foreground to blue and does not restore it,
-                    // so the next call sees a foreground that is neither black nor white and swaps
-                    // colours again.
+                    // The Lanlevio case switches the foreground to blue while drawing and restores
+                    // the previous foreground afterwards.
+                    Color savedForegroundColor = _foregroundColor;
+                    Brush savedForegroundBrush = _foregroundBrush;
                     _foregroundColor = Color.Blue;
                     _foregroundBrush = Brushes.Blue;
                     sunpathTemplate = LanlevioTemplateReference(seImage, location, null);
                     if (originalImage != null)
                         compositeTemplate = LanlevioTemplateReference(seImage, location, originalImage);
+                    _foregroundColor = savedForegroundColor;
+                    _foregroundBrush = savedForegroundBrush;
                     break;
                 default:
                     RectilinearImage rectilinear = new RectilinearImage();
