@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using System.Xml;
@@ -318,7 +319,34 @@ namespace BrinoTra.Types
         }
 
 
-        private static readonly BinaryFormatter Formatter = new BinaryFormatter();
+        private static readonly BinaryFormatter Formatter = new BinaryFormatter { Binder = new ConfigBinder() };
+
+        private sealed class ConfigBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var type = Type.GetType(typeName + ", " + assemblyName, false);
+                if (type == null || !IsAllowed(type))
+                    throw new SerializationException("Type not allowed in user configuration: " + typeName);
+                return type;
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                    return IsAllowed(type.GetElementType());
+                if (type.IsGenericType)
+                {
+                    var definition = type.GetGenericTypeDefinition();
+                    return (definition == typeof(List<>) || definition == typeof(Nullable<>)) && type.GetGenericArguments().All(IsAllowed);
+                }
+                return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) ||
+                       type == typeof(DateTime) || type == typeof(Guid) ||
+                       type.Assembly == typeof(Color).Assembly ||
+                       type.Assembly == typeof(Company).Assembly ||
+                       type.Assembly == typeof(UserConfiguration).Assembly;
+            }
+        }
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 
         private static readonly Size DefaultMainFormSize = new Size(800, 800);
