@@ -98,13 +98,14 @@ namespace ZipCodeTool
             if (File.Exists(userFile))
             {
                 ZipCodeTool.Host.LogMessage("[ZipCodeManager::FillUserMap] User zip code mapping file is present. {0}", userFile);
+                SetUSCulture();
                 try
                 {
                     // don't need BrinoTra to handle exceptions, will just use the message that gets logged
                     using (StreamReader reader = File.OpenText(userFile))
                     {
-                        // This file is parsed under the thread's own culture, unlike the built-in
-                        // list, so its decimals follow the user's regional settings.
+                        // Like the built-in list, this file is parsed under en-US, so its decimals
+                        // use "." whatever the user's regional settings.
                         string line = reader.ReadLine();
                         while (line != null)
                         {
@@ -118,6 +119,10 @@ namespace ZipCodeTool
                     // A failure here keeps whatever lines were already added and leaves the
                     // built-in entries in place.
                     ZipCodeTool.Host.LogException("[ZipCodeManager::FillUserMap] Failed to use data from user zip code mapping.", e);
+                }
+                finally
+                {
+                    RestoreDefaultCulture();
                 }
             }
 
