@@ -92,6 +92,31 @@ namespace SiteSurvey.Tests
         }
 
         [Fact]
+        public void TabThenDeleteOnAnEmptyTraceLeavesItEmpty()
+        {
+            using (var tracer = new DiagramTracer { DrawCurve = true, DrawRegion = false, Size = new Size(400, 400) })
+            using (var photo = new Bitmap(440, 440))
+            {
+                tracer.ReferencePointOptions = ReferencePointOptions.Disabled;
+                tracer.SetImage(photo, 1f, true);
+                Invoke(tracer, "OnKeyDown", new KeyEventArgs(Keys.Tab));
+                Invoke(tracer, "OnKeyDown", new KeyEventArgs(Keys.Delete));
+                Assert.Equal(0, tracer.DataPointCount);
+            }
+        }
+
+        [Fact]
+        public void ImageAsWideAsTheTracerKeepsItsShape()
+        {
+            using (var tracer = new DiagramTracer { Size = new Size(400, 300) })
+            using (var photo = new Bitmap(400, 200))
+            {
+                tracer.SetImage(photo, 1f, true);
+                Assert.Equal(new RectangleF(0, 0, 400, 200), tracer.GetScaledClippingRectangle(tracer.ClientRectangle));
+            }
+        }
+
+        [Fact]
         public void SurveyMovedTowardAMarkedObstructionSeesItHigher()
         {
             using (DiagramTracer tracer = TracedFisheye())
@@ -116,6 +141,9 @@ namespace SiteSurvey.Tests
 
                 double elevation = top.Elevation;
                 Assert.InRange(elevation, 40, 50);
+                Assert.Equal(MoveSurveyStatus.CollisionForward, adjustor.MoveSurvey(0, 25, 0));
+                Assert.False(adjustor.ShadeDistanceInfo.MovedDataPoints);
+                Assert.Equal(elevation, top.Elevation, 6);
                 double height = 20 * Math.Tan(elevation * Math.PI / 180);
                 Assert.Equal(MoveSurveyStatus.OK, adjustor.MoveSurvey(0, 5, 0));
                 Assert.Equal(Math.Atan2(height, 15) * 180 / Math.PI, top.Elevation, 3);

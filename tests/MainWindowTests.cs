@@ -217,6 +217,23 @@ namespace SiteSurvey.Tests
         }
 
         [Fact]
+        public void RestringingALayoutWithoutAnInverterLeavesItsModulesUnstrung()
+        {
+            using (Window window = Window.Open())
+            {
+                LayOutModules(window);
+                InverterButtonControl inverters = window.Navigate<InverterButtonControl>("btnInverters");
+                Button(inverters, "Restring All Modules").PerformClick();
+                window.Settle();
+
+                RoofDesign design = window.Presenter.CurrentDesign;
+                Assert.Empty(design.AllInverters);
+                Assert.NotEmpty(design.EquipmentCollection.PanelCollection);
+                Assert.All(design.EquipmentCollection.PanelCollection, m => Assert.Equal(Guid.Empty, m.InverterStringGuid));
+            }
+        }
+
+        [Fact]
         public void HigherSystemLossLowersTheMonthlyEnergy()
         {
             using (Window window = Window.Open(SavedReport()))

@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Xml.Linq;
 using BradaVik;
 using BradaVik.Report;
@@ -60,6 +62,27 @@ namespace SiteSurvey.Tests
             Assert.Equal(before.ShadeDistanceInfo.ShadeDataPoints.Count, after.ShadeDistanceInfo.ShadeDataPoints.Count);
             WindowedAccess allYear = report.RoofDesigns[0].WindowedAccess;
             Assert.Equal(Energy(before, Month.December, allYear), Energy(after, Month.December, allYear), 9);
+        }
+
+        [Fact]
+        public void SharedInverterIsKeptWhenAnOpenedReportIsSavedAgain()
+        {
+            var task = new DesignTask();
+            RoofReport report = BuildReport(task);
+            // As DesignPresenter.InverterAddMultiDesignEvent: the garage takes the south roof's inverter.
+            report.ReclassifyAsMultiDesignInverter(report.RoofDesigns[0].EquipmentCollNoTarget.InverterTemplate);
+            string file = Path.Combine(_folder, "Harbor View.sprd"), again = Path.Combine(_folder, "Harbor View again.sprd");
+            Assert.True(task.SaveReport(file, new Version(2, 1, 0), out string error), error);
+
+            var opened = new DesignTask();
+            Assert.True(opened.OpenReport(file, out error), error);
+            Assert.True(opened.SaveReport(again, new Version(2, 1, 0), out error), error);
+            var reopened = new DesignTask();
+            Assert.True(reopened.OpenReport(again, out error), error);
+
+            Assert.Equal(report.MultiDesignInverters.Keys, reopened.RoofReport.MultiDesignInverters.Keys);
+            Assert.All(reopened.RoofReport.MultiDesignInverters.Values, inverter => Assert.Equal(5000, inverter.Rating));
+            Assert.Equal(5000, Assert.Single(reopened.RoofReport.RoofDesigns[1].EquipmentCollNoTarget.AllInverters).Rating);
         }
 
         [Fact]
@@ -127,12 +150,24 @@ namespace SiteSurvey.Tests
         {
             RoofReport report = BuildReport(new DesignTask());
             var shading = new CSVShadingReport();
-            Assert.True(shading.CreateReport(report));
+            // Written where a comma is the decimal separator.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.True(shading.CreateReport(report));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
             string file = Path.Combine(_folder, "shading.csv");
             Assert.True(shading.Save(file, out string error), error);
 
             // Per month: 48 half hours from midnight, unobstructed percent; then the same as daylight 0/1.
             string[][] rows = File.ReadAllLines(file).Select(line => line.Split(',')).ToArray();
+            Assert.Equal(new[] { "Latitude", "37.77" }, rows.First(r => r[0] == "Latitude"));
+            Assert.Equal(new[] { "Longitude", "-122.42" }, rows.First(r => r[0] == "Longitude"));
             const int noon = 1 + 24;
             string[][] december = rows.Where(r => r[0] == "December").ToArray();
             string[][] june = rows.Where(r => r[0] == "June").ToArray();
@@ -170,6 +205,17 @@ namespace SiteSurvey.Tests
             Assert.True(garage.Validate(report));
             HealthEntry error = Assert.Single(garage.HealthEntries, e => e.HealthEntryType == HealthEntryType.Error);
             Assert.Equal("A design requires at least 1 survey.", error.Description);
+        }
+
+        [Fact]
+        public void HealthCheckAsksACsiReportForFourSurveys()
+        {
+            RoofReport report = BuildReport(new DesignTask());
+            report.UseCSI = true;
+            RoofDesign design = report.RoofDesigns[0];
+
+            Assert.True(design.Validate(report));
+            Assert.Contains(design.HealthEntries, e => e.HealthEntryType == HealthEntryType.Error && e.Description == "A CSI Report requires at least 4 surveys.");
         }
 
         private static double Monthly(RoofDesign design, Guid column, Month month)

@@ -58,6 +58,20 @@ namespace SiteSurvey.Tests
         }
 
         [Fact]
+        public void SameSunpathDayForEveryMonthSkipsMonthsTooShortForIt()
+        {
+            using (var options = new Options(new DesignTask().RoofReport, "SunpathDrawing"))
+            {
+                Find<SpinEdit>(options, "udJan").Value = 30;
+                Find<CheckEdit>(options, "chkSunpathSameDay").Checked = true;
+
+                Assert.Equal(30, Find<SpinEdit>(options, "udDec").Value);
+                Assert.InRange(Find<SpinEdit>(options, "udFeb").Value, 1, 28);
+                Assert.False(Find<SpinEdit>(options, "udDec").Enabled);
+            }
+        }
+
+        [Fact]
         public void F1InOptionsReachesItsHelpHandler()
         {
             using (var options = new Options(new DesignTask().RoofReport, "General"))

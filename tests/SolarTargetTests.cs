@@ -147,8 +147,50 @@ namespace SiteSurvey.Tests
                     Assert.Equal(designer.Layout(), reopened.Layout());
                     Assert.Equal(new Dictionary<string, PointF> { ["South wall"] = new PointF(20, 23) }, read.SurveyLocations);
                     Assert.Equal(designer.Strings(), reopened.Strings());
+                    Assert.All(reopened.Design.EquipmentCollection.PanelCollection.Append(reopened.Design.PanelCharacteristics), m =>
+                    {
+                        Assert.Equal(3, m.WidthFeet, 3);
+                        Assert.Equal(5.5, m.HeightFeet, 3);
+                    });
+                }
+
+                // A file opened and saved again at once keeps its survey.
+                string again = Path.Combine(_folder, "Layout again.sprd");
+                var opened = new DesignTask();
+                Assert.True(opened.OpenReport(file, out string openError), openError);
+                Assert.True(opened.SaveReport(again, new Version(2, 1, 0), out string saveError, true), saveError);
+                using (Designer reopened = Designer.Open(again))
+                {
+                    Assert.Equal(new Dictionary<string, PointF> { ["South wall"] = new PointF(20, 23) }, reopened.Target.SaveData.SurveyLocations);
                 }
             }
+        }
+
+        [Fact]
+        public void AutoLayoutKeepsTheBottomSetbackFromASlopedLowerEdge()
+        {
+            using (Designer designer = Designer.New())
+            {
+                // As a design file gives the outline: corners listed anticlockwise, the lower
+                // right cut off by an edge from (20, 24) up to (40, 8).
+                var lower = new PointF(20, 24);
+                var upper = new PointF(40, 8);
+                designer.Target.SaveData.CornerPoints = new[] { new PointF(0, 0), new PointF(0, 24), lower, upper, new PointF(40, 0) }
+                    .Select(p => new CornerPoint(p)).ToList();
+                designer.DoLayout(setbacks: new RoofSetbacks(1, 2, 4, 3));
+
+                List<RectangleF> modules = designer.Target.SaveData.PanelLocations.Select(p => p.Panel).ToList();
+                Assert.NotEmpty(modules);
+                Assert.All(modules, m => Assert.True(DistanceAbove(lower, upper, new PointF(m.Right, m.Bottom)) >= 4 - 0.01,
+                    $"{m} is within 4 ft of the sloped edge"));
+            }
+        }
+
+        // How far the point is from the line through a and b, on the side of the roof's inside.
+        private static double DistanceAbove(PointF a, PointF b, PointF point)
+        {
+            double cross = (b.X - a.X) * (point.Y - a.Y) - (b.Y - a.Y) * (point.X - a.X);
+            return -cross / Math.Sqrt((b.X - a.X) * (b.X - a.X) + (b.Y - a.Y) * (b.Y - a.Y));
         }
 
         private static bool Inside(RectangleF area, RectangleF module)
@@ -232,13 +274,13 @@ namespace SiteSurvey.Tests
 
             /// <summary>
             /// As DesignPresenter.DoLayoutEvent: the whole roof, no row limit; no module count
-            /// fills it.
+            /// fills it; the setbacks are 2 ft all round unless others are given.
             /// </summary>
-            public void DoLayout(int moduleCount = 0)
+            public void DoLayout(int moduleCount = 0, RoofSetbacks? setbacks = null)
             {
                 var spacing = new ModuleSpacing(0.5, 1);
                 Design.SolarTargetSaveData.ModuleSpacing = spacing;
-                Target.AutoLayoutModules(spacing, Setbacks, Task.RoofReport.WorkspaceboundsInCm, moduleCount, 0);
+                Target.AutoLayoutModules(spacing, setbacks ?? Setbacks, Task.RoofReport.WorkspaceboundsInCm, moduleCount, 0);
             }
 
             public void PlaceZone(PointF topLeft)

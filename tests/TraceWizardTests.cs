@@ -58,10 +58,19 @@ namespace SiteSurvey.Tests
         {
             using (Window window = Window.Open())
             {
-                TraceSkyline(window, wizard => { });
+                RoofImage survey = TraceSkyline(window, wizard => { });
                 AutoAdjust(window);
                 Assert.NotEmpty(window.Presenter.CurrentDesign.AutoAdjustedSurveys);
                 Assert.All(window.Presenter.CurrentDesign.AutoAdjustedSurveys, s => Assert.NotNull(s.RoofImage));
+
+                // A survey with no rectilinear trace to move gets no adjusted surveys.
+                CheckEdit autoAdjust = Find<CheckEdit>(window.Navigate<SurveyManager>("btnShading"), "chkAutoAdjust");
+                autoAdjust.Checked = false;
+                window.Settle();
+                survey.RectilinearData = null;
+                autoAdjust.Checked = true;
+                window.Settle();
+                Assert.Empty(window.Presenter.CurrentDesign.AutoAdjustedSurveys);
             }
         }
 
