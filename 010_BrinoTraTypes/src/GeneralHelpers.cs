@@ -360,21 +360,21 @@ namespace BrinoTra.Types
             // (through rounding), and all three angles are then reported as 0.
             double triangleArea = (s - lenAB) * (s - lenBC) * (s - lenCA);
 
-            double angleAB_BC, angleAB_CA, angleBC_CA;
+            double angleCA_BC, angleAB_CA, angleAB_BC;
             if (triangleArea <= 0.0)
             {
-                angleAB_BC = 0.0;
+                angleCA_BC = 0.0;
                 angleAB_CA = 0.0;
-                angleBC_CA = 0.0;
+                angleAB_BC = 0.0;
             }
             else
             {
                 double tA = Math.Sqrt(triangleArea / s);
-                angleAB_BC = 2 * Math.Atan(tA / (s - lenAB));
+                angleCA_BC = 2 * Math.Atan(tA / (s - lenAB));
                 angleAB_CA = 2 * Math.Atan(tA / (s - lenBC));
-                angleBC_CA = 2 * Math.Atan(tA / (s - lenCA));
+                angleAB_BC = 2 * Math.Atan(tA / (s - lenCA));
             }
-            return new AnglesOfTriangle(angleAB_BC, angleAB_CA, angleBC_CA);
+            return new AnglesOfTriangle(angleCA_BC, angleAB_CA, angleAB_BC);
         }
 
         /// <summary>
