@@ -491,7 +491,7 @@ namespace BrinoTra.Controls
                 // skipped, so a move cannot shift region bounds.
                 if (_shadeDistanceInfo.MovedDataPoints == true)
                 {
-                    // SPID-174 ensure the user can't move the start/end region markers
+                    // ensure the user can't move the start/end region markers
                     range = curPoint.DistanceObstructionRegion;
                     pointsInRegionFlag = (range != null);
                     switch (curPoint.MarkerType)
@@ -1022,7 +1022,7 @@ namespace BrinoTra.Controls
                         if (i == 0)
                             firstPointFound = true;
                         DistanceObstructionRegion region = mainPoints[i].DistanceObstructionRegion;
-                        // SPID-173: OK to delete adjoining region, as caller may restore it.
+                        // OK to delete adjoining region, as caller may restore it.
                         if (region != null && region.RegionId != newRegion.RegionId)
                             DeleteRegion(region);
                         insertIndex = i;
@@ -1030,7 +1030,6 @@ namespace BrinoTra.Controls
                         break;
                     }
                 }
-                // NOTE: SPID-171 occurred here where index was -1.	See SurveyEditorForm2.MainVerticalResizing for actual bug details
                 if (firstPointFound)
                 {
                     // Angles the same, additional region points here.
@@ -1077,7 +1076,7 @@ namespace BrinoTra.Controls
                 // Pull into the region...
                 ShadeDataPoint pullInFirstPoint = mainPoints[insertIndex - 1];
                 DistanceObstructionRegion region = pullInFirstPoint.DistanceObstructionRegion;
-                // SPID-173: OK to delete adjoining region, as caller may restore it.
+                // OK to delete adjoining region, as caller may restore it.
                 if (region != null && region.RegionId != newRegion.RegionId)
                     DeleteRegion(region);
                 newRegion.ShadeDataPoints.Insert(1, pullInFirstPoint);
@@ -1155,7 +1154,7 @@ namespace BrinoTra.Controls
             }
             else if (foundIndexes.Count == 1 && newRegion.ShadeDataPoints.Contains(mainPoints[foundIndexes[0]]))
             {
-                // SPID-170, SPID-175: this is only a positional conflict, remove here to enforce adjoining marker override.
+                // this is only a positional conflict, remove here to enforce adjoining marker override.
                 ShadeDataPoint conflict = mainPoints[foundIndexes[0]];
                 newRegion.ShadeDataPoints.Remove(conflict);
                 conflict.RegionId = Guid.Empty;
