@@ -1,5 +1,5 @@
 // Stands in for OpenCvSharp 2.x (not served here): the small value types and enums that
-// 006_BrinoTraControls uses (CroppingControl, HaarDetect, ImageResizer).
+// BrinoTra.Controls uses (CroppingControl, HaarDetect, ImageResizer).
 using System;
 
 namespace OpenCvSharp
