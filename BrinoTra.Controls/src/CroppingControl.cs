@@ -1275,17 +1275,17 @@ namespace BrinoTra.Controls
         private static CvRect FindSteepEdges( IplImage img, List<ImageSliceStats> rowData )
         {
             int length;
-            bool robot;
+            bool vertical;
 
             if ( img.Width > img.Height )
             {
                 length = img.Width;
-                robot = false;
+                vertical = false;
             }
             else
             {
                 length = img.Height;
-                robot = true;
+                vertical = true;
             }
 
             CvRect retVal = new CvRect();
@@ -1296,7 +1296,7 @@ namespace BrinoTra.Controls
             {
                 if ( SelectRingEdge( i, rowData, true ) )
                 {
-                    if ( robot )
+                    if ( vertical )
                     {
                         // It's vertical!
                         retVal.Top = ( i - 1 );
@@ -1315,7 +1315,7 @@ namespace BrinoTra.Controls
             {
                 if ( SelectRingEdge( i, rowData, false ) )
                 {
-                    if ( robot )
+                    if ( vertical )
                     {
                         // It's vertical!
                         retVal.Bottom = ( i + endOffset );

@@ -95,8 +95,7 @@ namespace BrinoTra.Types.ColumnCalculations
 
             if (windowedAccess.IsInRange(month))
             {
-                var monthDataType = imageData.MonthDataCollection[(int)month];
-                var data2 = monthDataType.HourData;
+                var hourData = imageData.MonthDataCollection[(int)month].HourData;
 
                 var startHour = 0;
                 var endHour = 23;
@@ -111,9 +110,9 @@ namespace BrinoTra.Types.ColumnCalculations
 
                 for (var hour = startHour; hour <= endHour; hour++)
                 {
-                    var data3 = data2[hour];
+                    var hourlyData = hourData[hour];
                     
-                        data += data3.UnshadedDeciduousSolarRadiation;
+                        data += hourlyData.UnshadedDeciduousSolarRadiation;
                     
                 }
             }
