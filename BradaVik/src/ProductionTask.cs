@@ -128,7 +128,7 @@ namespace BradaVik
 			// Month values are used directly as array indexes, so January must map to 0.
 			if ((_monthlyKwh != null) && (month >= Month.January) && (month <= Month.December))
 			{
-				return (double)_monthlyKwh[(int)month];
+				return _monthlyKwh[(int)month];
 			}
 			return null;
 		}

@@ -1666,8 +1666,8 @@ namespace BrinoTra.Controls
             ShadeDataPoint sampleDataPoint = shadeDataPoints[pointIndex];
             sampleDataPoint.RegionId = obstructionRegion.RegionId;
             sampleDataPoint.DistanceObstructionRegion = obstructionRegion;
-            sampleDataPoint.Distance = ((ShadeDataPoint)obstructionRegion.ShadeDataPoints[0]).Distance;
-            sampleDataPoint.OriginalDistance = ((ShadeDataPoint)obstructionRegion.ShadeDataPoints[0]).OriginalDistance;
+            sampleDataPoint.Distance = obstructionRegion.ShadeDataPoints[0].Distance;
+            sampleDataPoint.OriginalDistance = obstructionRegion.ShadeDataPoints[0].OriginalDistance;
 
             // If the offset is past the end of the region's list, the point keeps its region data
             // but is not inserted.

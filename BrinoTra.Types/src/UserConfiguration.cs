@@ -837,8 +837,7 @@ namespace BrinoTra.Types
             }
             set
             {
-                var returnValue = value;
-                SetValue(SunpathYearKey, returnValue);
+                SetValue(SunpathYearKey, value);
                 SetValue(SunpathSetYearKey, DateTime.Now.Year);
             }
         }

@@ -839,7 +839,7 @@ namespace BradaVik.Report
             PageHeaderDelegate d = DrawCombinedSummaryResultsPageHeader;
             // The first design stands in for the whole report when column headers and widths are
             // computed.
-            IProvideDesignData temp = (roofReport as RoofReport).RoofDesigns[0];
+            IProvideDesignData temp = roofReport.RoofDesigns[0];
             DrawColumnPages(exportReport, temp, verticalSpaceRemaining, d, null, pageColumnsToRender);
         }
 

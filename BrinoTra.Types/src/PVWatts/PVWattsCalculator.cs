@@ -253,9 +253,9 @@ namespace BrinoTra.Types.PVWatts
 
                     // The date and albedo of the whole day come from its last record.
                     var albedo = dataLast.Albedo;
-                    var year = (int) dataLast.Date.Year;
-                    var month = (int) dataLast.Date.Month;
-                    var day = (int) dataLast.Date.Day;
+                    var year = dataLast.Date.Year;
+                    var month = dataLast.Date.Month;
+                    var day = dataLast.Date.Day;
 
                     double groundReflectance;
                     // Albedo values outside 1 to 150 count as bare ground (0.2). Values inside
