@@ -332,7 +332,7 @@ namespace BradaVik
 		{
 			double capacity = 0;
 			// 0.77 is kept only when system losses are off and no derate settings exist.
-			double derate = 0.77;
+			double derate = DerateDefaults.DerateDefault;
 			var panelCharacteristics = designData.PanelCharacteristics;
 			int moduleCount = ((RoofDesign) designData).BaseEquipment.ModuleCountForPVWattCalculation();
 			// Capacity is in kilowatts: 20 modules rated 250 W give 5.0 kW. With no panel

@@ -283,7 +283,7 @@ namespace BradaVik
 
             PVWattsCalculator.CalculateHourly(weatherData,
                 1000,
-                0.77,
+                DerateDefaults.DerateDefault,
                 TiltMode.Fixed,
                 0 /* Tilt Angle */,
                 180 /* Azimuth Angle */,

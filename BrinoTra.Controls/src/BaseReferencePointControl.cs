@@ -16,8 +16,8 @@ namespace BrinoTra.Controls
         public event ReferencePointMovedEventHandler ReferencePointMoving;
 
 		protected static readonly Color DefaultCrossHairColor = Color.Red;
-		protected static readonly Color DefaultCircleColor = Color.FromArgb(120, Color.Yellow);
-		protected static readonly Color DefaultTextBackgroundColor = Color.FromArgb(150, Color.White);
+		protected static readonly Color DefaultCircleColor = Color.FromArgb(DefaultCircleOpacity, Color.Yellow);
+		protected static readonly Color DefaultTextBackgroundColor = Color.FromArgb(DefaultTextBackgroundOpacity, Color.White);
 		public static readonly Color DefaultAngleConnectorColor = Color.Red;
 		protected static readonly Color NoTraceZoneBrushColor = Color.FromArgb(150, Color.LightGreen);
 

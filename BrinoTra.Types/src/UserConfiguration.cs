@@ -997,52 +997,52 @@ namespace BrinoTra.Types
         }
         public double DeratePVModule
         {
-            get { return GetValue(DeratePVModuleKey, 0.95); }
+            get { return GetValue(DeratePVModuleKey, BrinoTra.Plugin.Types.DerateDefaults.DeratePVModule); }
             set { SetValue(DeratePVModuleKey, value); }
         }
         public double DerateInverter
         {
-            get { return GetValue(DerateInverterKey, 0.92); }
+            get { return GetValue(DerateInverterKey, BrinoTra.Plugin.Types.DerateDefaults.DerateInverter); }
             set { SetValue(DerateInverterKey, value); }
         }
         public double DerateMismatch
         {
-            get { return GetValue(DerateMismatchKey, 0.98); }
+            get { return GetValue(DerateMismatchKey, BrinoTra.Plugin.Types.DerateDefaults.DerateMismatch); }
             set { SetValue(DerateMismatchKey, value); }
         }
         public double DerateDiodes
         {
-            get { return GetValue(DerateDiodesKey, 0.995); }
+            get { return GetValue(DerateDiodesKey, BrinoTra.Plugin.Types.DerateDefaults.DerateDiodes); }
             set { SetValue(DerateDiodesKey, value); }
         }
         public double DerateDCWiring
         {
-            get { return GetValue(DerateDCWiringKey, 0.98); }
+            get { return GetValue(DerateDCWiringKey, BrinoTra.Plugin.Types.DerateDefaults.DerateDCWiring); }
             set { SetValue(DerateDCWiringKey, value); }
         }
         public double DerateACWiring
         {
-            get { return GetValue(DerateACWiringKey, 0.99); }
+            get { return GetValue(DerateACWiringKey, BrinoTra.Plugin.Types.DerateDefaults.DerateACWiring); }
             set { SetValue(DerateACWiringKey, value); }
         }
         public double DerateSoiling
         {
-            get { return GetValue(DerateSoilingKey, 0.95); }
+            get { return GetValue(DerateSoilingKey, BrinoTra.Plugin.Types.DerateDefaults.DerateSoiling); }
             set { SetValue(DerateSoilingKey, value); }
         }
         public double DerateAvailability
         {
-            get { return GetValue(DerateAvailabilityKey, 0.98); }
+            get { return GetValue(DerateAvailabilityKey, BrinoTra.Plugin.Types.DerateDefaults.DerateAvailability); }
             set { SetValue(DerateAvailabilityKey, value); }
         }
         public double DerateTracking
         {
-            get { return GetValue(DerateTrackingKey, 1.0); }
+            get { return GetValue(DerateTrackingKey, BrinoTra.Plugin.Types.DerateDefaults.DerateTracking); }
             set { SetValue(DerateTrackingKey, value); }
         }
         public double DerateAge
         {
-            get { return GetValue(DerateAgeKey, 1.0); }
+            get { return GetValue(DerateAgeKey, BrinoTra.Plugin.Types.DerateDefaults.DerateAge); }
             set { SetValue(DerateAgeKey, value); }
         }
         public double DerateSystem

@@ -93,7 +93,7 @@ namespace RM.NonPresenterForms.QuickStart
 			// fewer than ten images still throws.
 			if (buttonImages.Images.Count != 0)
 			{
-				imgOpenReport.Image = buttonImages.Images[1];
+				imgOpenReport.Image = buttonImages.Images[OpenReportMouseOverIndex];
 			}
 		}
 
@@ -101,7 +101,7 @@ namespace RM.NonPresenterForms.QuickStart
 		{
 			if (buttonImages.Images.Count != 0)
 			{
-				imgOpenReport.Image = buttonImages.Images[0];
+				imgOpenReport.Image = buttonImages.Images[OpenReportNormalIndex];
 			}
 		}
 
@@ -136,7 +136,7 @@ namespace RM.NonPresenterForms.QuickStart
 		{
 			if (buttonImages.Images.Count != 0)
 			{
-				imgNewReport.Image = buttonImages.Images[3];
+				imgNewReport.Image = buttonImages.Images[NewReportMouseOverIndex];
 			}
 		}
 
@@ -144,7 +144,7 @@ namespace RM.NonPresenterForms.QuickStart
 		{
 			if (buttonImages.Images.Count != 0)
 			{
-				imgNewReport.Image = buttonImages.Images[2];
+				imgNewReport.Image = buttonImages.Images[NewReportNormalIndex];
 			}
 		}
 
@@ -165,7 +165,7 @@ namespace RM.NonPresenterForms.QuickStart
 		{
 			if (buttonImages.Images.Count != 0)
 			{
-				imgOpenHelp.Image = buttonImages.Images[5];
+				imgOpenHelp.Image = buttonImages.Images[OpenHelpMouseOverIndex];
 			}
 		}
 
@@ -173,7 +173,7 @@ namespace RM.NonPresenterForms.QuickStart
 		{
 			if (buttonImages.Images.Count != 0)
 			{
-				imgOpenHelp.Image = buttonImages.Images[4];
+				imgOpenHelp.Image = buttonImages.Images[OpenHelpNormalIndex];
 			}
 		}
 
@@ -192,7 +192,7 @@ namespace RM.NonPresenterForms.QuickStart
 		{
 			if (buttonImages.Images.Count != 0)
 			{
-				imgVideo.Image = buttonImages.Images[7];
+				imgVideo.Image = buttonImages.Images[VideoMouseOverIndex];
 			}
 		}
 
@@ -200,7 +200,7 @@ namespace RM.NonPresenterForms.QuickStart
 		{
 			if (buttonImages.Images.Count != 0)
 			{
-				imgVideo.Image = buttonImages.Images[6];
+				imgVideo.Image = buttonImages.Images[VideoIndex];
 			}
 		}
 
@@ -213,7 +213,7 @@ namespace RM.NonPresenterForms.QuickStart
 		{
 			if (buttonImages.Images.Count != 0)
 			{
-				imgOpenManual.Image = buttonImages.Images[9];
+				imgOpenManual.Image = buttonImages.Images[PDFMouseOverIndex];
 			}
 		}
 
@@ -221,7 +221,7 @@ namespace RM.NonPresenterForms.QuickStart
 		{
 			if (buttonImages.Images.Count != 0)
 			{
-				imgOpenManual.Image = buttonImages.Images[8];
+				imgOpenManual.Image = buttonImages.Images[PDFIndex];
 			}
 		}
 

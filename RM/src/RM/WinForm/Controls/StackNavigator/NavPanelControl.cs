@@ -547,7 +547,7 @@ namespace RM.WinForm.Controls.StackNavigator
             int width = 200;
             int y = Margin0;
 
-            var grpModule = NewGroup("Module", ref y, width);
+            var grpModule = NewGroup(ModuleCaption, ref y, width);
             int gy = 20;
             _lblModule = new LabelControl { Location = new Point(Margin0, gy), AutoSizeMode = LabelAutoSizeMode.Vertical, Width = width - 2 * Margin0 };
             grpModule.Controls.Add(_lblModule);

@@ -195,7 +195,7 @@ namespace RM.WinForm.Controls.StackNavigator
 				// index 0 is below any start, so it is always moved.
 				if (cbStartTime.SelectedIndex >= cbEndTime.SelectedIndex)
 				{
-					if (cbStartTime.SelectedIndex == 23)
+					if (cbStartTime.SelectedIndex == LastHourIndex)
 					{
 						cbEndTime.SelectedIndex = 0;
 					}
@@ -223,7 +223,7 @@ namespace RM.WinForm.Controls.StackNavigator
 				{
 					if (cbEndTime.SelectedIndex == 0)
 					{
-						cbStartTime.SelectedIndex = 23;
+						cbStartTime.SelectedIndex = LastHourIndex;
 					}
 					else
 					{
