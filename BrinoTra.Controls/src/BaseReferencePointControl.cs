@@ -235,8 +235,8 @@ namespace BrinoTra.Controls
 			// The starting compass is 3/8 of the height below the center. With a height of 400
 			// that is 150 below. FixCompassLocation then pulls it onto its fixed radius.
 			var compass = new PointF(center.X, center.Y + 3f * bounds.Height / 8f);
-			compass = FixCompassLocation(compass);
 			levelOffset = CreateOffsetFactor(center);
+			compass = FixCompassLocation(compass);
 			compassOffset = CreateOffsetFactor(compass);
 			// Both events carry wasReset = true so listeners can tell a reset from a user move.
 			DoReferencePointMoved(ReferencePointEnum.Level, true);
