@@ -419,7 +419,7 @@ namespace BrinoTra.Controls
                 OnCropChanged( this, args );
                 return args;
             }
-            return null;
+            return new MoveEventArgs();
         }
 
         protected void StartMove( CropMark cropMark )
@@ -443,8 +443,6 @@ namespace BrinoTra.Controls
 
         private void EndMove( PointF destinationPoint )
         {
-            // DoOnCropMarkChanged returns null when no handler is subscribed, so this dereference
-            // requires OnCropChanged to have a subscriber whenever a drag ends.
             if ( DoOnCropMarkChanged().Cancel )
             {
                 // Cancel the move, return to where the crop mark was before.
@@ -1151,28 +1149,22 @@ namespace BrinoTra.Controls
         /// </summary>
         private static bool IsColorFullWidth( IplImage colorBitImage, int longIdx )
         {
-            // Every pixel from longIdx to the far end of every line must be white; a single black
-            // pixel gives false.
+            // Every pixel of the slice at longIdx (a column of a wide band, a row of a tall one)
+            // must be white; a single black pixel gives false.
             if ( colorBitImage.Width >= colorBitImage.Height )
             {
                 for ( int i = 0; i < colorBitImage.Height; i++ )
                 {
-                    for ( int j = longIdx; j < colorBitImage.Width; j++ )
-                    {
-                        CvColor color = (CvColor)colorBitImage[i, j];
-                        if ( color.B == 0 ) return false;
-                    }
+                    CvColor color = (CvColor)colorBitImage[i, longIdx];
+                    if ( color.B == 0 ) return false;
                 }
             }
             else
             {
                 for ( int i = 0; i < colorBitImage.Width; i++ )
                 {
-                    for ( int j = longIdx; j < colorBitImage.Height; j++ )
-                    {
-                        CvColor color = (CvColor)colorBitImage[j, i];
-                        if ( color.B == 0 ) return false;
-                    }
+                    CvColor color = (CvColor)colorBitImage[longIdx, i];
+                    if ( color.B == 0 ) return false;
                 }
             }
             return true;
@@ -1487,8 +1479,7 @@ namespace BrinoTra.Controls
 
         protected override void HandleKeyMove( int xChange, int yChange )
         {
-            // Same dependency on a subscribed OnCropChanged as in EndMove; the handler is raised
-            // before the move so it can cancel it.
+            // The handler is raised before the move so it can cancel it.
             if ( DoOnCropMarkChanged().Cancel == false )
             {
                 // The nudge is applied in control pixels, so one key step moves the mark by one
