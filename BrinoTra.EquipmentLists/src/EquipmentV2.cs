@@ -386,20 +386,14 @@ namespace BrinoTra.EquipmentLists
 		}
 
 		/// <summary>
-		/// The local catalog is deleted before the download starts. If the download fails, or the
-		/// hash does not match, no catalog file is left on disk.
+		/// The local catalog is replaced only by a download whose bytes match the published hash. If
+		/// the download fails, or the hash does not match, the local catalog stays as it was.
 		/// </summary>
 		private static void GetEqListFromSPFWebsite(string newHashStr)
 		{
 			try
             {
                 var eqFilename = Path.Combine(EquipmentPath, EquipmentFilename);
-
-                lock (_equipmentPath)
-				{
-					if (File.Exists(eqFilename))
-						File.Delete(eqFilename);
-				}
 
 				WebRequest wReq = WebRequest.Create(new Uri(BrinoTra.Types.Properties.Settings.Default.EquipmentV2Url + EquipmentFilename));
 				using (WebResponse wResp = wReq.GetResponse())
@@ -449,6 +443,8 @@ namespace BrinoTra.EquipmentLists
 						{
 							lock (_equipmentPath)
 							{
+								if (File.Exists(eqFilename))
+									File.Delete(eqFilename);
 								File.WriteAllBytes(eqFilename, data);
 							}
 
