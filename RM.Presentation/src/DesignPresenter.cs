@@ -578,7 +578,7 @@ namespace RM.Presentation
         /// <summary>
         /// Runs on a worker thread. The whole production simulation happens inside the
         /// ProductionTarget or ProductionNonTarget constructor. Exceptions are logged rather than
-        /// rethrown, so _productionTask may keep a previous result or be null.
+        /// rethrown, and _productionTask is then null.
         /// </summary>
         private void CalculationThread(object sender, DoWorkEventArgs e)
         {
@@ -596,6 +596,7 @@ namespace RM.Presentation
             catch (Exception exception)
             {
                 Logger.LogException(string.Format("[DesignPresenter::CalculationThread] {0}", exception.Message), exception);
+                _productionTask = null;
             }
         }
 
@@ -1549,8 +1550,8 @@ namespace RM.Presentation
             // Don't create a new report...just clear it
             var roofReport = _task.RoofReport;
             bool saved = true;
-            // Cancel aborts the close and leaves the report untouched. Yes and No both go on to
-            // clear the file paths.
+            // Cancel, or a Yes whose save does not happen, aborts the close and leaves the report
+            // untouched. Otherwise Yes and No both go on to clear the file paths.
             if (roofReport.IsDirty)
             {
                 var message = string.Format("You have an unsaved report.{0}{0}Would you like to save it?", Environment.NewLine);
@@ -1560,11 +1561,9 @@ namespace RM.Presentation
 
                 if (result == DialogResult.Yes)
                 {
-                    // The result of SaveReport only ever reports success, so closing continues
-                    // even if the user gave up saving.
                     saved = SaveReport();
                 }
-                else if (result == DialogResult.Cancel)
+                if (!saved || result == DialogResult.Cancel)
                 {
                     return false;
                 }
@@ -2419,7 +2418,7 @@ namespace RM.Presentation
 
             var doSave = false;
             // The loop repeats until the save succeeds, the user declines to pick another name, or
-            // the file dialog is cancelled. The method always returns true.
+            // the file dialog is cancelled. The method returns whether the report was saved.
             while (!doSave)
             {
                 if (!string.IsNullOrEmpty(filepath))
@@ -2461,7 +2460,7 @@ namespace RM.Presentation
             }
             // Update the title of the form so the asterisk disappears
             UpdateFormTitle();
-            return true;
+            return !ReportIsDirty;
         }
 
         private bool SaveReport(string filename, out string errorMessage)
