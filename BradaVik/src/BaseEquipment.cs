@@ -13,7 +13,7 @@ namespace BradaVik {
 		protected RoofReport _roofReport;
 		protected PanelCharacteristics _panelTemplate;
 		protected InverterCharacteristics _inverterTemplate;
-		readonly protected List<Guid> _multiDesignInverters = new List<Guid>();
+		protected List<Guid> _multiDesignInverters = new List<Guid>();
 
 		protected BaseEquipment() {
 		}
@@ -74,8 +74,8 @@ namespace BradaVik {
 
 		public List<Guid> MultiDesignInverters {
 			get { return _multiDesignInverters; }
-			// Clears and refills the existing readonly list so anything holding a reference to it
-			// sees the new contents.
+			// Clears and refills the existing list so anything holding a reference to it sees the
+			// new contents.
 			set {
 				_multiDesignInverters.Clear();
 				// make sure the multi design inverters have no duplicates

@@ -183,14 +183,15 @@ namespace BradaVik {
 		[XmlIgnore] public bool IsCsiModule => _panelTemplate != null && EquipmentLists.GetPanelModel(_panelTemplate.Manufacturer, _panelTemplate.Model) != null;
 
 		public object Clone() {
-			// MemberwiseClone shares the multi-design list with the source; only the templates are
-			// rebuilt below.
+			// MemberwiseClone shares the multi-design list with the source; the list and the
+			// templates are rebuilt below.
 			EquipmentCollNoTarget temp = (EquipmentCollNoTarget)MemberwiseClone();
 			return DeepCopy(temp);
 		}
 
 		EquipmentCollNoTarget DeepCopy(EquipmentCollNoTarget equipment) {
 			// copy singles
+			equipment._multiDesignInverters = new List<Guid>(_multiDesignInverters);
 			equipment.PanelTemplate = PanelTemplate;
 			equipment.InverterTemplate = InverterTemplate;
 
