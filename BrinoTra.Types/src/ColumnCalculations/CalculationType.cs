@@ -253,11 +253,12 @@ namespace BrinoTra.Types.ColumnCalculations {
                 validMonths = 12;
             }
 
-            // The combined rows are only built when the first column's first month holds doubles.
-            // If it holds strings, the returned column has no month rows, though sum and average
-            // are still set, both 0 from the empty loop. Columns whose first column has no Data
-            // rows throw here.
-            if (columns[0].Data[0] is ColumnSingleMonthDataDouble dataCheck) {
+            // The combined rows take the data type and format of the first column's first month.
+            // If it holds strings, they were parsed above as the registered calculation's type, so
+            // the rows take that type and no format. Columns whose first column has no Data rows
+            // throw here.
+            if ((columns[0].Data[0] as ColumnSingleMonthDataDouble ?? new ColumnSingleMonthDataDouble(Month.January, 0,
+                    CalculationManager.GetCalculationById(columns[0].ColumnId).GetDataType(), null)) is ColumnSingleMonthDataDouble dataCheck) {
                 foreach (KeyValuePair<Month, double> kvp in monthValueMap) {
                     double combinedMonthValue;
                     switch (combineType) {
