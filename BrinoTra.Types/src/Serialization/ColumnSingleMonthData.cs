@@ -74,7 +74,7 @@ namespace BrinoTra.Types.Serialization
 
 
         /// <summary>
-        /// Output follows the current culture. Example: 0.253 as Fraction shows about 25.3%, and
+        /// Output follows the current culture. Example: 0.253 as PercentValue shows 25.3%, and
         /// 1234.5 by default shows "1,234.50" in an English culture.
         /// </summary>
         public override string ToString()
