@@ -53,6 +53,21 @@ namespace SiteSurvey.Tests
                     Assert.InRange(crop.Bottom, 554, 566);
                     Assert.InRange(control.LevelCenter.X, 398, 402);
                     Assert.InRange(control.LevelCenter.Y, 298, 302);
+
+                    // A clear blue sky inside the ring makes one blue run with it; the edges still fall on the ring.
+                    using (Graphics g = Graphics.FromImage(fisheye))
+                    {
+                        g.FillEllipse(Brushes.SkyBlue, 156, 56, 488, 488);
+                        g.FillRectangle(Brushes.Black, 392, 292, 16, 16);
+                    }
+
+                    control.SetImage(fisheye, 1f, false);
+
+                    crop = control.GetSkewAdjustedCropMarkRectangle();
+                    Assert.InRange(crop.Left, 140, 156);
+                    Assert.InRange(crop.Right, 654, 666);
+                    Assert.InRange(crop.Top, 40, 56);
+                    Assert.InRange(crop.Bottom, 554, 566);
                 }
             }
             finally
@@ -60,6 +75,47 @@ namespace SiteSurvey.Tests
                 File.Delete(cascadeFile);
                 if (!Directory.EnumerateFileSystemEntries(folder).Any())
                     Directory.Delete(folder);
+            }
+        }
+
+        [Fact]
+        public void CropMarksMoveWithoutACropChangedHandler()
+        {
+            using (var photo = new Bitmap(800, 400))
+            using (var control = new CroppingControl { Size = new Size(400, 200) })
+            {
+                control.SetImage(photo, 1f, false);
+
+                // The left crop mark starts selected; one arrow step is one control pixel.
+                Invoke(control, "OnKeyDown", new KeyEventArgs(Keys.Right));
+                Assert.Equal(2, control.GetSkewAdjustedCropMarkRectangle().Left, 3);
+
+                // Drag the right crop mark 20 control pixels inward and let go.
+                Mouse(control, "Down", new PointF(400, 100));
+                Mouse(control, "Move", new PointF(380, 100));
+                Mouse(control, "Up", new PointF(380, 100));
+                Assert.Equal(760, control.GetSkewAdjustedCropMarkRectangle().Right, 3);
+            }
+        }
+
+        [Fact]
+        public void ResetReferencePointsPutsTheCompassOnItsCircleAroundTheCentre()
+        {
+            using (var fisheye = new Bitmap(440, 440))
+            using (var resizer = new ImageResizer())
+            {
+                // The cropping page found the level 20 pixels right of and above the crop's centre.
+                resizer.SetImage(fisheye, new RectangleF(20, 20, 400, 400), new PointF(240, 200));
+                Assert.Equal(240, resizer.GetLevelPoint().X, 3);
+
+                // The reset link puts the level back at the centre and the compass 0.45 * 400 below it.
+                resizer.ResetReferencePoints();
+                PointF level = resizer.GetLevelPoint();
+                PointF compass = resizer.GetCompassPoint();
+                Assert.Equal(220, level.X, 3);
+                Assert.Equal(220, level.Y, 3);
+                Assert.Equal(220, compass.X, 3);
+                Assert.Equal(400, compass.Y, 3);
             }
         }
 

@@ -79,6 +79,21 @@ namespace SiteSurvey.Tests
         }
 
         [Fact]
+        public void CancelledSaveOnClosingKeepsTheWindowAndItsUnsavedReport()
+        {
+            using (Window window = Window.Open())
+            {
+                // Yes to saving the never-saved report, then the file dialog cancelled.
+                window.Answering(() => window.Form.Close(),
+                    dialog => dialog.DialogResult = DialogResult.Yes,
+                    dialog => Descendants(dialog).OfType<System.Windows.Forms.Button>().Single(b => b.Text == "Cancel").PerformClick());
+
+                Assert.True(window.Form.Visible);
+                Assert.True(window.Presenter.RoofReport.IsDirty);
+            }
+        }
+
+        [Fact]
         public void PdfIsWrittenAfterCombineOnAndOff()
         {
             using (Window window = Window.Open(SavedReport()))

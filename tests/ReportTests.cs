@@ -86,6 +86,45 @@ namespace SiteSurvey.Tests
         }
 
         [Fact]
+        public void CopiedDesignTakesASharedInverterWithoutItsSource()
+        {
+            RoofReport report = BuildReport(new DesignTask());
+            // As DesignPresenter.CopyDesign: a new design becomes current and the garage is copied into it.
+            report.SwitchOrCreateNewDesign(report.GetNextAvailableDesignIndex);
+            Assert.NotNull(report.CopyDesign(1, 2));
+            // As DesignPresenter.InverterAddMultiDesignEvent: the copy takes the south roof's inverter.
+            report.ReclassifyAsMultiDesignInverter(report.RoofDesigns[0].EquipmentCollNoTarget.InverterTemplate);
+
+            RoofDesign garage = report.RoofDesigns[1], copy = report.RoofDesigns[2];
+            Assert.Equal("Garage copy", copy.DesignName);
+            Assert.Equal(5000, Assert.Single(copy.EquipmentCollNoTarget.AllInverters).Rating);
+            Assert.Empty(garage.EquipmentCollNoTarget.MultiDesignInverters);
+            Assert.Equal(3000, Assert.Single(garage.EquipmentCollNoTarget.AllInverters).Rating);
+        }
+
+        [Fact]
+        public void ReportTotalsCombineADesignSavedWithTextMonths()
+        {
+            RoofReport report = BuildReport(new DesignTask());
+            foreach (RoofDesign design in report.RoofDesigns)
+                ProductionNonTarget.BuildAggregateColumnsForNonTarget(design);
+            RoofDesign south = report.RoofDesigns[0], garage = report.RoofDesigns[1];
+            double[] expected = Enumerable.Range(0, 12).Select(m => (Month)m)
+                .Select(m => (Monthly(south, ActualShadedSolarRadiationCalculation.ColumnId, m) + Monthly(garage, ActualShadedSolarRadiationCalculation.ColumnId, m)) / 2)
+                .ToArray();
+            // The south roof's months as an earlier version wrote them: text, not numbers.
+            ColumnData southShaded = south.GetAggregateColumnDataById(ActualShadedSolarRadiationCalculation.ColumnId);
+            southShaded.Data = southShaded.Data.Cast<ColumnSingleMonthDataDouble>()
+                .Select(d => (ColumnSingleMonthData)new ColumnSingleMonthDataString(d.Month, d.Value.ToString("R", CultureInfo.InvariantCulture)))
+                .ToList();
+
+            ColumnData combined = report.AggregateColumnData.Single(c => c.ColumnId == ActualShadedSolarRadiationCalculation.ColumnId);
+            Assert.Equal(12, combined.Data.Count);
+            for (Month month = Month.January; month <= Month.December; month++)
+                Assert.Equal(expected[(int)month], ((ColumnSingleMonthDataDouble)combined.GetMonthData(month)).Value, 9);
+        }
+
+        [Fact]
         public void TracedSurveyIsShadedOnlyInTheWinterMonths()
         {
             RoofReport report = BuildReport(new DesignTask());

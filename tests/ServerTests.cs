@@ -216,6 +216,32 @@ namespace SiteSurvey.Tests
             Assert.Equal(new[] { "PV Studio: first entry", "PV Studio: second entry" }, File.ReadAllLines(_standIn.LogFile));
         }
 
+        [Fact]
+        public void AFailedCatalogueDownloadKeepsTheLocalCatalogue()
+        {
+            // The published folder holds a hash that differs from the local catalogue's, but no
+            // catalogue, so its download fails.
+            string published = Path.Combine(Path.GetTempPath(), "PublishedEquipment-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(published);
+            File.WriteAllText(Path.Combine(published, Path.GetFileName(EquipmentV2.EquipmentMD5FullPath)), "bm90IHRoZSBsb2NhbCBoYXNo");
+            byte[] local = { 0x1f, 0x8b, 1, 2, 3 };
+            File.WriteAllBytes(EquipmentV2.EquipmentFullPath, local);
+            object url = Settings.Default["EquipmentV2Url"];
+            try
+            {
+                Settings.Default["EquipmentV2Url"] = new Uri(published + Path.DirectorySeparatorChar).AbsoluteUri;
+                EquipmentV2.CheckSPFWebsiteForUpdate();
+
+                Assert.Equal(local, File.ReadAllBytes(EquipmentV2.EquipmentFullPath));
+            }
+            finally
+            {
+                Settings.Default["EquipmentV2Url"] = url;
+                File.Delete(EquipmentV2.EquipmentFullPath);
+                Directory.Delete(published, true);
+            }
+        }
+
         // A report in San Francisco (ZIP 94110, served by PG&E) that asks for CSI, with one design
         // without layout of 16 modules of 315 W on one inverter, tilted 20 degrees.
         private static RoofDesign CsiDesign(double azimuth)
