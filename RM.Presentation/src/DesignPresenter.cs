@@ -1549,7 +1549,6 @@ namespace RM.Presentation
             // Close the current report
             // Don't create a new report...just clear it
             var roofReport = _task.RoofReport;
-            bool saved = true;
             // Cancel, or a Yes whose save does not happen, aborts the close and leaves the report
             // untouched. Otherwise Yes and No both go on to clear the file paths.
             if (roofReport.IsDirty)
@@ -1559,11 +1558,7 @@ namespace RM.Presentation
                 DialogResult result = _view.MessageBoxShow(message, "Unsaved Report",
                         MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button3);
 
-                if (result == DialogResult.Yes)
-                {
-                    saved = SaveReport();
-                }
-                if (!saved || result == DialogResult.Cancel)
+                if (result == DialogResult.Cancel || (result == DialogResult.Yes && !SaveReport()))
                 {
                     return false;
                 }
@@ -1574,7 +1569,7 @@ namespace RM.Presentation
             roofReport.FullCSVPath = string.Empty;
             roofReport.IsDirty = false;
             UpdateFormTitle();
-            return saved;
+            return true;
         }
 
         private void HandleSplashClose(object sender, EventArgs events)
