@@ -257,36 +257,35 @@ namespace BrinoTra.Types.ColumnCalculations {
             // If it holds strings, they were parsed above as the registered calculation's type, so
             // the rows take that type and no format. Columns whose first column has no Data rows
             // throw here.
-            if ((columns[0].Data[0] as ColumnSingleMonthDataDouble ?? new ColumnSingleMonthDataDouble(Month.January, 0,
-                    CalculationManager.GetCalculationById(columns[0].ColumnId).GetDataType(), null)) is ColumnSingleMonthDataDouble dataCheck) {
-                foreach (KeyValuePair<Month, double> kvp in monthValueMap) {
-                    double combinedMonthValue;
-                    switch (combineType) {
-                        case ColumnCombineType.Sum:
-                        case ColumnCombineType.Default:
-                            combinedMonthValue = kvp.Value;
-                            break;
-                        case ColumnCombineType.Average:
-                            // Average divides each month's total by the number of input columns,
-                            // including columns whose month was out of range or absent. For
-                            // example, three columns with 90, 60 and 0 give 50.
-                            combinedMonthValue = kvp.Value / columns.Length;
-                            break;
-                        default:
-                            throw new Exception("Invalid CombineColumnType value");
-                    }
-                    // SummerAverage only adds May through October into sum. The divisor is still
-                    // the windowed month count, not the six summer months. Every month row is
-                    // added to the column either way.
-                    if (summaryType == ColumnSummaryType.MayToOctAverage) {
-                        if (kvp.Key >= Month.May && kvp.Key <= Month.October) {
-                            sum += combinedMonthValue;
-                        }
-                    } else {
+            var firstMonth = columns[0].Data[0] as ColumnSingleMonthDataDouble;
+            var rowDataType = firstMonth?.DataType ?? CalculationManager.GetCalculationById(columns[0].ColumnId).GetDataType();
+            foreach (KeyValuePair<Month, double> kvp in monthValueMap) {
+                double combinedMonthValue;
+                switch (combineType) {
+                    case ColumnCombineType.Sum:
+                    case ColumnCombineType.Default:
+                        combinedMonthValue = kvp.Value;
+                        break;
+                    case ColumnCombineType.Average:
+                        // Average divides each month's total by the number of input columns,
+                        // including columns whose month was out of range or absent. For
+                        // example, three columns with 90, 60 and 0 give 50.
+                        combinedMonthValue = kvp.Value / columns.Length;
+                        break;
+                    default:
+                        throw new Exception("Invalid CombineColumnType value");
+                }
+                // SummerAverage only adds May through October into sum. The divisor is still
+                // the windowed month count, not the six summer months. Every month row is
+                // added to the column either way.
+                if (summaryType == ColumnSummaryType.MayToOctAverage) {
+                    if (kvp.Key >= Month.May && kvp.Key <= Month.October) {
                         sum += combinedMonthValue;
                     }
-                    data.Data.Add(new ColumnSingleMonthDataDouble(kvp.Key, combinedMonthValue, dataCheck.DataType, dataCheck.FormatString));
+                } else {
+                    sum += combinedMonthValue;
                 }
+                data.Data.Add(new ColumnSingleMonthDataDouble(kvp.Key, combinedMonthValue, rowDataType, firstMonth?.FormatString));
             }
             average = sum / validMonths;
 
