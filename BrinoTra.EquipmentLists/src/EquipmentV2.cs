@@ -443,8 +443,6 @@ namespace BrinoTra.EquipmentLists
 						{
 							lock (_equipmentPath)
 							{
-								if (File.Exists(eqFilename))
-									File.Delete(eqFilename);
 								File.WriteAllBytes(eqFilename, data);
 							}
 
